@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class AdjustCamera : MonoBehaviour
+{
+	public static readonly float DefaultOrthographicSize = 508f;
+	public static readonly float DevelopCameraHeight = DefaultOrthographicSize * 2f;
+	public static readonly float DevelopCameraWidth = 800f;
+
+	public static float UIRate = 1f;
+
+	public Camera c;
+
+	public GameObject PositionAdjust;
+
+	private static float deviceAspect;
+
+	private void Awake()
+	{
+	}
+
+	private void Start()
+	{
+		float num = AdjustCamera.DevelopCameraWidth / AdjustCamera.DevelopCameraHeight;
+		AdjustCamera.deviceAspect = (float)Screen.width / (float)Screen.height;
+		Debug.Log("deviceAspect = " + AdjustCamera.deviceAspect);
+
+		// Aspect 0.6 or wider keeps the default size of 508; only taller screens are refit.
+		if (AdjustCamera.deviceAspect >= 0.6)
+			return;
+
+		// Example for 1080x2160 (aspect 0.5): num2 = 800*2160/1080 = 1600, num3 = 1600*640/800 =
+		// 1280, so orthographicSize = 640.
+		float num2 = AdjustCamera.DevelopCameraWidth * (float)Screen.height / (float)Screen.width;
+		float num3 = num2 * 640f / AdjustCamera.DevelopCameraWidth;
+		Camera camera = this.c;
+		camera.orthographicSize = num3 / 2f;
+	}
+
+	/// <summary>
+	/// Returns 0 until Start has run on some instance.
+	/// </summary>
+	public static float GetDeviceAspect()
+	{
+		return AdjustCamera.deviceAspect;
+	}
+
+	private void Update()
+	{
+	}
+}

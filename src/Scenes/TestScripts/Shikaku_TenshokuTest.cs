@@ -1,0 +1,33 @@
+using UnityEngine;
+using LocalExt.CellArranger;
+using Game.AbstractComponent;
+using ExTween = LocalExt.ExTween;
+using AppHelper = LocalExt.AppHelper;
+using Game.ShikakuScene.ShikakuTenshoku;
+
+namespace Scenes.TestScripts
+{
+	public class Shikaku_TenshokuTest : MonoBehaviour {
+		public ShikakuTenshokuRoot Target;
+		
+
+		void Awake () {
+			// The tap handler only logs, so opening and closing can be tested without changing any
+			// job.
+			this.Target.OnTenshokuButtonTapped = () => {
+				Debug.Log("転職ボタンがタップされました");
+			};
+		}
+
+		public void Test_Open()
+		{
+
+			this.Target.FireOpen();
+		}
+
+		public void Test_Close()
+		{
+			this.Target.FireClose();
+		}
+	}
+}

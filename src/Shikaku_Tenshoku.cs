@@ -1,0 +1,102 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using DefineValues;
+using LocalExt;
+using ExTween = LocalExt.ExTween;
+using AppHelper = LocalExt.AppHelper;
+
+public class Shikaku_Tenshoku : LocalMono {
+	public Game.ShikakuScene.ShikakuTenshoku.ShikakuTenshokuRoot Target;
+	public TenshokuJunbiScene Scene;
+	bool opened;
+	
+	void Awake () {
+
+		this.opened = false;
+
+		// 転職ボタンが押された時の処理を登録する
+		// わかりやすいように、デリゲートで飛ばすことにしました
+		var ud = AppHelper.GetUserData ();
+		this.Target.OnTenshokuButtonTapped = () => {
+			Debug.Log("転職ボタンがタップされました");
+			// Taps are ignored unless Open has run and Close has not, which blocks input during
+			// and after closing.
+			if(!this.opened) return;
+			//転職時処理
+			SystemScene.Aamc.PlaySE(31);
+			// The list buttons and the close button are turned off while a dialog is up. Every
+			// path through the dialogs must turn them back on.
+			for(int i = 0; i < this.Scene.ButtonList.Length; i++) {
+				this.Scene.ButtonList[i].enabled = false;
+			}
+			this.Scene.SysScene.CommonBar.TojiruButton.SetEnabled(false);
+			var title = string.Empty;
+			// Below the required rank only an OK-only notice is shown. The NO path must also
+			// destroy the AfterTenshoku object it created.
+			if(AppHelper.GetUserData().Rank >= DefineValues.Status.TenshokuKanouLevel ) {
+				var addDora = ud.GetRewardDorayakiNum(ud.GetJob(),ud.Rank);
+				title = Scene.SysScene.SystemMessageSettingListProp.GetData (38).Text;
+				var oldTen = Scene.SysScene.CommonLoadLocalize ("GameScene/AfterTenshoku", false);
+				var ateN = oldTen.GetComponent<AfterTenshoku> ();
+				ateN.OpenNp (() => {
+				});
+				Scene.SysScene.CreateTextWindowYesNo(title,() =>
+					{
+						Debug.Log("転職確認OK");
+						SystemScene.Aamc.PlaySE(46);
+
+								Scene.SysScene.CommonLoadLocalize("GameScene/TenshokuListScene", false);
+
+
+								this.Close();
+								Scene.SysScene.CommonBar.TojiruButton.SetEnabled(true);
+
+								// The AfterTenshoku object is destroyed only after its close
+								// animation finishes.
+								ateN.CloseNp(() => {
+									UnityEngine.GameObject.Destroy(ateN.gameObject);
+								});
+
+					},
+					// こっちではcloseする
+					()=>{
+						Debug.Log("転職確認NO");
+						for(int i = 0; i < this.Scene.ButtonList.Length; i++) {
+							this.Scene.ButtonList[i].enabled = true;
+						}
+						this.Scene.SysScene.CommonBar.TojiruButton.SetEnabled(true);
+						ateN.CloseNp(() => {
+							UnityEngine.GameObject.Destroy(ateN.gameObject);
+						});
+					});
+			} else {
+				Scene.SysScene.CreateTextWindowOkOnly(39,() =>
+					{
+						Debug.Log("転職確認OK");
+						for(int i = 0; i < this.Scene.ButtonList.Length; i++) {
+							this.Scene.ButtonList[i].enabled = true;
+						}
+						this.Scene.SysScene.CommonBar.TojiruButton.SetEnabled(true);
+					});
+			}
+		};
+	}
+
+	public void Open()
+	{
+		// オープンしたらアニメーション
+		this.Target.FireOpen();
+		// The flag is set after the open animation starts, so taps are accepted during the opening
+		// animation.
+		this.opened = true;
+	}
+
+	public void Close()
+	{
+		this.opened = false;
+		// クローズしたらしておくこと
+		this.Target.FireClose ();
+	}
+
+}
