@@ -120,9 +120,9 @@ public class AnimationNumber
 
 
 		// Frames is used as seconds here. Example: range 0 to 1, Frames 4, total elapsed 1 s gives
-		// a step of 0.25.
+		// 0.25.
 		float diff = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
-		this.Current += diff;
+		this.Current = this.Begin + diff;
 
 		// The sign of the step picks which side of End the value is clamped on.
 		if (diff < 0)

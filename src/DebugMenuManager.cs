@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using LocalExt;
 using UnityEngine;
 using UnityEngine.UI;

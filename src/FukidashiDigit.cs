@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using LocalExt;
 
 /// <summary>

@@ -144,7 +144,7 @@ public class GameDataLoader
 		loaders.AddLoader<NamekoSettingList>(mb, suNamekoSetting, true, res => { setTarget.NamekoSettingListProp = res; });
 		loaders.AddLoader<CommentSettingList>(mb, suCommentSetting, true, res => { setTarget.CommentSettingListProp = res; });
 		loaders.AddLoader<ShikakuSettingList>(mb, suShikakuSetting, true, res => { setTarget.ShikakuSettingListProp = res; });
-		loaders.AddLoader<JobSettingList>(mb, suJobSetting, true, res => { setTarget.JobSettingListProp = res; });
+		loaders.AddLoader<JobSettingList>(mb, suJobSetting, true, res => { setTarget.JobSettingListProp = res; if (res != null) res.Data.ForEach(j => j.SetupTokuseiString()); });
 		loaders.AddLoader<SkillSettingList>(mb, suSkillSetting, true, res => { setTarget.SkillSettingListProp = res; });
 		loaders.AddLoader<SystemMessageSettingList>(mb, suSystemMessageSetting, true,
 			res => { setTarget.SystemMessageSettingListProp = res; });

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using Local;
 using LocalExt;
 using System.Numerics;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Drives the guest's order bubble: picks the block kind and count, shows what is still owed and

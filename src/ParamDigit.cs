@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine.UI;
 
 public class ParamDigit : MonoBehaviour

@@ -1,5 +1,4 @@
 using Generic.Display;
-using Generic.Menu;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -294,7 +293,7 @@ public class PauseMenuManager : LocalMono {
     public void OpenPauseMenu()
     {
         // ゲーム停止中に開けないようにする
-        if (PzlScene.PBManager.GetState() == PuzzleBoardManager.PuzzleBoardState.Stop)
+        if (PzlScene.PBManager.GetState() == PzlBlocksManager.State.None)
         {
             return;
         }

@@ -1,4 +1,3 @@
-using Communication;
 using LocalExt;
 using UnityEngine;
 using UnityEngine.EventSystems;

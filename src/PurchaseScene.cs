@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Generic.Purchase;
 using LocalExt;
 using System;
 using UnityEngine.Purchasing;

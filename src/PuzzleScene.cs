@@ -157,6 +157,13 @@ public class PuzzleScene : LocalMono
         Wait,
         GetProduct,
     }
+    /// <summary>
+    /// OpNamekoAnime のアニメ番号 (SetSsaeAnime takes the number as int)
+    /// </summary>
+    public static class MenuShop2Animation
+    {
+        public const int TutoNamekoShop = 4;
+    }
 
 	public class GuestData
 	{

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using DefineValues;
 using LocalExt;
-using ExTween = LocalExt.ExTween;
-using AppHelper = LocalExt.AppHelper;
 
 public class Shikaku_Tenshoku : LocalMono {
 	public Game.ShikakuScene.ShikakuTenshoku.ShikakuTenshokuRoot Target;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using AppHelper = LocalExt.AppHelper;
-using ExTween = LocalExt.ExTween;
 using Game.ShikakuScene.ShikakuTenshokuChoose;
 
 public class Shikaku_Tenshoku_Choose : MonoBehaviour {

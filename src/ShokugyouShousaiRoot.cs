@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UserData;
+using static UserData;
 using DateTime = System.DateTime;
 using Regex = System.Text.RegularExpressions.Regex;
 using Game.ZukanScene;

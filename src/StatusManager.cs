@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using LocalExt;
 
 /// <summary>

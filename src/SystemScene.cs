@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -44,6 +45,15 @@ public class SystemScene : LocalMono
         Shikaku,    // ← 資格
         Ending,     // ← エンディング
         PauseFlgIdNum
+    }
+    /// <summary>
+    /// システムメッセージ（SystemMessageSettingList の行番号）
+    /// </summary>
+    public enum SystemMessageId
+    {
+        TenshokuKanou = 36,     // ← 転職できるランクのセリフ
+        TenshokuKettei = 37,    // ← 転職できるランク未満のセリフ
+        KyoukaSuccess = 43,     // ← 商品強化成功の吹き出し
     }
 
 

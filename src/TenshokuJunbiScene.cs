@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LocalExt;
-using UnityEngine.SocialPlatforms;
 using UnityAnimations.Zukan;
 
 /// <summary>

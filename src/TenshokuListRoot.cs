@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UserData;
+using static UserData;
 using Game.ZukanScene;
 
 /// <summary>
@@ -152,7 +152,7 @@ public class TenshokuListRoot : MonoBehaviour
 
         chooseJob(); ////転職候補者
         
-        UserData.UserData userData = AppHelper.GetUserData();
+        UserData userData = AppHelper.GetUserData();
         List<ShokugyouCellComponent> myJobls = new List<ShokugyouCellComponent>();
         int setupNum = 0;
         // Builds cells only for the drawn candidates, in draw order. ThisId carries the job ID,

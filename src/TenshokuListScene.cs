@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using UserData;
+using static UserData;
 using Game.ZukanScene;
 
     public class TenshokuListScene : MonoBehaviour
@@ -23,6 +23,14 @@ using Game.ZukanScene;
         /// v1.14.1130: 転職おめでとう
         /// </summary>
         public Script_SpriteStudio_Root TenshokuEffectSsae;
+
+        /// <summary>
+        /// TenshokuEffectSsae のアニメ番号 (SetSsaeAnime takes the number as int)
+        /// </summary>
+        public static class TenshokuAnimation
+        {
+            public const int Default = 0;
+        }
 
         public GameObject UIParent;
 

@@ -1,4 +1,3 @@
-using Reso;
 using UnityEngine;
 using System.Linq;
 

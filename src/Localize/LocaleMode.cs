@@ -1,9 +1,6 @@
-using DG.Tweening;
 using Localize;
 using UnityEngine;
-using static Lean.Localization.LeanConfig;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 namespace Localize
 {

@@ -65,7 +65,7 @@ namespace Game.HanyouScene
 			// and image are set up.
 			BaseAnime.Update(0);
 
-			if (mode == WindowsMode.OnlyOK)
+			if (mode == WindowsMode.OKOnly)
 			{
 				this.HaiButton.gameObject.SetActive(false);
 				this.IieButton.gameObject.SetActive(false);

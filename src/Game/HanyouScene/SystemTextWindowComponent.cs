@@ -55,7 +55,7 @@ namespace Game.HanyouScene
 
 			this.isAnimating = false;
 
-			if (mode == WindowsMode.OnlyOK)
+			if (mode == WindowsMode.OKOnly)
 			{
 				this.HaiButton.gameObject.SetActive(false);
 				this.IieButton.gameObject.SetActive(false);

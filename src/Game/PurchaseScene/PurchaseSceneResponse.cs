@@ -15,13 +15,13 @@ namespace Game.PurchaseScene
 	/// </summary>
 	public interface IShouhinCell
 	{
-		void SetTitle(string title, int no);
+		void SetTitle(string title, int no = 0);
 
-		void SetDescription(string title, int no);
+		void SetDescription(string title, int no = 0);
 
-		void SetPrice(string title, int no);
+		void SetPrice(string title, int no = 0);
 
-		void SetExtraLong(ShouhinExtraData category, long val, int no);
+		void SetExtraLong(ShouhinExtraData category, long val, int no = 0);
 
 		void RegisterCallback(string id, int no, Action<string> callback);
 	}

@@ -4,10 +4,8 @@ namespace Game.ShikakuScene
     using UnityEngine;
     using UnityEngine.UI;
     using Game;
-    using Game.Extensions;
     using Game.Parts;
     using Game.ShikakuScene.ShikakuView;
-    using Game.ShikakuScene.SeisanPart;
     using Game.ShikakuScene.ShikakuGetAndShoukyuu;
     using Game.HanyouScene;
     using UnityAnimations.Zukan;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityAnimations.Zukan;
 using UnityEngine.UI;
-using UserData;
+using static UserData;
 using Game.ZukanScene;
 
 namespace Game.ZukanScene

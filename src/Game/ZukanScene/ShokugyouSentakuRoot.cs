@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UserData;
+using static UserData;
 using Game.ZukanScene;
 using System;
 using System.Collections;
@@ -71,7 +71,7 @@ namespace Game.ZukanScene
             // Rebuilding always starts from an empty list.
             this.CleanupList();
 
-            UserData.UserData userData = AppHelper.GetUserData();
+            UserData userData = AppHelper.GetUserData();
             sysScene = AppHelper.GetUserData().SysScene;
             List<ShokugyouCellComponent> myJobls = new List<ShokugyouCellComponent>();
             // One cell is created per sprite, in job ID order, so the cell at index i is job i.

@@ -4,7 +4,6 @@ using Game;
 using Game.ZukanScene;
 using Helper.Unity;
 using UnityEngine.UI;
-using Lib.Misc;
 
 namespace Game.ZukanScene
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.MokuhyouScene;
 using ExTween = LocalExt.ExTween;
-using AppHelper = LocalExt.AppHelper;
 
 namespace Scenes.TestScripts
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using LocalExt.CellArranger;
 using Game.AbstractComponent;
 using ExTween = LocalExt.ExTween;
-using AppHelper = LocalExt.AppHelper;
 using Game.ShikakuScene.ShikakuTenshoku;
 
 namespace Scenes.TestScripts

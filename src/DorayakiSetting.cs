@@ -1,0 +1,9 @@
+
+/// <summary>
+/// 転職時にもらえるドラ
+/// </summary>
+[System.Serializable]
+public class DorayakiSetting
+{
+    public int Num;
+}

@@ -1,0 +1,121 @@
+// Stand-in for Unity's Animator and StateMachineBehaviour (engine not present): no animator
+// controllers exist. The Animator records the triggers it is given and its current state; the host
+// enters a state by name (EnterState), which runs the registered behaviours' callbacks.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class RuntimeAnimatorController : Object { }
+
+	public class Animator : Behaviour
+	{
+		List<StateMachineBehaviour> templates = new List<StateMachineBehaviour>();
+		[NonSerialized] List<StateMachineBehaviour> instances;
+		[NonSerialized] public readonly List<string> Triggers = new List<string>();
+		[NonSerialized] readonly HashSet<int> pending = new HashSet<int>();
+		[NonSerialized] string state;
+		[NonSerialized] float enteredAt;
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		public float speed { get; set; } = 1f;
+		public bool isInitialized => true;
+		public string CurrentState => state;
+
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				int h = (int)2166136261;
+				foreach (char c in name) h = (h ^ c) * 16777619;
+				return h;
+			}
+		}
+
+		/// <summary>Host: gives the animator a state machine behaviour, as its controller would.</summary>
+		public void AddBehaviour(StateMachineBehaviour behaviour)
+		{
+			templates.Add(behaviour);
+			instances = null;
+		}
+
+		List<StateMachineBehaviour> Behaviours()
+		{
+			if (instances == null)
+				instances = templates.ConvertAll(t => Object.Instantiate(t));
+			return instances;
+		}
+
+		public T GetBehaviour<T>() where T : StateMachineBehaviour
+		{
+			foreach (var b in Behaviours()) if (b is T t) return t;
+			return null;
+		}
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+		{
+			var list = new List<T>();
+			foreach (var b in Behaviours()) if (b is T t) list.Add(t);
+			return list.ToArray();
+		}
+
+		public void SetTrigger(string name) { Triggers.Add(name); pending.Add(StringToHash(name)); }
+		public void SetTrigger(int id) { Triggers.Add(id.ToString()); pending.Add(id); }
+		public void ResetTrigger(string name) => pending.Remove(StringToHash(name));
+		public void ResetTrigger(int id) => pending.Remove(id);
+		/// <summary>Host: whether the trigger is set and not yet consumed or reset.</summary>
+		public bool IsTriggerSet(string name) => pending.Contains(StringToHash(name));
+
+		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+		public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
+		public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
+		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
+		public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) ? (int)v : 0;
+		public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
+		public float GetFloat(string name) => parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
+
+		public void Play(string stateName) => EnterState(stateName);
+		public void Play(string stateName, int layer) => EnterState(stateName);
+		public void Play(string stateName, int layer, float normalizedTime) => EnterState(stateName);
+		public void Update(float deltaTime) { }
+		public void Rebind() { }
+		public int GetLayerIndex(string layerName) => 0;
+		public bool IsInTransition(int layerIndex) => false;
+
+		/// <summary>Host: the state machine enters that state (exit callbacks of the old one first).</summary>
+		public void EnterState(string name)
+		{
+			var old = GetCurrentAnimatorStateInfo(0);
+			if (state != null)
+				foreach (var b in Behaviours().ToArray()) b.OnStateExit(this, old, 0);
+			state = name;
+			enteredAt = Time.time;
+			pending.Clear();
+			var info = GetCurrentAnimatorStateInfo(0);
+			foreach (var b in Behaviours().ToArray()) b.OnStateEnter(this, info, 0);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+			new AnimatorStateInfo(state ?? "", state == null ? 0f : Time.time - enteredAt);
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly string stateName;
+		internal AnimatorStateInfo(string name, float time) { stateName = name; normalizedTime = time; }
+		public int shortNameHash => Animator.StringToHash(stateName);
+		public int fullPathHash => Animator.StringToHash("Base Layer." + stateName);
+		public int tagHash => Animator.StringToHash(stateName);
+		public float normalizedTime { get; }
+		public float length => 1f;
+		public bool loop => false;
+		public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
+		public bool IsTag(string tag) => tag == stateName;
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+}

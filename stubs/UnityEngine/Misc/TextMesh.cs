@@ -1,0 +1,10 @@
+// Stand-in for Unity's TextMesh (engine not present): holds values, draws nothing.
+namespace UnityEngine
+{
+	public sealed class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+		public int fontSize { get; set; }
+	}
+}

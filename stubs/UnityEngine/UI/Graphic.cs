@@ -1,0 +1,17 @@
+// Stand-in for Unity's Graphic and MaskableGraphic (engine not present): holds values, draws nothing.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+		public virtual bool raycastTarget { get; set; } = true;
+		public virtual Material material { get; set; }
+		public virtual Texture mainTexture => null;
+		public RectTransform rectTransform => transform as RectTransform;
+		public Canvas canvas => GetComponentInParent<Canvas>();
+	}
+
+	public abstract class MaskableGraphic : Graphic { }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's RawImage (engine not present): holds values, draws nothing.
+namespace UnityEngine.UI
+{
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture { get; set; }
+		public override Texture mainTexture => texture;
+		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+	}
+}
