@@ -457,7 +457,7 @@ public class SystemScene : LocalMono
         }
         UseAssetBundle = true;//アセットバンドルを使用するかどうか
         ForCoroutineObj = GameObject.Find("ForCoroutine").GetComponent<MonoBehaviour>();
-        Aamc = GameObject.Find("AudioMaster").GetComponent<AppAudioMasterComponent>();
+        Aamc = GameObject.Find(AppAudioMasterComponent.AppAudioMasterName).GetComponent<AppAudioMasterComponent>();
 
         gameDataLoader.StartLoading(this);//gameDataLoaderのフローを始める
     }

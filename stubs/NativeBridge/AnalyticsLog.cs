@@ -6,5 +6,6 @@ namespace VALVIDORUnityNativeBridge.Scripts.Util
 	public static class AnalyticsLog
 	{
 		public static readonly List<string> Events = new List<string>();
+		static AnalyticsLog() { UnityEngine.Host.Resetting += Events.Clear; }
 	}
 }

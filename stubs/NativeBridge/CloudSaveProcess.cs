@@ -11,6 +11,7 @@ namespace VALVIDORUnityNativeBridge.Scripts.CloudSave
 	public class CloudSaveProcess : MonoBehaviour
 	{
 		static string folder;
+		static CloudSaveProcess() { Host.Resetting += () => folder = null; }
 
 		/// <summary>The cloud folder; unset, CLOUDSAVE_DIR.</summary>
 		public static string Folder

@@ -19,6 +19,7 @@ namespace UnityEngine.Purchasing
 		};
 
 		static CodelessIAPStoreListener instance;
+		static CodelessIAPStoreListener() { Host.Resetting += () => instance = null; }
 
 		readonly List<IAPButton> activeButtons = new List<IAPButton>();
 

@@ -58,7 +58,12 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SetTrigger(string name) { Triggers.Add(name); pending.Add(StringToHash(name)); }
+		public void SetTrigger(string name)
+		{
+			Triggers.Add(name);
+			pending.Add(StringToHash(name));
+			if (Host.AnimatorRules.TryGetValue(name, out var next)) Host.QueueState(this, next);
+		}
 		public void SetTrigger(int id) { Triggers.Add(id.ToString()); pending.Add(id); }
 		public void ResetTrigger(string name) => pending.Remove(StringToHash(name));
 		public void ResetTrigger(int id) => pending.Remove(id);

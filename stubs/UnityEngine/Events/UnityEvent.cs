@@ -1,29 +1,19 @@
 // Stand-in for Unity's UnityEngine.Events (engine not present): holds values, draws nothing.
-// UnityEvent keeps the listeners added at run time and calls them, in order, on Invoke.
+// UnityEvent keeps the listeners added at run time and calls them, in order, on Invoke. As in the
+// engine, run-time listeners are not copied when the object holding the event is instantiated.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
-	public abstract class UnityEventBase { }
-
-	public class UnityEvent : UnityEventBase
+	[Serializable]
+	public class UnityEvent
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveListener(UnityAction call) => calls.Remove(call);
 		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { foreach (var c in calls.ToArray()) c(); }
-	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) => calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-		public void RemoveAllListeners() => calls.Clear();
-		public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
 	}
 }

@@ -8,6 +8,7 @@ namespace UnityEngine.UI
 {
 	public class Button : Selectable, IPointerClickHandler
 	{
+		[System.Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();

@@ -1,32 +1,27 @@
 // Stand-in for Unity's Dropdown (engine not present): holds values, draws nothing.
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
 	public class Dropdown : Selectable
 	{
+		[System.Serializable]
 		public class OptionData
 		{
 			public string text { get; set; }
 		}
 
-		public class DropdownEvent : UnityEvent<int> { }
-
 		public List<OptionData> options { get; set; } = new List<OptionData>();
-		public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
 		int selected;
-		// Setting the value clamps it to the options and tells the listeners when it changes.
+		// As in the engine: ignored while there are no options, else clamped to them.
 		public int value
 		{
 			get => selected;
 			set
 			{
-				int v = options.Count == 0 ? 0 : Mathf.Clamp(value, 0, options.Count - 1);
-				if (v == selected) return;
-				selected = v;
-				onValueChanged.Invoke(selected);
+				if (options.Count == 0) return;
+				selected = Mathf.Clamp(value, 0, options.Count - 1);
 			}
 		}
 	}
