@@ -82,6 +82,12 @@ public class AppAudioMasterComponent : MonoBehaviour
 		as_ambs = new List<AudioSource>();
 		add_ses = new List<AudioSource>();
 		add_ses_go = new List<GameObject>();
+		// LoadAddSe fills these slots; PlayAddSE and setVolume skip the empty ones.
+		for (int i = 0; i < addSeNumMax; i++)
+		{
+			add_ses.Add(null);
+			add_ses_go.Add(null);
+		}
 		// AMB children use a two-digit 0-based suffix ("AudioAMB00"), the rest an unpadded 1-based
 		// one ("AudioSE1"). Each loop stops at the first missing name, so numbering must have no
 		// gaps.
@@ -154,8 +160,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// add_ses and add_ses_go must already hold an element at this index, because the List indexer
-	/// throws otherwise. Example: 3 gives the name "AddSE03".
+	/// The index is a slot below addSeNumMax. Example: 3 gives the name "AddSE03".
 	/// </summary>
 	public void LoadAddSe(int addSeNameNumber, AudioClip clip)
 	{
@@ -337,22 +342,30 @@ public class AppAudioMasterComponent : MonoBehaviour
 
 	IEnumerator fadeoutBgm(int bgmNo)
 	{
-		while (as_bgms [bgmNo].volume > 0) {
+		// Update sets every volume again each frame, so the fade keeps its own volume and stops
+		// the source at the end.
+		float vol = as_bgms [bgmNo].volume;
+		while (vol > 0) {
 			// A BGM fade takes 20 frames from volume 1.0. The jingle fade below steps 0.01 and
 			// takes 100 frames.
-			as_bgms [bgmNo].volume -= 0.05f;
+			vol -= 0.05f;
+			as_bgms [bgmNo].volume = vol;
 			yield return null;
 		}
 		as_bgms [bgmNo].volume = 0;		
+		as_bgms [bgmNo].Stop();
 	}
 	
 	IEnumerator fadeoutJng(int jngNo)
 	{
-		while (as_jngs [jngNo].volume > 0) {
-			as_jngs [jngNo].volume -= 0.01f;
+		float vol = as_jngs [jngNo].volume;
+		while (vol > 0) {
+			vol -= 0.01f;
+			as_jngs [jngNo].volume = vol;
 			yield return null;
 		}
 		as_jngs [jngNo].volume = 0;		
+		as_jngs [jngNo].Stop();
 	}
 	
 	/// <summary>
@@ -546,12 +559,12 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	public void SetVolBgm(UserData userData,float vol)
 	{
-		SetVolBgm(userData, currentBgm, vol);
+		SetVolBgm(userData, currentBgm - 1, vol);
 	}
 	public void SetVolBgm(UserData userData,int i,float vol)
 	{
-		// The index is used as-is with no range check. The overload above passes currentBgm, which
-		// PlayBGM stores 1-based and stops reset to -1.
+		// The index is used as-is with no range check. The overload above passes the index of
+		// currentBgm, which PlayBGM stores 1-based and stops reset to -1.
 		as_bgms[i].volume = vol;
 	}
 	
@@ -575,10 +588,9 @@ public class AppAudioMasterComponent : MonoBehaviour
 	{
 		//配列外参照を防ぐ
 		if (currentBgm < 0) { return; }
-		// Here currentBgm is used directly as a 0-based list index.
-		if (currentBgm >= as_bgms.Count) { return; }
+		if (currentBgm > as_bgms.Count) { return; }
 
-		float vol = as_bgms [currentBgm].volume;
+		float vol = as_bgms [currentBgm - 1].volume;
 		StartCoroutine (downBgmVolWhileJng (jngNo, vol));
 	}
 
@@ -591,7 +603,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 
 		if (currentBgm < 0) { yield break; }
-		if (currentBgm >= as_bgms.Count) { yield break; }
+		if (currentBgm > as_bgms.Count) { yield break; }
 
 		//ジングル終了後1秒待ってから音量を元に戻す
 		yield return new WaitForSeconds (1.0f);

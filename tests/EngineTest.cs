@@ -9,6 +9,10 @@ public abstract class EngineTest
 	protected EngineTest()
 	{
 		Host.Reset();
+		// A fresh process: the game's static state as at launch.
+		System.Array.Clear(SystemScene.pauseFlg, 0, SystemScene.pauseFlg.Length);
+		SystemScene.OnPressedBackKey = () => { };
+		((System.Collections.Generic.Stack<System.Action>)typeof(SystemScene).GetField("_onPressedBackKeyStack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
 		SystemSceneBuilder.Device(DataFolder);
 	}
