@@ -28,7 +28,7 @@ public class AfterTenshoku : MonoBehaviour
 		DorayakiText.text = ud.GetRewardDorayakiNum(ud.GetJob(), ud.Rank).ToString();
 		NpPanel.SetActive(true);
 		DorayakiPanel.SetActive(false);
-		startAnime("open", "Opened", onOpened);
+		startAnime("open", "WaitClosing", onOpened);
 	}
 
 	/// <summary>
@@ -36,7 +36,7 @@ public class AfterTenshoku : MonoBehaviour
 	/// </summary>
 	public void CloseNp(Action onClosed)
 	{
-		startAnime("close", "Closed", onClosed);
+		startAnime("close", "InitializeAndWaitOpening", onClosed);
 	}
 
 	/// <summary>
@@ -51,13 +51,14 @@ public class AfterTenshoku : MonoBehaviour
 		DorayakiText.text = addDorayaki.ToString();
 		NpPanel.SetActive(false);
 		DorayakiPanel.SetActive(true);
-		startAnime("open", "Opened", () =>
+		startAnime("open", "WaitClosing", () =>
 		{
 		});
 
-		sysScene.CreateTextWindowOkOnly("おみやげドラやきを" + addDorayaki + "こもらった！", () =>
+		string text = sysScene.SystemMessageSettingListProp.GetData(45).Text.Replace("(1)", addDorayaki.ToString());
+		sysScene.CreateTextWindowOkOnly(text, () =>
 		{
-			startAnime("close", "Closed", () =>
+			startAnime("close", "InitializeAndWaitOpening", () =>
 			{
 				Destroy(gameObject);
 			});

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using LocalExt;
 
 public class TenshokuScene : LocalMono
 {
@@ -183,11 +184,11 @@ public class TenshokuScene : LocalMono
 			// ends.
 			PzlScene.NamekoAnimeParent.SetActive(false);
 
-			ssae.SetSsaeAnime(PzlScene, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
-			TenshokuEffectSsae.SetSsaeAnime(PzlScene, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
+			PzlScene.SetSsaeAnime(TenshokuEffectSsae, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
 				SysScene.SetBlur(false);
 				PzlScene.NamekoAnimeParent.SetActive(true);
 				PzlScene.PlayerNamekoSsae.gameObject.SetActive(false);
@@ -244,13 +245,13 @@ public class TenshokuScene : LocalMono
 			var tmp = new Vector3(-168f,505f,-2f);
 			parent.transform.localPosition = tmp;
 
-			ssae.SetSsaeAnime(PzlScene, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
-			TenshokuEffectSsae.SetSsaeAnime(PzlScene, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
+			PzlScene.SetSsaeAnime(TenshokuEffectSsae, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
 				SysScene.SetBlur(false);
-				PzlScene.OpNamekoAnime.SetSsaeAnime(PzlScene, 4, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, 4, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 				parent.startMoveAnimationXY(PzlScene, goal.x-tmp.x, goal.y-tmp.y, tmp.z, new AnimationNumber(tmp.x, goal.x, moveSec), new AnimationNumber(tmp.y, goal.y, moveSec), () => {
 					//アーカイブ用
 					destroySafety(parent);
