@@ -461,12 +461,10 @@ public class TitleScene : MonoBehaviour
 
         SystemScene.Aamc.PlaySE((int)AudioManager.SE.KettEl0);
 
-        // The back key closes the language window the same way as its quit button, and pops this
-        // handler first.
+        // The back key closes the language window the same way as its quit button; closing pops
+        // this handler.
         SystemScene.PushOnPressedAction(() =>
             {
-                SystemScene.PopOnPressedAction();
-
                 LangSettingUI.YameruButton.OnClicked?.Invoke();
             }
         );
@@ -474,6 +472,8 @@ public class TitleScene : MonoBehaviour
         LangSettingUI.Open();
         LangSettingUI.OnClosed(() =>
         {
+            SystemScene.PopOnPressedAction();
+
             lockForModalWindow = false;
         });
     }

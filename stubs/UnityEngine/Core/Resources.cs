@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources and ScriptableObject (engine not present). A ScriptableObject
 // loads from the JSON file at that path under Host.DataPath (public fields); prefabs are the
 // objects the host registered; missing art comes back as a blank placeholder; anything else
-// missing is null, as in Unity.
+// missing is null, as in Unity. LoadAll gives the registered assets at or under that path (a
+// sprite sheet's sprites are registered under the sheet's path).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +61,13 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			var all = new List<T>();
+			foreach (var kv in Host.Prefabs())
+				if ((kv.Key == path || kv.Key.StartsWith(path + "/")) && kv.Value is T t) all.Add(t);
+			return all.ToArray();
+		}
 		public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
 		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
