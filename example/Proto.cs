@@ -12,10 +12,9 @@ using UnityAnimations.Zukan;
 public static class Proto
 {
 	/// <summary>The game's own part types that a prefab holds as children.</summary>
-	public static readonly HashSet<Type> Parts = new HashSet<Type>
-	{
-		typeof(Game.ZukanScene.ZukanBlinkButtonComponent), typeof(ImgButton), typeof(ParamDigit),
-	};
+	public static readonly HashSet<Type> Parts = new HashSet<Type>();
+	static readonly Type[] commonParts = { typeof(Game.ZukanScene.ZukanBlinkButtonComponent), typeof(ImgButton), typeof(ParamDigit) };
+	static Proto() { Host.Resetting += () => { Parts.Clear(); Parts.UnionWith(commonParts); }; Parts.UnionWith(commonParts); }
 
 	/// <summary>A new prefab asset at that path (and at each extra path) with T on its root.</summary>
 	public static T Prefab<T>(string path, params string[] morePaths) where T : Component

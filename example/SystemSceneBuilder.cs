@@ -45,10 +45,13 @@ public static class SystemSceneBuilder
 		sys.ShitajiManager = Proto.Child<ShitajiBlackManager>(sys, "ShitajiBlack");
 		sys.ShitajiManager.Black.Add(Proto.Child(sys.ShitajiManager, "Black"));
 		sys.ShitajiManager.CanvasObj.Add(Proto.Child<Canvas>(sys.ShitajiManager, "BlackCanvas"));
+		sys.ShitajiManager.Black.Add(Proto.Child(sys.ShitajiManager, "Black1"));	// the settings window's layer (id 1)
+		sys.ShitajiManager.CanvasObj.Add(Proto.Child<Canvas>(sys.ShitajiManager, "BlackCanvas1"));
 		sys.BlurManager = Proto.Child<OneShotRender>(sys, "Blur");
 		sys.BlurManager.ForOneShot.gameObject.SetActive(false);
 		sys.BlurManager.ForMainCamera = cam;
 		sys.CommonBar = Proto.Child<CommonBarManager>(sys, "CommonBar");
+		sys.CommonBar.TojiruButton.transform.SetParent(sys.CommonBar.Down, false);	// the close button sits in the lower bar
 		sys.gameObject.SetActive(true);
 		return sys;
 	}

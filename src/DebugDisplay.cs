@@ -60,6 +60,14 @@ public class DebugDisplay : MonoBehaviour
 	// 表示
 	public void AddDisplayString(string tag, string str)
 	{
+		if (this.displaySceneStringList.ContainsKey(tag) == true)
+		{
+			this.displaySceneStringList [tag] = str;
+		}
+		else
+		{
+			this.displaySceneStringList.Add(tag, str);
+		}
 	}
 
 	// 表示

@@ -248,9 +248,8 @@ public class DebugMenuManager : LocalMono
 	public void UpdateShikakuDisp()
 	{
 		UserData userData = AppHelper.GetUserData();
-		// Level and active lookups use the dropdown index plus one, while ApplyShikaku passes the
-		// index unchanged.
-		int ShikakuNo = this.ShikakuDrop.value + 1;
+		// The dropdown index is the ShikakuId, as in ApplyShikaku.
+		int ShikakuNo = this.ShikakuDrop.value;
 		this.ShikakuLvDrop.value = userData.GetShikakuLevel(ShikakuNo);
 		int Sikaku_0_1 = 0;
 		if (!userData.GetIsShikakuActive(ShikakuNo))

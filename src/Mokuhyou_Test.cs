@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.AbstractComponent;
 using Game.MainScene;
 
 public class Mokuhyou_Test : MonoBehaviour {

@@ -75,12 +75,13 @@ public class OkyakusamanoKoe : MonoBehaviour
     		});
 			
 		// The previous back-key handler is saved, and the override restores it after closing the
-		// window once.
+		// window once, by the back key or by the OK button.
 		Action opb = SystemScene.OnPressedBackKey;
         SystemScene.OnPressedBackKey = () => 
         {
 			Target.OnClose();
             SystemScene.OnPressedBackKey = opb;
         };
+		Target.OKButton.OnClicked = () => { Target.OnClose(); SystemScene.OnPressedBackKey = opb; };
 	}
 }

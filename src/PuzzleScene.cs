@@ -690,9 +690,10 @@ public class PuzzleScene : LocalMono
                 }
                 else
                 {
-                    // Non-gold branch. It sums the rates of rarities other than 0 and 3 and picks
-                    // the first one whose running sum exceeds rand2.
-                    var rateSum = 0;
+                    // Non-gold branch. rand2 is past the gold share, so the running sum starts there;
+                    // it adds the rates of rarities other than 0 and 3 and picks the first one
+                    // whose running sum exceeds rand2.
+                    var rateSum = originGoldRate;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
                         if (i == 0)
@@ -988,7 +989,7 @@ Debug.Log("枯れた");
         obj.transform.parent = GuestParent.transform;
         obj.transform.localPosition = Vector3.zero;
         Script_SpriteStudio_Root ssae = obj.GetComponent<Script_SpriteStudio_Root>();
-        destroySafety(GuestNameko[currentGuestId].Ssae);
+        destroySafety(GuestNameko[currentGuestId].Ssae.gameObject);
         GuestNameko[currentGuestId].Ssae = ssae;
         SetGuestAnimeWait(ssae);
         NamekoEffect.gameObject.SetActive(true);
@@ -1334,6 +1335,7 @@ Debug.Log("成功チェックついた");
     /// </summary>
     public void OnEraseBlocks(PzlBlock.BlockPattern ptn, long shouhinNum)
     {
+        AppHelper.GetUserData().SetZukanBlockFlag(AppHelper.GetUserData().GetJob(), (int)ptn); // 作った商品を図鑑に載せる
         if (GOManager.OrderPattern == ptn)
         {
             if (GetCurrentGuestNameko().State == GuestState.WaitGuestIn)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Game.AbstractComponent;
 using Game.ShikakuScene.ShikakuGetAndShoukyuu;
 
 public class Shikaku_Get_And_ShoukyuuTest : MonoBehaviour {

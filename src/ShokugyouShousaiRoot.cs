@@ -31,6 +31,7 @@ public class ShokugyouShousaiRoot : MonoBehaviour
         Debug.Log("ピース説明閉じる");
         ThisAnime.SetTrigger("close");
         Blocker.gameObject.SetActive(false); //v1.15.0211: こうしとくと消し忘れないでしょ。
+        SystemScene.OnPressedBackKey = Src.BackKey; // ボタンで閉じてもバックキーは職業詳細へ戻す
     }
 
     public void StartOpening()

@@ -146,7 +146,7 @@ public class UserData : AppSerializable
 	public const int DataVersion = 1;
 	// 資格の数（ShikakuSettingListの行数）
 	public const int ShikakuNum = 84;
-	// 商品レベルと強化回数の上限
+	// 商品レベルの上限（強化回数の上限はその1つ下：レベル1から上限まで）
 	public const int ShouhinLevelMax = 100;
 	// 最大お店ランクボーナスの星1つ分のランク（50, 100）
 	public const int MaxRankBonusRankStep = 50;
@@ -730,6 +730,7 @@ public class UserData : AppSerializable
 	public void InitMokuhyoLv()
 	{
 		mokuhyoLv = tmpMokuhyoLv = 1;
+		SetMokuhyouZandaka();
 	}
 
 	public void CopyTmpToMokuhyoData()
@@ -827,7 +828,6 @@ public class UserData : AppSerializable
 	public void RankUp(int n)
 	{
 		rank = Mathf.Min(rank + n, DefineValues.Status.RankMax);
-		kyoukaKaisuu = new int[kyoukaKaisuu.Length];
 		CheckUpdateMaxRankBonus();
 	}
 
@@ -976,11 +976,11 @@ public class UserData : AppSerializable
 	}
 
 	/// <summary>
-	/// 同じお店ランクの間に強化できるのは1色1回（ランクアップで戻る）
+	/// 商品がレベルの上限まで強化されたか（強化回数は転職で戻る）
 	/// </summary>
 	public bool GetIsKyoukaKaisuuMax(int color)
 	{
-		return kyoukaKaisuu[color] >= 1;
+		return kyoukaKaisuu[color] >= ShouhinLevelMax - 1;
 	}
 
 	public void AddKyoukaKaisuu(int color)
@@ -1038,9 +1038,10 @@ public class UserData : AppSerializable
 	}
 
 	/// <summary>
-	/// 資格を1つ上げる（初めてなら取って有効にする）。ShikakuLevelMaxより上には上げない
+	/// 資格を1つ上げる（初めてなら取って有効にする）。ShikakuLevelMaxより上には上げない。
+	/// 課金アイテムでもドラでも、資格を上げるのはこれ一つ
 	/// </summary>
-	public void AddShikakuLevel(ShikakuId id)
+	public void AddKakinShikakuLevel(ShikakuId id)
 	{
 		var data = shikaku[(int)id];
 		if (data.Lv >= DefineValues.Status.ShikakuLevelMax)
@@ -1052,14 +1053,6 @@ public class UserData : AppSerializable
 			data.IsActive = true;
 		}
 		data.Lv++;
-	}
-
-	/// <summary>
-	/// 課金アイテムで上げる。AddShikakuLevelと同じ
-	/// </summary>
-	public void AddKakinShikakuLevel(ShikakuId id)
-	{
-		AddShikakuLevel(id);
 	}
 
 	/// <summary>

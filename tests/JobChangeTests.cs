@@ -140,7 +140,8 @@ public class JobChangeTests : EngineTest
 		Assert.Equal(0, sys.PrevDorayaki);
 		Assert.Equal(reward, Data.GetDorayakiNum());
 
-		// the effect ends in the dorayaki the change brought
+		// the effect ends in the dorayaki the change brought (its moves time by the wall clock)
+		Host.Pace = true;
 		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<SystemTextWindowComponent>() != null, 600));
 		Assert.Equal(Message(45).Replace("(1)", reward.ToString()), Dialog().Description.text);
 		Assert.True(list == null);

@@ -42,8 +42,9 @@ namespace Game.ZukanScene
         void Awake()
         {
             var cellAnimatorCallback = Anim.GetBehaviour<CellStateCallback> ();
-            // Lets the first entry into the state fire the callback too.
-            cellAnimatorCallback.ignoreForFirst = false;
+            // The animator starts in "InitializeAndWaitOpening", so that first entry is ignored and
+            // only the return to it after closing destroys the screen.
+            cellAnimatorCallback.ignoreForFirst = true;
             cellAnimatorCallback.RegisterOnStateEnterCallback (
                 (Animator a, AnimatorStateInfo b, int c) => {
                 //画面を閉じるアニメーションが終わったら消す

@@ -114,13 +114,13 @@ namespace Game.ZukanScene
                     };
 
                     /* ここで元画面に戻る */
-                    pzlScene.MWManager.SetButtonsEnable(true);
+                    pzlScene?.MWManager.SetButtonsEnable(true);
                     // Unity destroys the object at the end of the frame, so the OutAnime call
                     // below still runs after this line.
                     Destroy(this.gameObject);
                     this.SysScene.CommonBar.OutAnime(delegate()
                     {
-                        this.pzlScene.MWManager.Down.gameObject.SetActive(true);
+                        this.pzlScene?.MWManager.Down.gameObject.SetActive(true);
                         this.SysScene.CommonBar.InAnime(CommonBarManager.TitleId.ShouhinKairyou, delegate()
                         {
                         }, false);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.MokuhyouScene;
-using ExTween = LocalExt.ExTween;
 
 namespace Scenes.TestScripts
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Game.AbstractComponent;
 using Game.ZukanScene;
 
 namespace Scenes.TestScripts

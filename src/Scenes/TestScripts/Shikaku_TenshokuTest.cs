@@ -1,7 +1,4 @@
 using UnityEngine;
-using LocalExt.CellArranger;
-using Game.AbstractComponent;
-using ExTween = LocalExt.ExTween;
 using Game.ShikakuScene.ShikakuTenshoku;
 
 namespace Scenes.TestScripts

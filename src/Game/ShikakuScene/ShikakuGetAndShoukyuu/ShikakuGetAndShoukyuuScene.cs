@@ -163,7 +163,7 @@ namespace Game.ShikakuScene.ShikakuGetAndShoukyuu
                 this.returnToMenu();
                 return;
             }
-            ud.AddShikakuLevel(id);
+            ud.AddKakinShikakuLevel(id);
             // 取った回数で次のコストが決まる
             ud.AddShikakuGetCount();
             GameDataInstance.TryLoad().SaveInstanceData();
