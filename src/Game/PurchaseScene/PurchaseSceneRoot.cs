@@ -226,11 +226,11 @@ namespace Game.PurchaseScene
 			switch (AppHelper.GetUserData().GetLocalizeId())
 			{
 				case UserData.LocalizeId.Zh:
-					return "https://apps-portal.example/namekoten/zhtw/" + page + "/";
+					return "https://apps-portal.example/zhtw/" + page + "/";
 				case UserData.LocalizeId.Cn:
-					return "https://apps-portal.example/namekoten/zhcn/" + page + "/";
+					return "https://apps-portal.example/zhcn/" + page + "/";
 				default:
-					return "https://apps-portal.example/namekoten/" + page + "/";
+					return "https://apps-portal.example/" + page + "/";
 			}
 		}
 
