@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class RuntimeAnimatorController : Object { }
-
 	public class Animator : Behaviour
 	{
 		List<StateMachineBehaviour> templates = new List<StateMachineBehaviour>();
@@ -15,11 +13,7 @@ namespace UnityEngine
 		[NonSerialized] public readonly List<string> Triggers = new List<string>();
 		[NonSerialized] readonly HashSet<int> pending = new HashSet<int>();
 		[NonSerialized] string state;
-		[NonSerialized] float enteredAt;
 
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1f;
-		public bool isInitialized => true;
 		public string CurrentState => state;
 
 		public static int StringToHash(string name)
@@ -70,21 +64,8 @@ namespace UnityEngine
 		/// <summary>Host: whether the trigger is set and not yet consumed or reset.</summary>
 		public bool IsTriggerSet(string name) => pending.Contains(StringToHash(name));
 
-		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-		public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out var v) && (bool)v;
-		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) ? (int)v : 0;
-		public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
-
-		public void Play(string stateName) => EnterState(stateName);
-		public void Play(string stateName, int layer) => EnterState(stateName);
-		public void Play(string stateName, int layer, float normalizedTime) => EnterState(stateName);
 		public void Update(float deltaTime) { }
-		public void Rebind() { }
 		public int GetLayerIndex(string layerName) => 0;
-		public bool IsInTransition(int layerIndex) => false;
 
 		/// <summary>Host: the state machine enters that state (exit callbacks of the old one first).</summary>
 		public void EnterState(string name)
@@ -93,34 +74,26 @@ namespace UnityEngine
 			if (state != null)
 				foreach (var b in Behaviours().ToArray()) b.OnStateExit(this, old, 0);
 			state = name;
-			enteredAt = Time.time;
 			pending.Clear();
 			var info = GetCurrentAnimatorStateInfo(0);
 			foreach (var b in Behaviours().ToArray()) b.OnStateEnter(this, info, 0);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-			new AnimatorStateInfo(state ?? "", state == null ? 0f : Time.time - enteredAt);
+			new AnimatorStateInfo(state ?? "");
 	}
 
 	public struct AnimatorStateInfo
 	{
 		readonly string stateName;
-		internal AnimatorStateInfo(string name, float time) { stateName = name; normalizedTime = time; }
+		internal AnimatorStateInfo(string name) { stateName = name; }
 		public int shortNameHash => Animator.StringToHash(stateName);
-		public int fullPathHash => Animator.StringToHash("Base Layer." + stateName);
 		public int tagHash => Animator.StringToHash(stateName);
-		public float normalizedTime { get; }
-		public float length => 1f;
-		public bool loop => false;
-		public bool IsName(string name) => name == stateName || name == "Base Layer." + stateName;
-		public bool IsTag(string tag) => tag == stateName;
 	}
 
 	public abstract class StateMachineBehaviour : ScriptableObject
 	{
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 }

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
 	public static class Application
 	{
@@ -15,12 +14,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
-		public static bool isMobilePlatform => true;
 		public static bool genuineCheckAvailable => true;
 		public static bool genuine => false;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version => "1.0.0";
-		public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
 		/// <summary>The host may take the device off the network.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -60,8 +56,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeSinceLevelLoad => time;
 		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
 		internal static void Advance(float dt)
@@ -100,21 +94,15 @@ namespace UnityEngine
 		}
 		public static void Log(object message) => Write("", message);
 		public static void Log(object message, Object context) => Write("", message);
-		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
 		public static void LogError(object message, Object context) => Write("Error: ", message);
-		public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
 		public static void LogException(Exception e)
 		{
 			Lines.Add("Exception: " + e);
 			if (Echo) Console.WriteLine("Exception: " + e);
 		}
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -140,18 +128,10 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches => touchList.ToArray();
 		public static int touchCount => touchList.Count;
-		public static Touch GetTouch(int index) => touchList[index];
-		public static string inputString => "";
 
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKey(KeyCode key) => down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool GetMouseButtonDown(int button) => false;
-		public static bool GetMouseButton(int button) => false;
-		public static bool GetMouseButtonUp(int button) => false;
 
 		/// <summary>Host: the key is down during the next frame.</summary>
 		internal static void Press(KeyCode key) => down.Add(key);
@@ -160,7 +140,7 @@ namespace UnityEngine
 		public static void ClearTouches() => touchList.Clear();
 
 		internal static void EndFrame() => down.Clear();
-		internal static void Reset() { down.Clear(); touchList.Clear(); mousePosition = default; }
+		internal static void Reset() { down.Clear(); touchList.Clear(); }
 	}
 
 	public enum KeyCode

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy);
-		public bool isStatic { get; set; }
 		internal bool IsAsset => trans.root.gameObject.assetRoot;
 		internal bool InScene => !destroyed && !IsAsset && Host.Contains(trans.root.gameObject);
 
@@ -114,19 +113,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			foreach (var c in components) if (!c.destroyed && c is T t) list.Add(t);
-			return list.ToArray();
-		}
-		public Component[] GetComponents(Type type) => components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -163,14 +149,6 @@ namespace UnityEngine
 			}
 			return default;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (var t = trans; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
-
-		public bool CompareTag(string t) => tag == t;
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -197,18 +175,6 @@ namespace UnityEngine
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (var go in Host.AllObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (var go in Host.AllObjects()) if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 

@@ -15,8 +15,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get => objName; set => objName = value; }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => instanceId;
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
 		public override int GetHashCode() => instanceId;
@@ -34,22 +32,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var o = (T)Clone(original, null, false);
-			TransformOf(o).position = position;
-			return o;
-		}
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			var o = (T)Clone(original, parent, false);
-			TransformOf(o).position = position;
-			return o;
-		}
 		public static Object Instantiate(Object original) => Clone(original, null, false);
 		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
-
-		static Transform TransformOf(Object o) => o is GameObject g ? g.transform : ((Component)o).transform;
 
 		static Object Clone(Object original, Transform parent, bool worldPositionStays)
 		{
@@ -198,7 +182,4 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
 }

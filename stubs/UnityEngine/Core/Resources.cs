@@ -16,11 +16,6 @@ namespace UnityEngine
 		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
 	}
 
-	public class ResourceRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
-	}
-
 	public static class Resources
 	{
 		static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
@@ -68,9 +63,6 @@ namespace UnityEngine
 				if ((kv.Key == path || kv.Key.StartsWith(path + "/")) && kv.Value is T t) all.Add(t);
 			return all.ToArray();
 		}
-		public static ResourceRequest LoadAsync(string path) => new ResourceRequest { asset = Load(path) };
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
-		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { asset = Load(path, type) };
 
 		public static void UnloadAsset(Object assetToUnload)
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root => parentT == null ? this : parentT.root;
@@ -26,16 +25,10 @@ namespace UnityEngine
 			set => localPosition = parentT == null ? value : Divide(value - parentT.position, parentT.lossyScale);
 		}
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-		public Quaternion rotation { get => localRotation; set => localRotation = value; }
-		public Vector3 eulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
 		static Vector3 Divide(Vector3 v, Vector3 s) =>
 			new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 
-		public void Translate(Vector3 translation) => localPosition += translation;
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-		public void Rotate(Vector3 eulers) => localRotation = Quaternion.Euler(localRotation.eulerAngles + eulers);
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -64,7 +57,6 @@ namespace UnityEngine
 		{
 			localPosition = src.localPosition;
 			localScale = src.localScale;
-			localRotation = src.localRotation;
 			if (this is RectTransform r && src is RectTransform s) r.CopyRect(s);
 		}
 
@@ -82,32 +74,16 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public Transform FindChild(string n) => Find(n);
 
 		public void DetachChildren()
 		{
 			foreach (var c in children.ToArray()) c.SetParent(null);
-		}
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t.parentT) if (t == p) return true;
-			return false;
 		}
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -119,42 +95,13 @@ namespace UnityEngine
 			get => new Vector2(localPosition.x, localPosition.y);
 			set => localPosition = new Vector3(value.x, value.y, localPosition.z);
 		}
-		public Vector3 anchoredPosition3D
-		{
-			get => localPosition;
-			set => localPosition = value;
-		}
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-		public Vector2 offsetMin
-		{
-			get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-			set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
 			var s = sizeDelta;
 			if (axis == Axis.Horizontal) s.x = size; else s.y = size;
 			sizeDelta = s;
-		}
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			var r = rect;
-			var p = position;
-			var s = lossyScale;
-			corners[0] = p + new Vector3(r.xMin * s.x, r.yMin * s.y, 0);
-			corners[1] = p + new Vector3(r.xMin * s.x, r.yMax * s.y, 0);
-			corners[2] = p + new Vector3(r.xMax * s.x, r.yMax * s.y, 0);
-			corners[3] = p + new Vector3(r.xMax * s.x, r.yMin * s.y, 0);
 		}
 
 		internal void CopyRect(RectTransform s)
