@@ -124,7 +124,7 @@ public class AnimationNumber
 		float diff = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
 		this.Current = this.Begin + diff;
 
-		// The sign of the step picks which side of End the value is clamped on.
+		// The sign of the offset from Begin picks which side of End the value is clamped on.
 		if (diff < 0)
 		{
 			if (this.Current <= this.End)

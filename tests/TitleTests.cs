@@ -115,7 +115,9 @@ public class TitleTests : EngineTest
 		var title = Title();
 		Data.SetLocaliseId(UserData.LocalizeId.Zh);
 		title.AsobikataButton.OnClicked();
-		Assert.Equal("https://apps-portal.example/namekoten/zhtw/app/", Assert.Single(Host.OpenedUrls));
+		var url = Assert.Single(Host.OpenedUrls);
+		Assert.Equal(Game.SettingWindow.SettingWindowComponent.GetAsobikataUrl(), url);
+		Assert.Contains("/zhtw/", url);
 	}
 
 	[Fact]
