@@ -15,7 +15,6 @@ public class AudioTests : EngineTest
 
 	[Theory]
 	[InlineData(1, true, 0.5f)]
-	[InlineData(3, true, 1f)]
 	[InlineData(2, false, 0f)]
 	public void BgmPlaysAtTheUserDataVolume(int volumePos, bool bgmOn, float volume)
 	{

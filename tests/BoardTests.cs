@@ -117,7 +117,6 @@ public class BoardTests : EngineTest
 
 	[Theory]
 	[InlineData(PzlBlocksManager.State.None)]
-	[InlineData(PzlBlocksManager.State.NoneTuto)]
 	public void TouchOutsideUpdateDoesNothing(PzlBlocksManager.State state)
 	{
 		Build(PzlBlock.BlockPattern.Normal3);

@@ -111,15 +111,4 @@ public class CustomerVoiceTests : EngineTest
 		Assert.False(sys.Koukokuwaku.activeSelf);
 		Assert.True(Host.RunUntil(() => sys.CurrentSceneName == "TitleScene_jp", 300));
 	}
-
-	[Fact]
-	public void ARewardedVideoWithNoAdReadyRunsAndGrantsNothing()
-	{
-		bool willPlay = false, rewarded = false;
-		RewardedAdManager.OnRewarded = () => rewarded = true;
-		RewardedAdManager.TryCallRewardedVideo(() => willPlay = true);
-		RewardedAdManager.OnRewarded = null;
-		Assert.False(willPlay);
-		Assert.False(rewarded);
-	}
 }

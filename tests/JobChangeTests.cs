@@ -177,4 +177,26 @@ public class JobChangeTests : EngineTest
 		}
 		Assert.Empty(Host.Exceptions);
 	}
+
+	[Fact]
+	public void TheBackKeyInTheFirstDetailOpenedReturnsToTheList()
+	{
+		Data.SetTutoState(UserData.TutoState.None);
+		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<TitleScene>() != null, 200));	// the title has taken the back key
+		Host.Frame();
+		var list = sys.CommonLoadLocalize("GameScene/TenshokuListScene", false).GetComponent<TenshokuListScene>();
+		Host.RunFrames(3);
+		list.ShokugyouListRoot.TargetForShokugyouList.GetChild(0).GetComponent<ShokugyouCellComponent>().OnPointerClick(null);
+		Host.RunFrames(3);
+		var shousai = Object.FindObjectOfType<TenshokuListShousaiScene>();
+		Host.AnimatorRules["close"] = "Closing";
+		Host.PressKey(KeyCode.Escape);
+		Host.RunFrames(3);
+		shousai.ChooseManager.Target.HeaderAnime.EnterState("Closed");	// the header's closing ends
+		Host.Frame();
+		Assert.True(shousai == null);
+		Assert.False(list.BlockerForList.activeSelf);
+		Assert.True(list != null);
+		Assert.Empty(Host.Exceptions);
+	}
 }

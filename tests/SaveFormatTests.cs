@@ -7,7 +7,7 @@ public class SaveFormatTests : EngineTest
 	{
 		var bs = new ByteStorage();
 		bs.Store(42);
-		bs.Store("ナメコ");
+		bs.Store("テスト");
 		bs.Store(1234567890123L);
 		bs.Store(new[] { true, false, true });
 		var ms = new MemoryStream();
@@ -21,7 +21,7 @@ public class SaveFormatTests : EngineTest
 		var bs = new ByteStorage();
 		bs.Read(new MemoryStream(Saved()));
 		Assert.Equal(42, bs.LoadInt());
-		Assert.Equal("ナメコ", bs.LoadString());
+		Assert.Equal("テスト", bs.LoadString());
 		Assert.Equal(1234567890123L, bs.LoadLong());
 		Assert.Equal(new[] { true, false, true }, bs.LoadBoolArray(3));
 	}

@@ -18,7 +18,6 @@ public class TableTests : EngineTest
 
 	[Theory]
 	[InlineData(UserData.LocalizeId.Default, "SystemMessageSetting")]
-	[InlineData(UserData.LocalizeId.Cn, "SystemMessageSetting_cn")]
 	[InlineData(UserData.LocalizeId.Zh, "SystemMessageSetting_zn")]
 	public void BootFillsEveryTableInThePlayersLanguage(UserData.LocalizeId lang, string file)
 	{

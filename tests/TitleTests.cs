@@ -83,14 +83,22 @@ public class TitleTests : EngineTest
 	}
 
 	[Fact]
-	public void BackKeyAsksToQuitAlsoAfterTheLanguageWindowIsClosed()
+	public void BackKeyAsksToQuitAlsoAfterTheLanguageWindowIsClosedAndTheQuitSaves()
 	{
 		var title = Title();
+		Data.AddDorayaki(9);
+		int dorayaki = Data.GetDorayakiNum();
 		title.LangButton.OnClicked();
 		title.LangSettingUI.YameruButton.OnClicked();
 		Host.PressKey(KeyCode.Escape);
 		Assert.Equal(Text(98), Answer(true));
+		Assert.True(Host.Quit);
 		Assert.Empty(Host.Exceptions);
+
+		Host.Reset();	// the next start reads what the quit saved
+		SystemSceneBuilder.Device(DataFolder);
+		SystemSceneBuilder.RegisterPrefabs();
+		Assert.Equal(dorayaki, GameDataInstance.TryLoad().CurrentData.GetDorayakiNum());
 	}
 
 	[Fact]

@@ -11,7 +11,6 @@ namespace UnityEngine
 		List<StateMachineBehaviour> templates = new List<StateMachineBehaviour>();
 		[NonSerialized] List<StateMachineBehaviour> instances;
 		[NonSerialized] public readonly List<string> Triggers = new List<string>();
-		[NonSerialized] readonly HashSet<int> pending = new HashSet<int>();
 		[NonSerialized] string state;
 
 		public string CurrentState => state;
@@ -55,14 +54,9 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			Triggers.Add(name);
-			pending.Add(StringToHash(name));
 			if (Host.AnimatorRules.TryGetValue(name, out var next)) Host.QueueState(this, next);
 		}
-		public void SetTrigger(int id) { Triggers.Add(id.ToString()); pending.Add(id); }
-		public void ResetTrigger(string name) => pending.Remove(StringToHash(name));
-		public void ResetTrigger(int id) => pending.Remove(id);
-		/// <summary>Host: whether the trigger is set and not yet consumed or reset.</summary>
-		public bool IsTriggerSet(string name) => pending.Contains(StringToHash(name));
+		public void ResetTrigger(string name) { }
 
 		public void Update(float deltaTime) { }
 		public int GetLayerIndex(string layerName) => 0;
@@ -72,11 +66,10 @@ namespace UnityEngine
 		{
 			var old = GetCurrentAnimatorStateInfo(0);
 			if (state != null)
-				foreach (var b in Behaviours().ToArray()) b.OnStateExit(this, old, 0);
+				foreach (var b in Behaviours().ToArray()) Host.Guard(() => b.OnStateExit(this, old, 0));
 			state = name;
-			pending.Clear();
 			var info = GetCurrentAnimatorStateInfo(0);
-			foreach (var b in Behaviours().ToArray()) b.OnStateEnter(this, info, 0);
+			foreach (var b in Behaviours().ToArray()) Host.Guard(() => b.OnStateEnter(this, info, 0));
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>

@@ -13,7 +13,6 @@ namespace UnityEngine
 		static string dataPath;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
 		public static bool genuineCheckAvailable => true;
 		public static bool genuine => false;
 		public static int targetFrameRate { get; set; } = -1;
@@ -41,6 +40,7 @@ namespace UnityEngine
 		{
 			Host.Quit = true;
 			Debug.Log("Application.Quit");
+			Host.SendQuit();
 		}
 		public static void OpenURL(string url) => Host.OpenedUrls.Add(url);
 
@@ -81,8 +81,6 @@ namespace UnityEngine
 		public static bool isDebugBuild => true;
 		/// <summary>Everything logged, for the host to read.</summary>
 		public static readonly List<string> Lines = new List<string>();
-		/// <summary>Whether logs also go to the console.</summary>
-		public static bool Echo = false;
 
 		static void Write(string kind, object message)
 		{
@@ -90,7 +88,6 @@ namespace UnityEngine
 			var line = kind + (message?.ToString() ?? "Null");
 			if (Lines.Count > 5000) Lines.RemoveRange(0, 1000);
 			Lines.Add(line);
-			if (Echo) Console.WriteLine(line);
 		}
 		public static void Log(object message) => Write("", message);
 		public static void Log(object message, Object context) => Write("", message);
@@ -98,11 +95,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
 		public static void LogError(object message, Object context) => Write("Error: ", message);
-		public static void LogException(Exception e)
-		{
-			Lines.Add("Exception: " + e);
-			if (Echo) Console.WriteLine("Exception: " + e);
-		}
+		public static void LogException(Exception e) => Lines.Add("Exception: " + e);
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -121,23 +114,19 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly List<Touch> touchList = new List<Touch>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Gyroscope gyro { get; } = new Gyroscope();
-		public static Touch[] touches => touchList.ToArray();
-		public static int touchCount => touchList.Count;
+		public static Touch[] touches => new Touch[0];
+		public static int touchCount => 0;
 
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
 		/// <summary>Host: the key is down during the next frame.</summary>
 		internal static void Press(KeyCode key) => down.Add(key);
-		/// <summary>Host: a touch held during the following frames (until ClearTouches).</summary>
-		public static void AddTouch(Touch touch) => touchList.Add(touch);
-		public static void ClearTouches() => touchList.Clear();
 
 		internal static void EndFrame() => down.Clear();
-		internal static void Reset() { down.Clear(); touchList.Clear(); }
+		internal static void Reset() => down.Clear();
 	}
 
 	public enum KeyCode

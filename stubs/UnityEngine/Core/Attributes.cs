@@ -44,21 +44,12 @@ namespace AOT
 
 namespace UnityEngine.Assertions
 {
-	public static class Assert
-	{
-		public static void IsNotNull(object value) { if (value == null || value is Object o && !o) throw new AssertionException("Value was null"); }
-		public static void IsNotNull(object value, string message) { if (value == null || value is Object o && !o) throw new AssertionException(message); }
-		public static void IsTrue(bool condition) { if (!condition) throw new AssertionException("Value was false"); }
-		public static void IsTrue(bool condition, string message) { if (!condition) throw new AssertionException(message); }
-	}
-	public class AssertionException : System.Exception { public AssertionException(string message) : base(message) { } }
+	// The scripts import the namespace and call none of its members.
+	public static class Assert { }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene { public string name { get; set; } }
-	public static class SceneManager
-	{
-		public static Scene GetActiveScene() => new Scene { name = "SystemScene" };
-	}
+	// The scripts import the namespace and call none of its members.
+	public static class SceneManager { }
 }

@@ -92,8 +92,20 @@ namespace UnityEngine
 		}
 
 		static bool Serialized(FieldInfo f) =>
-			!f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized &&
-			(f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.IsDefined(typeof(SerializeReference), true));
+			!f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsDefined(typeof(SerializeReference), true) ||
+			(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && SerializedType(f.FieldType));
+
+		// The types the engine's serializer writes: primitives, strings, enums, engine objects and
+		// structs, [Serializable] classes and structs, and one-dimensional arrays and lists of these;
+		// not delegates or other library types.
+		static bool SerializedType(Type t)
+		{
+			if (t.IsArray) return t.GetArrayRank() == 1 && SerializedType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializedType(t.GetGenericArguments()[0]);
+			if (typeof(Delegate).IsAssignableFrom(t)) return false;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(Object).Assembly) return true;
+			return t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false);
+		}
 
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{

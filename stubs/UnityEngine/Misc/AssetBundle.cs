@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public T LoadAsset<T>(string name) where T : Object => null;
 
-		public bool Unloaded { get; private set; }
-		public void Unload(bool unloadAllLoadedObjects) { Unloaded = true; }
+		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
 		bool started;
 		bool paused;
 		float startTime;
-		float pausedAt;
 
 		public bool isPlaying
 		{
@@ -64,14 +63,6 @@ namespace UnityEngine
 		{
 			if (!isPlaying) return;
 			paused = true;
-			pausedAt = Time.time;
-		}
-
-		public void UnPause()
-		{
-			if (!paused) return;
-			paused = false;
-			startTime += Time.time - pausedAt;
 		}
 	}
 }

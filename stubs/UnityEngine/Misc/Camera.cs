@@ -26,9 +26,7 @@ namespace UnityEngine
 		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
 		public float aspect => pixelHeight == 0 ? 0f : (float)pixelWidth / pixelHeight;
 
-		/// <summary>Host record: how many times Render was called.</summary>
-		public int RenderCount;
-		public void Render() { RenderCount++; }
+		public void Render() { }
 
 		readonly Dictionary<CameraEvent, List<CommandBuffer>> buffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
 		public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer)
@@ -40,8 +38,6 @@ namespace UnityEngine
 		{
 			if (buffers.TryGetValue(evt, out var list)) list.Remove(buffer);
 		}
-		public CommandBuffer[] GetCommandBuffers(CameraEvent evt) =>
-			buffers.TryGetValue(evt, out var list) ? list.ToArray() : new CommandBuffer[0];
 
 		// Screen pixels (0,0 bottom left) to world; z of the input is the distance in front of the camera.
 		public Vector3 ScreenToWorldPoint(Vector3 position)
