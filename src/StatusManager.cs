@@ -281,6 +281,7 @@ public class StatusManager : LocalMono
 		// お店ランクアップコスト
 		RankSetting lankSd = sysScene.RankSettingListProp[(int)AppHelper.GetUserData().GetJob()].GetData(lank);
 		long needCost = lankSd.CostToNext;
+		RankUpCost.SetNumber(needCost);
 
 
 		// 商品の各強化ボタンの用 現在値 ＋ １商品の必要NP数

@@ -945,9 +945,12 @@ public class UserData : AppSerializable
 		return kyoukaPoint;
 	}
 
+	/// <summary>
+	/// 最大ランクでは次のランクが無いので貯めない（ゲージが満ちずランクアップしない）
+	/// </summary>
 	public void AddKyoukaPoint(int n)
 	{
-		kyoukaPoint += n;
+		kyoukaPoint += (rank < DefineValues.Status.RankMax) ? n : 0;
 	}
 
 	public void SubKyoukaPoint(int n)

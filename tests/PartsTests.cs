@@ -92,11 +92,6 @@ public class PartsTests : EngineTest
 			foreach (var d in new[] { st.Rank, st.RankUpCost, st.Np, st.BeforeHoushuuRate, st.BeforeSeisansuuRate })
 				d.DigitImgArray = Proto.Many<Image>(d, "Digit", d == st.Rank ? 3 : 10);
 		});
-		// the first job's ranks carried on to 50 (the sample data stops earlier)
-		var table = sys.RankSettingListProp[0].Data;
-		var top = table[table.Count - 1];
-		for (int r = top.Rank + 1; r <= 50; r++)
-			table.Add(new RankSetting { Rank = r, BlockShutugenDataList = top.BlockShutugenDataList, RewardRate = top.RewardRate, SeisanRate = top.SeisanRate, CostToNext = top.CostToNext });
 		Data.SetTutorialFlagForSave(UserData.TutorialFlagForSave.FinishedAll);
 		Data.RankUp(48);
 

@@ -121,6 +121,7 @@ public class UpgradeTests : EngineTest
 		Assert.Equal(2, Data.GetMaxRank());
 		Assert.Equal(0, Data.GetKyoukaPoint());
 		Assert.Equal(1000, (int)Data.Np);
+		Assert.Equal(sys.RankSettingListProp[0].GetData(2).CostToNext, (long)st.RankUpCost.GetNumber());	// the NP the next rank needs
 		var saved = new ByteStorage();
 		using (var fs = File.OpenRead(Path.Combine(FileIO.GamePersistentDataPath, "savedata"))) saved.Read(fs);
 		var savedData = new UserData();
@@ -137,6 +138,23 @@ public class UpgradeTests : EngineTest
 		// the product whose upgrade ranked the shop up can be upgraded again at the new rank
 		st.GradeUpPurple();
 		Assert.Equal(3, Data.GetShouhinLevel(PzlBlock.BlockColor.Purple));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AtTheTopRankTheGaugeNoLongerFillsAndTheRankCostIsNotTaken()
+	{
+		Puzzle();
+		Data.SetTutorialFlagForSave(UserData.TutorialFlagForSave.FinishedAll);
+		Data.AddKyoukaPoint(80);
+		Data.RankUp(DefineValues.Status.RankMax - 1);
+		int cost = Data.GetshouhinSetting(PzlBlock.BlockColor.Red).CostToNext;
+		Data.AddNp(cost + 1000000);
+
+		pzl.STManager.GradeUpRed();
+		Assert.Equal(DefineValues.Status.RankMax, Data.Rank);
+		Assert.Equal(80, Data.GetKyoukaPoint());
+		Assert.Equal(1000000, (int)Data.Np);
 		Assert.Empty(Host.Exceptions);
 	}
 
