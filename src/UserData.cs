@@ -405,7 +405,9 @@ public class UserData : AppSerializable
 		{
 			rirekiCount[i] = BigInteger.Parse(source.LoadString());
 		}
-		playSecondsSum = BitConverter.Int64BitsToDouble(source.LoadLong());
+		// 前のセッションの秒数（PlayJikan、総プレイ時間にまだ足していない分）をここで一度だけ足す
+		playSecondsSum = BitConverter.Int64BitsToDouble(source.LoadLong()) + (double)rirekiCount[(int)RirekiId.PlayJikan];
+		rirekiCount[(int)RirekiId.PlayJikan] = 0;
 
 		mokuhyoLv = source.LoadInt();
 		kariirezandaka = BigInteger.Parse(source.LoadString());
@@ -1383,9 +1385,13 @@ public class UserData : AppSerializable
 		rirekiCount[(int)id] += n;
 	}
 
+	/// <summary>
+	/// 今のセッションの秒数を足す。PlayJikanはまだ足していない秒数なので0に戻す
+	/// </summary>
 	public void AddPlaySecondsSum(float seconds)
 	{
 		playSecondsSum += seconds;
+		rirekiCount[(int)RirekiId.PlayJikan] = 0;
 	}
 
 	/// <summary>

@@ -36,6 +36,21 @@ public class SaveDataTests : EngineTest
 	}
 
 	[Fact]
+	public void EverySessionsPlayTimeReachesTheTotalOnce()
+	{
+		Boot();
+		Host.RunFrames(5, 1f);	// five seconds of play, the résumé not opened
+		Host.Pause(true);	// to the background: the game saves
+		Assert.Equal("0:00:05", Restart().CurrentData.GetPlaySecondsSumString());
+
+		var sys = Boot();
+		Host.RunFrames(2, 1f);
+		sys.AddPlaySecondsSum();	// the résumé adds this session's seconds, then the game saves at once
+		Host.Pause(true);
+		Assert.Equal("0:00:07", Restart().CurrentData.GetPlaySecondsSumString());
+	}
+
+	[Fact]
 	public void ACorruptSaveFallsBackToThePreviousOneThenToANewPlayer()
 	{
 		Boot();
