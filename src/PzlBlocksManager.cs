@@ -309,8 +309,17 @@ public class PzlBlocksManager : LocalMono
 		foreach (KeyValuePair<PzlBlock.BlockPattern, int> kv in combo)
 		{
 			long num = CalcDamage(block.Color, lv, rate, kv.Value, isDanger ? SetsujitsusaRate : 0m);
+			// 多めに生産：発動中は資格レベルのParam倍を上乗せする
+			num += (long)(num * getActiveSkillParam(UserData.SkillId.Oomeniseisan));
+			// これだけ生産：発動中は消した通常ブロックを注文の商品として数える
+			PzlBlock.BlockPattern ptn = userData.GetActiveSkillFlagList(UserData.SkillId.Koredakeseisan) ? PzlScene.GOManager.OrderPattern : kv.Key;
+			// なんでも換金：発動中は注文でない商品が1個につき資格レベルのParam NPになる
+			if (ptn != PzlScene.GOManager.OrderPattern)
+			{
+				userData.AddNp((long)(num * getActiveSkillParam(UserData.SkillId.Nandemokankin)));
+			}
 			UnityEngine.Debug.Log("消したブロック " + kv.Key + " x" + kv.Value + " → " + num);
-			PzlScene.OnEraseBlocks(kv.Key, num);
+			PzlScene.OnEraseBlocks(ptn, num);
 		}
 
 		PzlBlock.BlockPattern sp = PzlBlock.BlockPattern.None;
@@ -353,6 +362,22 @@ public class PzlBlocksManager : LocalMono
 			setPatternWithAnime(block, sp);
 			createdSpecial = block;
 		}
+	}
+
+	/// <summary>
+	/// The Param of a skill's qualification at its level (clamped to 1..the last level, as the
+	/// skill text reads it), or 0 while the skill is not active.
+	/// </summary>
+	private decimal getActiveSkillParam(UserData.SkillId id)
+	{
+		UserData userData = AppHelper.GetUserData();
+		if (!userData.GetActiveSkillFlagList(id))
+		{
+			return 0m;
+		}
+		int shikaku = (int)UserData.ShikakuId.YobikomiJouzuShi + (int)id;
+		List<ShikakuParamData> param = SysScene.ShikakuSettingListProp.GetData(shikaku).ParamData;
+		return param[Mathf.Clamp(userData.GetShikakuLevel(shikaku), 1, param.Count) - 1].GetParam(1);
 	}
 
 	private void collectGroup(PzlBlock b, PzlBlock.BlockColor color, List<PzlBlock> group)

@@ -141,4 +141,34 @@ public class BoardTests : EngineTest
 		Assert.True(board.GetIsCanErase());
 		Assert.Equal(0, Products);
 	}
+
+	/// <summary>
+	/// The three blocks at (2..4,6) erased while a production skill is active (Lv1: Param 1), then
+	/// the three Normal3 that fall there erased after it ends: 多めに生産 doubles the ordered
+	/// products, これだけ生産 counts an unordered pattern toward the order, なんでも換金 pays 1 NP
+	/// a product of an unordered pattern.
+	/// </summary>
+	[Theory]
+	[InlineData(UserData.SkillId.Oomeniseisan, true, 6, 0)]
+	[InlineData(UserData.SkillId.Koredakeseisan, false, 3, 0)]
+	[InlineData(UserData.SkillId.Nandemokankin, false, 0, 3)]
+	public void AProductionSkillChangesWhatAnEraseGivesWhileItIsActive(UserData.SkillId skill, bool ordered, long products, long np)
+	{
+		Build(ordered ? PzlBlock.BlockPattern.Normal1 : PzlBlock.BlockPattern.Normal5);
+		var data = AppHelper.GetUserData();
+		data.RecoverSkillStock(skill);
+		data.UseSkill(skill);
+		Touch(At(3, 6));
+		Settle();
+		Assert.Equal(products, Products);
+		Assert.Equal(np, (long)data.Np);
+
+		Assert.True(Host.RunUntil(() => !data.GetActiveSkillFlagList(skill), 60, 1f));
+		if (ordered) pzl.GOManager.OrderPattern = PzlBlock.BlockPattern.Normal3;
+		Touch(At(3, 6));
+		Settle();
+		Assert.Equal(products + (ordered ? 3 : 0), Products);
+		Assert.Equal(np, (long)data.Np);
+		Assert.Empty(Host.Exceptions);
+	}
 }
