@@ -73,6 +73,9 @@ public class DebugDisplay : MonoBehaviour
 	// 表示
 	public void AddDisplayCounter(string tag)
 	{
+		// タグごとに呼ばれた回数を数える
+		this.displaySceneCounterList.TryGetValue(tag, out int count);
+		this.displaySceneCounterList[tag] = count + 1;
 	}
 
 	// 表示
@@ -212,6 +215,33 @@ public class DebugDisplay : MonoBehaviour
 
 	void OnGUI()
 	{
+		if (!this.isDebugDisplay)
+		{
+			return;
+		}
+		GUI.skin = this.skin;
+		GUILayout.BeginArea(this.client);
+		// 0ページは表示リスト、1ページはログ
+		this.page = GUILayout.Toolbar(this.page, new string[] { "Display", "Log" });
+		if (this.page == 0)
+		{
+			drawList(this.displayCommonStringList);
+			drawList(this.displaySceneStringList);
+			drawList(this.displaySceneCounterList);
+		}
+		else if (log != null)
+		{
+			GUILayout.Label(log.ToString());
+		}
+		GUILayout.EndArea();
+	}
+
+	private void drawList<T>(Dictionary<string, T> list)
+	{
+		foreach (KeyValuePair<string, T> pair in list)
+		{
+			GUILayout.Label(pair.Key + " : " + pair.Value);
+		}
 	}
 
 	private long monoMax;

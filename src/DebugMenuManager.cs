@@ -135,6 +135,17 @@ public class DebugMenuManager : LocalMono
 
 	public void OpenDebugMenu()
 	{
+		this.Panel.SetActive(true);
+		this.PzlScene.OnMenuOpened();
+		// 閉じるまではバックキーでも閉じる（閉じるとパズルシーンに戻す）
+		SystemScene.OnPressedBackKey = this.CloseDebugMenu;
+		LocalExt.GameObjectHelper.StartMoveAnimationX(
+			this.Right,
+			this,
+			this.rightGoal - this.defaultRightX,
+			new AnimationNumber(this.defaultRightX, this.rightGoal, this.inFrame),
+			() => { },
+			LocalExt.GameObjectHelper.MotionType.EaseOut);
 	}
 
 	public void CloseDebugMenu()

@@ -691,7 +691,9 @@ public class PzlBlocksManager : LocalMono
 
 	private PzlBlock.BlockPattern getRandomPattern()
 	{
-		return (PzlBlock.BlockPattern)RandomUtil.GetMTRandomInt(DefineValues.PzlBlock.NormalBlockPatternNum);
+		// デバッグの「ブロック3種」がONなら通常ブロックの最初の3種だけ配る
+		bool kindCut = DebugFlgChecker.IsDebugMode && PzlScene.DbgManager.DebugBlockKindCutFlg;
+		return (PzlBlock.BlockPattern)RandomUtil.GetMTRandomInt(kindCut ? 3 : DefineValues.PzlBlock.NormalBlockPatternNum);
 	}
 
 	/// <summary>

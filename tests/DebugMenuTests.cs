@@ -24,17 +24,52 @@ public class DebugMenuTests : EngineTest
 		return menu;
 	}
 
+	/// <summary>The debug button opens the menu (the game paused), its entries write the user data, the back key closes it and goes back to the puzzle's.</summary>
 	[Fact]
-	public void AddingNpAndSettingTheRankWriteTheUserData()
+	public void TheMenuOpensItsEntriesWorkAndTheBackKeyClosesIt()
 	{
 		var menu = Menu();
+		menu.OpenDebugMenu();
+		Assert.True(menu.Panel.activeSelf);
+		Assert.True(SystemScene.GetIsPause(SystemScene.PauseFlgId.Game));
 		menu.AddNP();
 		Assert.Equal(9999999999, Data.Np);
 		menu.RankInput.text = DefineValues.Status.RankMax.ToString();
 		menu.SetRank();
 		Assert.Equal(DefineValues.Status.RankMax, Data.Rank);
 		Assert.Equal(DefineValues.Status.RankMax, Data.GetMaxRank());
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => !menu.Panel.activeSelf, 60));
+		Assert.False(SystemScene.GetIsPause(SystemScene.PauseFlgId.Game));
+		Host.PressKey(KeyCode.Escape);
+		Host.Frame();
+		Assert.True(SystemScene.GetIsPause(SystemScene.PauseFlgId.Game));	// the puzzle's back key asks to leave the day
+		Assert.False(menu.Panel.activeSelf);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheThreeKindsSwitchMakesTheBoardDealThreeNormalPatterns()
+	{
+		var menu = Menu();
+		menu.DebugBlockKindCut();
+		var board = menu.PzlScene.PBManager;
+		for (int y = 0; y < 7; y++) board.Seriagari();	// every cell dealt anew, a cardboard a row
+		Assert.All(board.Blocks.Cast<PzlBlock>(), b => Assert.True(b.Pattern <= PzlBlock.BlockPattern.Normal3 || b.Pattern == PzlBlock.BlockPattern.CardBoard, b.Pattern.ToString()));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheOverlayDrawsItsStringsAndCounters()
+	{
+		var disp = Boot().DbgDisp;
+		disp.AddDisplayCommonString("tag", "text");
+		disp.AddDisplayCounter("touch");
+		disp.AddDisplayCounter("touch");
+		disp.SendMessage("OnGUI");	// the engine's GUI pass
+		Assert.Contains("tag : text", GUI.Drawn);
+		Assert.Contains("touch : 2", GUI.Drawn);
 	}
 
 	[Theory]
