@@ -67,7 +67,7 @@ public class DebugMenuTests : EngineTest
 		disp.AddDisplayCommonString("tag", "text");
 		disp.AddDisplayCounter("touch");
 		disp.AddDisplayCounter("touch");
-		disp.SendMessage("OnGUI");	// the engine's GUI pass
+		Host.Frame();
 		Assert.Contains("tag : text", GUI.Drawn);
 		Assert.Contains("touch : 2", GUI.Drawn);
 	}

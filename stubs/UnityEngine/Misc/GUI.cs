@@ -1,6 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout; engine not present): draws nothing.
-// What an OnGUI call draws is recorded as text in GUI.Drawn (a label's text, a toolbar's captions);
-// nothing is ever clicked, so a toolbar keeps its selection.
+// What the last frame's OnGUI calls drew is recorded as text in GUI.Drawn (a label's text, a
+// toolbar's captions); nothing is ever clicked, so a toolbar keeps its selection.
 using System.Collections.Generic;
 
 namespace UnityEngine
