@@ -311,10 +311,11 @@ public class PzlBlocksManager : LocalMono
 			long num = CalcDamage(block.Color, lv, rate, kv.Value, isDanger ? SetsujitsusaRate : 0m);
 			// 多めに生産：発動中は資格レベルのParam倍を上乗せする
 			num += (long)(num * getActiveSkillParam(UserData.SkillId.Oomeniseisan));
-			// これだけ生産：発動中は消した通常ブロックを注文の商品として数える
-			PzlBlock.BlockPattern ptn = userData.GetActiveSkillFlagList(UserData.SkillId.Koredakeseisan) ? PzlScene.GOManager.OrderPattern : kv.Key;
+			// これだけ生産：発動中は消した通常ブロックを注文の商品として数える（注文がある間）
+			PzlBlock.BlockPattern order = PzlScene.GOManager.OrderPattern;
+			PzlBlock.BlockPattern ptn = userData.GetActiveSkillFlagList(UserData.SkillId.Koredakeseisan) && order != PzlBlock.BlockPattern.None ? order : kv.Key;
 			// なんでも換金：発動中は注文でない商品が1個につき資格レベルのParam NPになる
-			if (ptn != PzlScene.GOManager.OrderPattern)
+			if (ptn != order)
 			{
 				userData.AddNp((long)(num * getActiveSkillParam(UserData.SkillId.Nandemokankin)));
 			}
