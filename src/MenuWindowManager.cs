@@ -149,4 +149,54 @@ public class MenuWindowManager : LocalMono
 			PzlScene.SysScene.ChangeScene("PuzzleScene");
 		});
 	}
+
+	/// <summary>
+	/// 転職ボタン：メニューを下げて転職準備画面を開く（閉じるとMenuWindowInで戻る）
+	/// </summary>
+	public void OnTouchedTenshokuButton()
+	{
+		openScene("GameScene/TenshokuJunbiScene");
+	}
+
+	/// <summary>
+	/// 資格ボタン：最初の転職までは押せない
+	/// </summary>
+	public void OnTouchedShikakuButton()
+	{
+		if (!AppHelper.GetUserData().GetIsUnlocked(UserData.UnlockFunctionId.Shikaku))
+		{
+			SystemScene.Aamc.PlaySE(33);
+			return;
+		}
+		openScene("GameScene/ShikakuScene");
+	}
+
+	/// <summary>
+	/// 図鑑ボタン：バーを下げてメニューを隠し図鑑を開く（閉じるとメニューとバーが戻る）
+	/// </summary>
+	public void OnTouchedZukanButton()
+	{
+		SystemScene.Aamc.PlaySE(31);
+		SetButtonsEnable(false);
+		PzlScene.SysScene.CommonBar.OutAnime(() =>
+		{
+			Down.gameObject.SetActive(false);
+			PzlScene.SysScene.CommonLoadLocalize("GameScene/ZukanScene", false);
+		});
+	}
+
+	/// <summary>
+	/// 下げている間だけボタンを止める（閉じる側のMenuWindowInはボタンに触れない）
+	/// </summary>
+	void openScene(string path)
+	{
+		SystemScene.Aamc.PlaySE(31);
+		SetButtonsEnable(false);
+		MenuWindowOut(() =>
+		{
+			SetButtonsEnable(true);
+			PzlScene.SysScene.CommonLoadLocalize(path, false);
+			PzlScene.SysScene.SetBlur(true);
+		});
+	}
 }

@@ -597,6 +597,37 @@ public class PauseMenuManager : LocalMono {
     }
 
     /// <summary>
+    /// 購入ボタン
+    /// </summary>
+    public void OnTouchedKounyuuButton()
+    {
+        Debug.Log("購入ボタンが押された");
+        SystemScene.Aamc.PlaySE(31);
+
+        //  多重起動抑止用
+        if (closingFlg)
+        {
+            return;
+        }
+
+        SysScene.CommonLoadLocalize("GameScene/PurchaseScene", false);
+
+        // The shop runs this once its bar is out: the pause menu gets its bar, close handler,
+        // back key and buttons back.
+        System.Action prevOnTojiru = SysScene.CommonBar.OnTojiru;
+        SysScene.CommonBar.OnTojiru = () =>
+        {
+            SysScene.CommonBar.OnTojiru = prevOnTojiru;
+            SystemScene.OnPressedBackKey = SysScene.CommonBar.OnTojiru;
+            SetButtonEnabled(true);
+            SysScene.CommonBar.InAnime(CommonBarManager.TitleId.Menu, () =>
+            {
+            }, true);
+        };
+        SetButtonEnabled(false);
+    }
+
+    /// <summary>
     /// 背景ボカシなどで対応できない状況のために、ボタン単位で操作不可にするメソッド
     /// </summary>
     public void SetButtonEnabledAndRaycast(bool b, string targetName)

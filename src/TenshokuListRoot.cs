@@ -150,7 +150,14 @@ public class TenshokuListRoot : MonoBehaviour
         sysScene = AppHelper.GetUserData().SysScene;
         this.CleanupList();
 
-        chooseJob(); ////転職候補者
+        if (AppHelper.GetUserData().GetIsTutoState(TutoState.Tenshoku))
+        {
+            chooseJobTuto();
+        }
+        else
+        {
+            chooseJob(); ////転職候補者
+        }
         
         UserData userData = AppHelper.GetUserData();
         List<ShokugyouCellComponent> myJobls = new List<ShokugyouCellComponent>();

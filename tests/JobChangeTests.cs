@@ -51,21 +51,21 @@ public class JobChangeTests : EngineTest
 		choose.Target = root;
 		choose.ListShousaiScene = shousai;
 
-		pzl = Proto.Scene<PuzzleScene>("PuzzleScene_jp(Clone)");
-		pzl.enabled = false;
-		pzl.JobSpriteList = Proto.Many<Sprite>(pzl, "job", 25);
-		pzl.SysScene = sys;
-		pzl.gameObject.SetActive(true);
-	}
-
-	/// <summary>The preparation screen as the menu opens it.</summary>
-	static TenshokuJunbiScene Junbi()
-	{
-		var junbi = Proto.Scene<TenshokuJunbiScene>("TenshokuJunbiScene");
+		var junbi = Proto.Prefab<TenshokuJunbiScene>("GameScene/TenshokuJunbiScene_jp");
 		junbi.ButtonList = Proto.Many<Image>(junbi, "button", 2);
 		junbi.ChooseManager.Scene = junbi;
 		junbi.ChooseManager.Target.AllAnime = new[] { junbi.Anim };
-		junbi.gameObject.SetActive(true);
+
+		pzl = Night(sys);
+		pzl.JobSpriteList = Proto.Many<Sprite>(pzl, "job", 25);
+	}
+
+	/// <summary>The preparation screen as the night menu opens it.</summary>
+	TenshokuJunbiScene Junbi()
+	{
+		pzl.MWManager.OnTouchedTenshokuButton();
+		var junbi = Opened<TenshokuJunbiScene>();
+		junbi.Anim.EnterState("InitializeAndWaitOpening");	// the controller's entry state
 		Host.RunFrames(2);
 		junbi.ChooseManager.Target.UICallbackEntry_ButtonDown();
 		junbi.ChooseManager.Target.UICallbackEntry_ButtonUp();
@@ -101,6 +101,9 @@ public class JobChangeTests : EngineTest
 		Answer(w);
 		Assert.True(junbi.ButtonList.All(b => b.enabled));
 		Assert.Null(Object.FindObjectOfType<TenshokuListScene>());
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => junbi == null && pzl.MWManager.Down.gameObject.activeSelf, 30));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -145,6 +148,17 @@ public class JobChangeTests : EngineTest
 		Assert.True(Host.RunUntil(() => Object.FindObjectOfType<SystemTextWindowComponent>() != null, 600));
 		Assert.Equal(Message(45).Replace("(1)", reward.ToString()), Dialog().Description.text);
 		Assert.True(list == null);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheTutorialsJobChangeOffersPanYaAlone()
+	{
+		Data.SetTutoState(UserData.TutoState.Tenshoku);
+		var list = sys.CommonLoadLocalize("GameScene/TenshokuListScene", false).GetComponent<TenshokuListScene>();	// as the opening loads it
+		Host.Frame();
+		Assert.Equal(new[] { UserData.JobId.PanYa }, list.ShokugyouListRoot.SelectedJobIdList);
+		Assert.Equal(1, list.ShokugyouListRoot.TargetForShokugyouList.childCount);
 		Assert.Empty(Host.Exceptions);
 	}
 

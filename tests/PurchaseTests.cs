@@ -30,14 +30,16 @@ public class PurchaseTests : EngineTest
 		return ud;
 	}
 
-	/// <summary>The shop as its prefab holds it (list cells, detail rows and buttons, the buy button), opened.</summary>
+	PauseMenuManager pause;
+
+	/// <summary>The shop as its prefab holds it (list cells, detail rows and buttons, the buy button), opened from the pause menu.</summary>
 	PurchaseSceneRoot OpenShop(Action beforeOpen = null)
 	{
 		var sys = Boot();
 		Ud.SetLocaliseId(UserData.LocalizeId.Jp);
 		foreach (var t in new[] { typeof(ShouhinListComponent), typeof(ShousaiListComponent), typeof(KakinItemManager), typeof(ItemEntryComponent) }) Proto.Parts.Add(t);
 		foreach (var s in Proto.Many<Sprite>(sys, "resource_003_3_", 84)) Host.RegisterPrefab("Images/resource_003_3/" + s.name, s);
-		var scene = Proto.Scene<PurchaseScene>("PurchaseScene");
+		var scene = Proto.Prefab<PurchaseScene>("GameScene/PurchaseScene_jp");
 		var root = scene.Target = Proto.Child<PurchaseSceneRoot>(scene, "Root");
 		root.ShouhinList.PrefabGroupWaku = Proto.Prefab<WakuComponent>("Shop/Waku").gameObject;
 		root.ShouhinList.PrefabItem1 = Proto.Prefab<Item1Component>("Shop/Item1").gameObject;
@@ -47,8 +49,10 @@ public class PurchaseTests : EngineTest
 		root.KounyuuIAPButton.gameObject.AddComponent<Button>();
 		root.WakuTitleConsume = "おすすめ";
 		root.WakuTitleJousetsu = "常設";
+		pause = Night(sys).PMManager;
 		beforeOpen?.Invoke();
-		scene.gameObject.SetActive(true);
+		pause.OnTouchedKounyuuButton();
+		root = Opened<PurchaseSceneRoot>();
 		Host.RunFrames(3);
 		return root;
 	}
@@ -68,7 +72,6 @@ public class PurchaseTests : EngineTest
 	public void ShopListsTheCatalogueAndBuyingFailsWithoutChange()
 	{
 		var root = OpenShop();
-		Host.Pace = true;
 		Assert.True(Host.RunUntil(() => root.PositionForUpDownBar.childCount == 2, 30));	// the common bars, copied over the shop
 		Assert.Equal(new[] { "おすすめ", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
 		var pair = Cells<Item2Component>(root).Single();
@@ -176,15 +179,21 @@ public class PurchaseTests : EngineTest
 	}
 
 	[Fact]
-	public void BackKeyClosesTheShopAndGivesTheKeyBack()
+	public void BackKeyClosesTheShopAndGivesThePauseMenuBackItsBarButtonsAndKey()
 	{
-		int before = 0;
-		var root = OpenShop(() => SystemScene.OnPressedBackKey = () => before++);
+		int closed = 0;
+		var root = OpenShop(() => SystemScene.OnPressedBackKey = Ud.SysScene.CommonBar.OnTojiru = () => closed++);	// the pause menu's close
 		var scene = root.GetComponentInParent<PurchaseScene>();
+		Assert.False(pause.Down.gameObject.activeSelf);
 		Host.PressKey(KeyCode.Escape);
-		Host.RunFrames(3);
-		Assert.True(scene == null);
+		Assert.True(Host.RunUntil(() => scene == null && pause.Down.gameObject.activeSelf, 30));
+		Assert.True(pause.ButtonList.All(b => b.GetComponent<Button>().interactable));
+		var bar = Ud.SysScene.CommonBar;
+		Assert.Same(bar.TitleSpriteList[(int)CommonBarManager.TitleId.Menu], bar.Title.sprite);
+		Assert.True(bar.TojiruButton.gameObject.activeSelf);
 		SystemScene.OnPressedBackKey();
-		Assert.Equal(1, before);
+		bar.OnTojiru();
+		Assert.Equal(2, closed);
+		Assert.Empty(Host.Exceptions);
 	}
 }

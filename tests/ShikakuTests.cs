@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Game.HanyouScene;
 using Game.ShikakuScene;
@@ -23,35 +22,13 @@ public class ShikakuTests : EngineTest
 		ud.SetTipsChecked(UserData.TipsId.FirstShikaku, true);
 	}
 
-	/// <summary>The puzzle scene the screen returns to: its menu window and status panel (the day itself does not run).</summary>
-	void Menu()
-	{
-		pzl = Proto.Scene<PuzzleScene>("PuzzleScene_jp(Clone)");
-		pzl.enabled = false;
-		var mw = pzl.MWManager = Proto.Child<MenuWindowManager>(pzl, "MenuWindow");
-		mw.PzlScene = pzl;
-		mw.LockImageList = Proto.Many<Image>(mw, "lock", 5);
-		mw.UresujiMarkList = Proto.Many<GameObject>(mw, "uresuji", 5);
-		mw.Blinkers = Proto.Many<Game.Parts.BlinkButton.BlinkerAnimeController>(mw, "blinker", Enum.GetValues(typeof(StatusManager.BlinkerId)).Length);
-		foreach (var b in mw.Blinkers) Proto.Fill(b, 1);
-		var st = pzl.STManager = Proto.Child<StatusManager>(pzl, "Status");
-		st.PzlScene = pzl;
-		st.Rank.DigitImgArray = Proto.Many<Image>(st.Rank, "digit", 3);
-		st.ShouhinGradeUpCostText = Proto.Many<Text>(st, "cost", 5);
-		st.ShouhinKihonKosuuText = Proto.Many<Text>(st, "kihon", 5);
-		st.NextSeisansuuText = Proto.Many<Text>(st, "next", 5);
-		pzl.SysScene = sys;
-		pzl.PBManager = Proto.Child<PzlBlocksManager>(pzl, "Board");
-		pzl.PBManager.enabled = false;
-		pzl.gameObject.SetActive(true);
-	}
-
-	/// <summary>The qualification screen as its scene held it, with the prefabs it and the get screen load.</summary>
+	/// <summary>The qualification screen as the night menu opens it, with the prefabs it and the get screen load.</summary>
 	ShikakuScene Open()
 	{
-		Menu();
+		pzl = Night(sys);
+		ud.SetUnlockedShikaku();
 		Proto.Parts.Add(typeof(ShikakuWindow));
-		var s = Proto.Scene<ShikakuScene>("ShikakuScene");
+		var s = Proto.Prefab<ShikakuScene>("GameScene/ShikakuScene_jp");
 		s.ButtonList = Proto.Many<Image>(s, "button", 1);
 		s.RaycastTargetList = Proto.Many<Image>(s, "raycast", 1);
 		var w = s.RightWindow;
@@ -75,7 +52,8 @@ public class ShikakuTests : EngineTest
 		eff.ShoukyuuPrefab = Proto.Prefab<Script_SpriteStudio_Root>("Test/ShoukyuuAnime").gameObject;
 		get.EffectPrefab = eff.gameObject;
 
-		s.gameObject.SetActive(true);
+		pzl.MWManager.OnTouchedShikakuButton();
+		s = Opened<ShikakuScene>();
 		s.Aitsu.EnterState("InitializeAndWaitOpening"); // the controller's entry state
 		Host.RunFrames(3);
 		return s;
@@ -130,6 +108,21 @@ public class ShikakuTests : EngineTest
 		Assert.Equal(cost - 1, ud.GetDorayakiNum());
 		Assert.Null(Object.FindObjectOfType<ShikakuGetAndShoukyuuScene>());
 		Assert.True(screen.ButtonList[0].enabled);
+
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => screen == null && pzl.MWManager.Down.gameObject.activeSelf, 30));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void BeforeTheFirstJobChangeTheQualificationsButtonRefuses()
+	{
+		pzl = Night(sys);
+		int refused = SE(33);
+		pzl.MWManager.OnTouchedShikakuButton();
+		Host.RunFrames(15);
+		Assert.Equal(refused + 1, SE(33));
+		Assert.True(pzl.MWManager.Down.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -25,26 +25,8 @@ public class ZukanTests : EngineTest
 		Assert.True(Host.RunUntil(() => !sys.FadeMng.Fading, 200));
 		// The close button sits in the lower bar, which the encyclopedia duplicates.
 		sys.CommonBar.TojiruButton.transform.SetParent(sys.CommonBar.Down, false);
-		pz = Puzzle();
-	}
-
-	/// <summary>The puzzle scene's menus only (its Start, which begins a shop day, stays off).</summary>
-	PuzzleScene Puzzle()
-	{
-		var p = Proto.Scene<PuzzleScene>("PuzzleScene_jp(Clone)");
-		p.enabled = false;
-		p.SysScene = sys;
-		p.kareRestTurn = 5;
-		p.GOManager = Proto.Child<GuestOrderManager>(p, "GOManager");
-		p.MWManager = Proto.Child<MenuWindowManager>(p, "MWManager");
-		p.PMManager = Proto.Child<PauseMenuManager>(p, "PMManager");
-		p.GOManager.enabled = p.MWManager.enabled = p.PMManager.enabled = false;
-		p.MWManager.ButtonList = new[] { Proto.Child<ImgButton>(p.MWManager, "button") };
-		p.PMManager.ButtonList = new[] { Proto.Child<ImgButton>(p.PMManager, "button") };
-		p.PMManager.SysScene = sys;
-		p.PMManager.PzlScene = p;
-		p.gameObject.SetActive(true);
-		return p;
+		pz = Night(sys);
+		pz.kareRestTurn = 5;
 	}
 
 	static void Sheet(string path, string name)
@@ -67,7 +49,7 @@ public class ZukanTests : EngineTest
 		}
 		var cell = Proto.Prefab<ShokugyouCellComponent>("Prefabs/ShokugyouCell");
 		cell.RankStars = Proto.Many<Image>(cell, "star", 2);
-		var z = Proto.Scene<ZukanScene>("ZukanScene");
+		var z = Proto.Prefab<ZukanScene>("GameScene/ZukanScene_jp");
 		z.ShokugyouListRoot.ShokugyouCellPrefab = cell.gameObject;
 		var root = z.ShokugyouRoot = Proto.Child<ShokugyouRootComponent>(z, "ShokugyouRoot");
 		root.Scene = z;
@@ -78,7 +60,8 @@ public class ZukanTests : EngineTest
 		root.gameObject.SetActive(false);
 		root.ShousaiRoot.gameObject.SetActive(false);
 		z.BlockerForList.SetActive(false);
-		z.gameObject.SetActive(true);
+		pz.MWManager.OnTouchedZukanButton();
+		z = Opened<ZukanScene>();
 		Host.RunFrames(60);
 		return z;
 	}
@@ -88,8 +71,6 @@ public class ZukanTests : EngineTest
 	static void Tap(ShokugyouCellComponent cell) { cell.OnPointerClick(null); Host.RunFrames(2); }
 	static void Tap(ZukanBlinkButtonComponent b) { b.EventDown(); b.EventUp(); Host.RunFrames(3); }
 	static void Tap(ShokugyouPieceComponent p) { p.EventDown(); p.EventUp(); Host.RunFrames(3); }
-
-	static int SE(int id) => GameObject.Find("AudioSE" + id).GetComponent<AudioSource>().PlayedClips.Count;
 
 	static void Back() { Host.PressKey(KeyCode.Escape); Host.RunFrames(3); }
 
@@ -143,16 +124,12 @@ public class ZukanTests : EngineTest
 		Assert.Empty(Host.Exceptions);
 	}
 
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void TheBackKeyClosesPieceThenJobThenTheEncyclopedia(bool overThePuzzle)
+	[Fact]
+	public void TheBackKeyClosesPieceThenJobThenTheEncyclopedia()
 	{
-		Host.Pace = true;
 		pz.OnEraseBlocks(PzlBlock.BlockPattern.Normal1, 1);
-		pz.MWManager.SetButtonsEnable(false);
-		if (!overThePuzzle) { Object.Destroy(pz.gameObject); Host.Frame(); }
 		var z = Zukan();
+		Assert.False(pz.MWManager.Down.gameObject.activeSelf);
 		Tap(Cells(z)[0]);
 		var root = z.ShokugyouRoot;
 		Tap(root.PuzzlePanel.Pieces[0]);
@@ -163,11 +140,8 @@ public class ZukanTests : EngineTest
 		Back();
 		Host.RunFrames(20);
 		Assert.True(z == null);
-		if (overThePuzzle)
-		{
-			Assert.True(pz.MWManager.ButtonList.All(b => b.GetComponent<Button>().interactable));
-			Assert.True(pz.MWManager.Down.gameObject.activeSelf);
-		}
+		Assert.True(pz.MWManager.ButtonList.All(b => b.GetComponent<Button>().interactable));
+		Assert.True(pz.MWManager.Down.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 

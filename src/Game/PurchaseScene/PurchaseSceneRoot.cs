@@ -174,7 +174,8 @@ namespace Game.PurchaseScene
 			var sysScene = GameObject.Find("SystemScene")?.GetComponent<SystemScene>();
 			if (sysScene != null)
 			{
-				sysScene.CommonBar.OutAnime(() => { });
+				// バーが下がりきったら開いた側（ポーズメニュー）の閉じる処理で戻す
+				sysScene.CommonBar.OutAnime(sysScene.CommonBar.OnTojiru);
 			}
 
 			var scene = this.GetComponentInParent<global::PurchaseScene>();
