@@ -48,6 +48,7 @@ public class PurchaseTests : EngineTest
 		root.ShousaiList.KIManager.CurrentItemShikakuIdList = new System.Collections.Generic.List<int>();
 		root.KounyuuIAPButton.gameObject.AddComponent<Button>();
 		root.WakuTitleConsume = "おすすめ";
+		root.WakuTitleDaily = "本日限定";
 		root.WakuTitleJousetsu = "常設";
 		pause = Night(sys).PMManager;
 		beforeOpen?.Invoke();
@@ -73,10 +74,13 @@ public class PurchaseTests : EngineTest
 	{
 		var root = OpenShop();
 		Assert.True(Host.RunUntil(() => root.PositionForUpDownBar.childCount == 2, 30));	// the common bars, copied over the shop
-		Assert.Equal(new[] { "おすすめ", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
+		Assert.Equal(new[] { "おすすめ", "本日限定", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
+		Assert.InRange(TimeSpan.Parse(Cells<WakuComponent>(root)[1].Nokorijikan.text), TimeSpan.Zero, TimeSpan.FromDays(1));
 		var pair = Cells<Item2Component>(root).Single();
-		Assert.Equal(new[] { "おためしセット", "120", "収入アップ" }, new[] { pair.LeftItem.Title.text, pair.LeftItem.Price.text, pair.RightItem.Title.text });
-		Assert.Equal("まとめセット", Cells<Item1Component>(root).Single().Content.Title.text);
+		Assert.Equal(new[] { "おためしセット", "120", "収入アップ", "240" }, new[] { pair.LeftItem.Title.text, pair.LeftItem.Price.text, pair.RightItem.Title.text, pair.RightItem.Price.text });
+		// Today's offer (one a weekday, Sunday first), then the always-on item; the store has no prices, so the table's show.
+		var today = new[] { "日", "月", "火", "水", "木", "金", "土" }[(int)DateTime.Now.DayOfWeek] + "曜セット 200";
+		Assert.Equal(new[] { today, "まとめセット 360" }, Cells<Item1Component>(root).Select(c => c.Content.Title.text + " " + c.Content.Price.text));
 
 		// The bundle raises qualification 2 twice; at its maximum both rows show "最大LV" and pay dorayaki.
 		Ud.SetShikakuLevel(1, DefineValues.Status.ShikakuLevelMax);
@@ -153,7 +157,7 @@ public class PurchaseTests : EngineTest
 		Assert.Equal(dora + cost, saved.GetDorayakiNum());
 		Assert.True(saved.GetIsKakinItemUsedFlag(Bundle));
 		// A bought always-on item leaves the list.
-		Assert.Empty(Cells<Item1Component>(root));
+		Assert.DoesNotContain(Cells<Item1Component>(root), c => c.Content.Title.text == "まとめセット");
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -194,6 +198,19 @@ public class PurchaseTests : EngineTest
 		SystemScene.OnPressedBackKey();
 		bar.OnTojiru();
 		Assert.Equal(2, closed);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheDailyHeaderRunningOutRebuildsTheList()
+	{
+		var root = OpenShop();
+		var header = Cells<WakuComponent>(root)[1];
+		var offer = Cells<Item1Component>(root)[0];
+		header.SetExtraLong(ShouhinExtraData.TimeLimitTick, DateTime.Now.Ticks, 0);	// the clock reaches the limit
+		Host.RunFrames(2);
+		Assert.True(header == null && offer == null);
+		Assert.Equal(new[] { "おすすめ", "本日限定", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
 		Assert.Empty(Host.Exceptions);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (not available): the store controller handed to a listener. No payment
-// can be taken here: every purchase fails with PurchasingUnavailable.
+// can be taken here: every purchase fails with PurchasingUnavailable. It knows no prices: a
+// product's price string is null, as a store's without a price for it.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -16,7 +17,7 @@ namespace UnityEngine.Purchasing
 			List<Product> list = new List<Product>();
 			foreach (ProductDefinition definition in definitions)
 			{
-				list.Add(new Product(definition, new ProductMetadata(string.Empty)));
+				list.Add(new Product(definition, new ProductMetadata(null)));
 			}
 			products = new ProductCollection(list.ToArray());
 		}

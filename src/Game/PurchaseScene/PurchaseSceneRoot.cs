@@ -48,6 +48,7 @@ namespace Game.PurchaseScene
 			this.ShousaiList.PurchaseScnRoot = this;
 			this.ShousaiList.OnYameruButtonClicked = this.closeShousai;
 			this.ShouhinList.OnShouhinCellClicked = this.openShousai;
+			this.ShouhinList.OnLimitedItemExpired = id => this.applyShouhinList();
 			this.applyShouhinList();
 		}
 
@@ -101,7 +102,7 @@ namespace Game.PurchaseScene
 		}
 
 		/// <summary>
-		/// ストアの値段。ストアにつながっていなければマスターの値段
+		/// ストアの値段。ストアにつながっていないか値段がなければマスターの値段
 		/// </summary>
 		private static string priceOf(KakinItemUserState e)
 		{
