@@ -30,14 +30,16 @@ public class PurchaseTests : EngineTest
 		return ud;
 	}
 
-	/// <summary>The shop as its prefab holds it (list cells, detail rows and buttons, the buy button), opened.</summary>
+	PauseMenuManager pause;
+
+	/// <summary>The shop as its prefab holds it (list cells, detail rows and buttons, the buy button), opened from the pause menu.</summary>
 	PurchaseSceneRoot OpenShop(Action beforeOpen = null)
 	{
 		var sys = Boot();
 		Ud.SetLocaliseId(UserData.LocalizeId.Jp);
 		foreach (var t in new[] { typeof(ShouhinListComponent), typeof(ShousaiListComponent), typeof(KakinItemManager), typeof(ItemEntryComponent) }) Proto.Parts.Add(t);
 		foreach (var s in Proto.Many<Sprite>(sys, "resource_003_3_", 84)) Host.RegisterPrefab("Images/resource_003_3/" + s.name, s);
-		var scene = Proto.Scene<PurchaseScene>("PurchaseScene");
+		var scene = Proto.Prefab<PurchaseScene>("GameScene/PurchaseScene_jp");
 		var root = scene.Target = Proto.Child<PurchaseSceneRoot>(scene, "Root");
 		root.ShouhinList.PrefabGroupWaku = Proto.Prefab<WakuComponent>("Shop/Waku").gameObject;
 		root.ShouhinList.PrefabItem1 = Proto.Prefab<Item1Component>("Shop/Item1").gameObject;
@@ -46,9 +48,12 @@ public class PurchaseTests : EngineTest
 		root.ShousaiList.KIManager.CurrentItemShikakuIdList = new System.Collections.Generic.List<int>();
 		root.KounyuuIAPButton.gameObject.AddComponent<Button>();
 		root.WakuTitleConsume = "おすすめ";
+		root.WakuTitleDaily = "本日限定";
 		root.WakuTitleJousetsu = "常設";
+		pause = Night(sys).PMManager;
 		beforeOpen?.Invoke();
-		scene.gameObject.SetActive(true);
+		pause.OnTouchedKounyuuButton();
+		root = Opened<PurchaseSceneRoot>();
 		Host.RunFrames(3);
 		return root;
 	}
@@ -68,12 +73,14 @@ public class PurchaseTests : EngineTest
 	public void ShopListsTheCatalogueAndBuyingFailsWithoutChange()
 	{
 		var root = OpenShop();
-		Host.Pace = true;
 		Assert.True(Host.RunUntil(() => root.PositionForUpDownBar.childCount == 2, 30));	// the common bars, copied over the shop
-		Assert.Equal(new[] { "おすすめ", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
+		Assert.Equal(new[] { "おすすめ", "本日限定", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
+		Assert.InRange(TimeSpan.Parse(Cells<WakuComponent>(root)[1].Nokorijikan.text), TimeSpan.Zero, TimeSpan.FromDays(1));
 		var pair = Cells<Item2Component>(root).Single();
-		Assert.Equal(new[] { "おためしセット", "120", "収入アップ" }, new[] { pair.LeftItem.Title.text, pair.LeftItem.Price.text, pair.RightItem.Title.text });
-		Assert.Equal("まとめセット", Cells<Item1Component>(root).Single().Content.Title.text);
+		Assert.Equal(new[] { "おためしセット", "120", "収入アップ", "240" }, new[] { pair.LeftItem.Title.text, pair.LeftItem.Price.text, pair.RightItem.Title.text, pair.RightItem.Price.text });
+		// Today's offer (one a weekday, Sunday first), then the always-on item; the store has no prices, so the table's show.
+		var today = new[] { "日", "月", "火", "水", "木", "金", "土" }[(int)DateTime.Now.DayOfWeek] + "曜セット 200";
+		Assert.Equal(new[] { today, "まとめセット 360" }, Cells<Item1Component>(root).Select(c => c.Content.Title.text + " " + c.Content.Price.text));
 
 		// The bundle raises qualification 2 twice; at its maximum both rows show "最大LV" and pay dorayaki.
 		Ud.SetShikakuLevel(1, DefineValues.Status.ShikakuLevelMax);
@@ -150,7 +157,7 @@ public class PurchaseTests : EngineTest
 		Assert.Equal(dora + cost, saved.GetDorayakiNum());
 		Assert.True(saved.GetIsKakinItemUsedFlag(Bundle));
 		// A bought always-on item leaves the list.
-		Assert.Empty(Cells<Item1Component>(root));
+		Assert.DoesNotContain(Cells<Item1Component>(root), c => c.Content.Title.text == "まとめセット");
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -176,15 +183,34 @@ public class PurchaseTests : EngineTest
 	}
 
 	[Fact]
-	public void BackKeyClosesTheShopAndGivesTheKeyBack()
+	public void BackKeyClosesTheShopAndGivesThePauseMenuBackItsBarButtonsAndKey()
 	{
-		int before = 0;
-		var root = OpenShop(() => SystemScene.OnPressedBackKey = () => before++);
+		int closed = 0;
+		var root = OpenShop(() => SystemScene.OnPressedBackKey = Ud.SysScene.CommonBar.OnTojiru = () => closed++);	// the pause menu's close
 		var scene = root.GetComponentInParent<PurchaseScene>();
+		Assert.False(pause.Down.gameObject.activeSelf);
 		Host.PressKey(KeyCode.Escape);
-		Host.RunFrames(3);
-		Assert.True(scene == null);
+		Assert.True(Host.RunUntil(() => scene == null && pause.Down.gameObject.activeSelf, 30));
+		Assert.True(pause.ButtonList.All(b => b.GetComponent<Button>().interactable));
+		var bar = Ud.SysScene.CommonBar;
+		Assert.Same(bar.TitleSpriteList[(int)CommonBarManager.TitleId.Menu], bar.Title.sprite);
+		Assert.True(bar.TojiruButton.gameObject.activeSelf);
 		SystemScene.OnPressedBackKey();
-		Assert.Equal(1, before);
+		bar.OnTojiru();
+		Assert.Equal(2, closed);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheDailyHeaderRunningOutRebuildsTheList()
+	{
+		var root = OpenShop();
+		var header = Cells<WakuComponent>(root)[1];
+		var offer = Cells<Item1Component>(root)[0];
+		header.SetExtraLong(ShouhinExtraData.TimeLimitTick, DateTime.Now.Ticks, 0);	// the clock reaches the limit
+		Host.RunFrames(2);
+		Assert.True(header == null && offer == null);
+		Assert.Equal(new[] { "おすすめ", "本日限定", "常設" }, Cells<WakuComponent>(root).Select(w => w.Title.text));
+		Assert.Empty(Host.Exceptions);
 	}
 }
