@@ -79,8 +79,6 @@ public class UpgradeTests : EngineTest
 		return list;
 	}
 
-	static int Played(int se) => GameObject.Find("AudioSE" + se).GetComponent<AudioSource>().PlayedClips.Count;
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -98,7 +96,7 @@ public class UpgradeTests : EngineTest
 		Assert.Equal(enough ? 2 : 1, Data.GetShouhinLevel(PzlBlock.BlockColor.Red));
 		Assert.Equal(enough ? 20 : 0, Data.GetKyoukaPoint());
 		Assert.Equal(enough ? cost : 0, (int)Data.GetRirekiCount(UserData.RirekiId.ShouhinKyoukaNiTsukattaNpSougaku));
-		Assert.Equal(!enough, Played(33) > 0);	// the refusal sound
+		Assert.Equal(!enough, SE(33) > 0);	// the refusal sound
 		Assert.Equal(Data.GetshouhinSetting(PzlBlock.BlockColor.Red).CostToNext + "NP", pzl.STManager.ShouhinGradeUpCostText[0].text);
 		Assert.Empty(Host.Exceptions);
 	}
