@@ -391,8 +391,7 @@ public class PauseMenuManager : LocalMono {
     /// <summary>ポーズメニューを閉じる</summary>
     public void ClosePauseMenu()
     {
-        // Down's close animation uses a positive delta from downGoal minus yMove, which lands it
-        // back at defaultDownY.
+        // Down's close animation moves by -yMove, from downGoal back to defaultDownY.
         float yMove = downGoal - defaultDownY;
 
 
@@ -408,7 +407,7 @@ public class PauseMenuManager : LocalMono {
             PzlScene.OnMenuClosed();
         }, GameObjectHelper.MotionType.EaseIn);
 
-        Down.StartMoveAnimationY(this, yMove, new AnimationNumber(downGoal, downGoal - yMove, inFrame), () =>
+        Down.StartMoveAnimationY(this, -yMove, new AnimationNumber(downGoal, downGoal - yMove, inFrame), () =>
         {
             Down.gameObject.SetActive(false);
         }, GameObjectHelper.MotionType.EaseOut);

@@ -478,7 +478,7 @@ public class PuzzleScene : LocalMono
             // the children in the hierarchy does not matter. A name without that number makes
             // int.Parse throw.
             string key = parents[i].name.Replace("SeriagariMemori", string.Empty);
-            seriagariMemori[i] = parents[int.Parse(key) - 1];
+            seriagariMemori[int.Parse(key) - 1] = parents[i];
         }
 
 
