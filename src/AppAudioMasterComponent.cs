@@ -191,16 +191,16 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	public void PlaySe00()
 	{
-		PlaySE(0);
+		PlaySE(1);
 	}
 	public void PlaySe01()
 	{
-		PlaySE(1);
+		PlaySE(2);
 	}
 	
 	public void PlayBgm00()
 	{
-		PlayBGM(0);
+		PlayBGM(1);
 	}
 	public void StopBgm00()
 	{
@@ -219,7 +219,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	public void PlayJingle00()
 	{
-		PlayJNG(0);
+		PlayJNG(1);
 	}
 
 	//ジングル再生中はBGM音量が下がる処理をする.
@@ -559,6 +559,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	public void SetVolBgm(UserData userData,float vol)
 	{
+		if (currentBgm < 1) { return; }
 		SetVolBgm(userData, currentBgm - 1, vol);
 	}
 	public void SetVolBgm(UserData userData,int i,float vol)
@@ -602,7 +603,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 			yield return null;
 		}
 
-		if (currentBgm < 0) { yield break; }
+		if (currentBgm < 0) { this.bgmVolRate = 1.0f; yield break; }
 		if (currentBgm > as_bgms.Count) { yield break; }
 
 		//ジングル終了後1秒待ってから音量を元に戻す

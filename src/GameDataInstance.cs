@@ -238,7 +238,7 @@ public class GameDataInstance : MonoBehaviour
 
 				ms.Close();
 
-				return ms.GetBuffer();
+				return ms.ToArray();
 			}
 		}
 	}

@@ -69,7 +69,7 @@ public class RewardedAdManager : MonoBehaviour
 				//ここでデリゲートで予約しておいたものを叩いて、「予約のめり張りある動画が見られましたよ。」ってやる
 				if (IsRewarded == true)
 				{
-					OnRewarded();
+					if (OnRewarded != null) OnRewarded();
 					IsRewarded = false;
 				}
 				//全広告共通処理
@@ -107,7 +107,7 @@ public class RewardedAdManager : MonoBehaviour
 				//エディタだったら気の利いた代替処理をする
 
 				//テスト用に、動画が見られたとする
-				OnRewarded();
+				if (OnRewarded != null) OnRewarded();
 
 
 				//テスト用に動画が閉じたことにする

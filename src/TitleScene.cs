@@ -127,7 +127,7 @@ public class TitleScene : MonoBehaviour
         // データファイルを見る
         FileInfo f = new FileInfo(cloudDataTmpFullPath);
 
-        FileStream fileStream = f.Open(FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+        using FileStream fileStream = f.Open(FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
 
         ByteStorage bs = new ByteStorage();
         bs.Read(fileStream);

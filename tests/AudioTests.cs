@@ -33,8 +33,10 @@ public class AudioTests : EngineTest
 		Assert.Equal(0.25f, Source("AudioSE22").volume);
 	}
 
-	[Fact]
-	public void JingleDucksTheBgmThenItComesBack()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void JingleDucksTheBgmThenItComesBack(bool bgmStoppedMeanwhile)
 	{
 		var audio = Audio();
 		var ud = AppHelper.GetUserData();
@@ -47,10 +49,23 @@ public class AudioTests : EngineTest
 		var bgm = Source("AudioBGM40");
 		Assert.True(Source("AudioJNG1").isPlaying);
 		Assert.Equal(0.5f, bgm.volume);
+		if (bgmStoppedMeanwhile) audio.StopBgmAll();
 		Assert.True(Host.RunUntil(() => !Source("AudioJNG1").isPlaying, 100));
-		Assert.Equal(0.5f, bgm.volume);
+		if (bgmStoppedMeanwhile) audio.PlayBGM(40);
+		else Assert.Equal(0.5f, bgm.volume);
 		Assert.True(Host.RunUntil(() => bgm.volume == 1f, 60));
 		Assert.True(bgm.isPlaying);
+	}
+
+	[Fact]
+	public void SetVolBgmSetsThePlayingBgmAndLeavesNoneAlone()
+	{
+		var audio = Audio();
+		var ud = AppHelper.GetUserData();
+		audio.SetVolBgm(ud, 0.3f);
+		audio.PlayBGM(5);
+		audio.SetVolBgm(ud, 0.3f);
+		Assert.Equal(0.3f, Source("AudioBGM5").volume);
 	}
 
 	[Theory]

@@ -70,6 +70,19 @@ public class PurchaseTests : EngineTest
 	}
 
 	[Fact]
+	public void RewardedAdClosingAfterItsRewardWithNoRewardHandlerStillCloses()
+	{
+		var ads = new GameObject("RewardedAdManager").AddComponent<RewardedAdManager>();
+		int closed = 0;
+		RewardedAdManager.OnRewarded = null;
+		RewardedAdManager.OnClosed = () => closed++;
+		ads.RewardedVideoAdCallback("onRewarded");
+		ads.RewardedVideoAdCallback("onRewardedVideoAdClosed");
+		Assert.Equal(1, closed);
+		Assert.False(RewardedAdManager.IsRewarded);
+	}
+
+	[Fact]
 	public void ShopListsTheCatalogueAndBuyingFailsWithoutChange()
 	{
 		var root = OpenShop();
