@@ -46,7 +46,7 @@ public class TenshokuJunbiScene : LocalMono
 
 		string localizeStr = AppHelper.GetUserData().GetLocalizeString();
 		// The scene name depends on the locale suffix. PzlScene may be null here, which is why the
-		// sprite lookup uses ?.
+		// sprite lookup and the close handler use ?.
 		PzlScene = GameObject.Find("PuzzleScene" + localizeStr + "(Clone)")?.GetComponent<PuzzleScene>();
 
 		ChooseManager.Open();
@@ -99,7 +99,7 @@ public class TenshokuJunbiScene : LocalMono
 				ChooseManager.Close();
 
 				// メニューウィンドウを開く
-				PzlScene.MWManager.MenuWindowIn();
+				PzlScene?.MWManager.MenuWindowIn();
 				SysScene.SetBlur(false);
 			};
 

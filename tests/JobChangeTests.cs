@@ -108,6 +108,21 @@ public class JobChangeTests : EngineTest
 	}
 
 	[Fact]
+	public void WithNoPuzzleSceneFoundTheBackKeyStillClosesTheScreenAndClearsTheBlur()
+	{
+		Object.Destroy(pzl.gameObject);
+		Host.Frame();
+		sys.SetBlur(true);
+		var junbi = sys.CommonLoadLocalize("GameScene/TenshokuJunbiScene", false).GetComponent<TenshokuJunbiScene>();
+		Host.Frame();
+		junbi.Anim.EnterState("InitializeAndWaitOpening");
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.RunUntil(() => junbi == null, 30));
+		Assert.False(sys.ShitajiManager.Black[0].activeSelf);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void AtTheRankAConfirmedChangeSetsTheNewJobKeepsThePreviousAndPaysTheDorayaki()
 	{
 		Data.Rank = DefineValues.Status.TenshokuKanouLevel;

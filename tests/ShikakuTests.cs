@@ -29,6 +29,7 @@ public class ShikakuTests : EngineTest
 		ud.SetUnlockedShikaku();
 		Proto.Parts.Add(typeof(ShikakuWindow));
 		var s = Proto.Prefab<ShikakuScene>("GameScene/ShikakuScene_jp");
+		s.transform.localScale = new Vector3(0.5f, 0.5f, 1f);	// its canvas, scaled to the screen
 		s.ButtonList = Proto.Many<Image>(s, "button", 1);
 		s.RaycastTargetList = Proto.Many<Image>(s, "raycast", 1);
 		var w = s.RightWindow;
@@ -162,6 +163,15 @@ public class ShikakuTests : EngineTest
 		Assert.Equal("×1.0", redRate.text);
 		row.SwitchOnOff();
 		Assert.True(ud.GetIsShikakuActive(red));
+	}
+
+	[Fact]
+	public void UnderAScaledCanvasEveryListRowKeepsItsOwnScale()
+	{
+		var screen = Open();
+		var rows = screen.RightWindow.Target.transform;
+		Assert.NotNull(rows.Find("HasenObject(Clone)"));	// the divider after the rate labels
+		foreach (Transform row in rows) Assert.Equal(Vector3.one, row.localScale);
 	}
 
 	[Fact]

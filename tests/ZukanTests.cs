@@ -85,6 +85,7 @@ public class ZukanTests : EngineTest
 		Assert.Same(z.ShokugyouListRoot.SecretSprite, cells[1].CellImage.sprite);
 		Assert.Equal("resource_003_2_2", cells[2].CellImage.sprite.name);
 		Assert.Equal(sys.JobSettingListProp.GetData(UserData.JobId.FruitsYa).Name, cells[2].JobTitle.text);
+		Assert.Equal(new[] { true, false }, cells[2].RankStars.Select(s => s.gameObject.activeSelf));	// star value 0: one star
 
 		int refused = SE(33);
 		Tap(cells[1]);

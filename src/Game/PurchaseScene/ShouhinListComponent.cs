@@ -31,6 +31,7 @@ namespace Game.PurchaseScene
 		public void ApplyDocuments(List<ShouhinListEntry> doc)
 		{
 			MokuhyouSceneRoot.CleanUpList(ScrollViewContentsRoot);
+			buttonList.Clear ();
 			foreach (ShouhinListEntry entry in doc) {
 				GameObject newEntry = Instantiate<GameObject> (entry.GetTargetPrefab(this), ScrollViewContentsRoot, false);
 				IShouhinCell target = newEntry.GetComponent<IShouhinCell> ();

@@ -93,9 +93,9 @@ namespace Game.ShikakuScene
 
             // 区切り線を詰め込む
             var newHasenObject = Instantiate (HasenObject);
-            // Unlike the other rows this uses the parent setter, which keeps world position rather
-            // than resetting local layout values.
-            newHasenObject.transform.parent = vscrollRoot;
+            // Like the other rows it keeps its local layout values, so a scaled canvas does not
+            // change its size in the list.
+            newHasenObject.transform.SetParent (vscrollRoot, false);
 
             // コモンを詰め込む
             currentKoumokus = new List<ShikakuShojiKoumoku>();

@@ -46,8 +46,8 @@ namespace Game.ZukanScene
         /// <param name="starNum">Star number.</param>
         public void SetHoshiDisp(int starNum)
         {
-            // Clamped to 0..2, then the first v stars are shown: starNum 5 gives 2 stars, -1 gives
-            // none.
+            // Clamped to 0..2, then the first v + 1 stars are shown: starNum 5 gives 3 stars, 0 and
+            // -1 give one.
             var v = starNum;
 
             // 星の数は「0 <= star <= 2」とする
@@ -59,7 +59,7 @@ namespace Game.ZukanScene
 
             //星の数以下を表示させる（見た目を１星始まりにする）                       
             for(int i = 0;i < RankStars.Length;++i) {
-                bool b = (i < v);
+                bool b = (i <= v);
                 RankStars[i].gameObject.SetActive(b);
             }
         }

@@ -98,7 +98,7 @@ namespace Game.ZukanScene
                         scuComponent.SetSprite(SecretSprite);
                         scuComponent.OnCellClickedAnimeFinishedCallback = this.OnCellClickedSecret;
                     }
-                    scuComponent.SetHoshiDisp(0); //開くと星がゼロ個出現する。
+                    scuComponent.SetHoshiDisp(0); //開くと星ゼロ（見た目は星１個）で出現する。
                 }
 
                 JobSetting setting = (this.sysScene == null) ? null : this.sysScene.JobSettingListProp.GetData((JobId)i);

@@ -297,6 +297,9 @@ namespace Game.ShikakuScene.ShikakuTenshokuChoose
 
             this.HeaderAnime.SetTrigger("open");
 
+            // The panels start only once the header has opened.
+            while (!opened) { yield return null; }
+
             this.mediator = null;
             this.callback.UnregisterCallback(this);
 
