@@ -83,7 +83,8 @@ public class ParamDigit : MonoBehaviour
 		for(int i = DigitImgArray.Length - 1; i > 0; i--)
 		{
 			if (DigitImgArray [i] == null) {
-				break;
+				notDispCount++;
+				continue;
 			}
 
 			if (digitArray [i] == 0) 

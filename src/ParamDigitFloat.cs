@@ -50,7 +50,7 @@ public class ParamDigitFloat : MonoBehaviour
 		for( int j = DigitImgArray.Length - 1; j > 0; j--)
 		{
 			if (DigitImgArray [j] == null) {
-				break;
+				continue;
 			}
 			if (digitArray [j] == 0) 
 			{

@@ -69,7 +69,8 @@ public class ParamDigitSsae : LocalMono
 		for (int i = DigitImgArray.Length - 1; i > 0; i--) 
 		{
 			if (DigitImgArray [i] == null) {
-				break;
+				notDispCount++;
+				continue;
 			}
 			if (digitArray [i] == 0) 
 			{

@@ -233,7 +233,7 @@ public class SimplePolygon : LocalMono
     {
         // Uses the first material that has a main texture; with none, validTextureFlag stays
         // false.
-        Material[] materials = GetComponent<MeshRenderer>().materials;
+        Material[] materials = GetComponent<MeshRenderer>().sharedMaterials;
         validTextureFlag = true;
 
         texture = null;

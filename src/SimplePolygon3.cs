@@ -227,7 +227,7 @@ public class SimplePolygon3 : LocalMono
     void checkTexture()
     {
         // Uses the first material that has a main texture; with none, Visible is cleared.
-        Material[] materials = GetComponent<MeshRenderer>().materials;
+        Material[] materials = GetComponent<MeshRenderer>().sharedMaterials;
         validTextureFlag = true;
 
         texture = null;

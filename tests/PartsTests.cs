@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The screens' parts where their jobs reach them: the settings window's page buttons and the rank-up effect's max-rank banner.</summary>
+/// <summary>The screens' parts where their jobs reach them: the settings window's page buttons, the rank-up effect's max-rank banner, digits and polygons.</summary>
 public class PartsTests : EngineTest
 {
 	SystemScene sys;
@@ -109,5 +109,56 @@ public class PartsTests : EngineTest
 		Step(banner.ThisAnime, "close", "SaidaiOmiseClosing");
 		Assert.False(pzl.ForInputMenuWindow.gameObject.activeSelf);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void ABannerWithAStarPositionOutsideTheFiveStarsStillCloses()
+	{
+		var banner = Proto.Scene<SaidaiUIPartsComponent>("Banner");
+		banner.gameObject.SetActive(true);
+		bool done = false;
+		banner.Initialize(5, "× 1.05");
+		banner.StartAnime(() => done = true);
+		Step(banner.ThisAnime, "openLeft", "SaidaiOmiseLeftIn");
+		Step(banner.ThisAnime, "openRight", "SaidaiOmiseRightIn");
+		Step(banner.ThisAnime, "close", "SaidaiOmiseClosing");
+		Assert.True(done);
+	}
+
+	[Fact]
+	public void DigitsWithFewerSlotsHideTheirLeadingZerosAndCommas()
+	{
+		var s = Proto.Scene<ParamDigitSsae>("Ssae");
+		Proto.Many<Script_SpriteStudio_Root>(s, "digit", 5).CopyTo(s.DigitImgArray, 0);
+		s.CommaArray[0] = Proto.Child<Script_SpriteStudio_Root>(s, "comma");
+		var d = Proto.Scene<ParamDigit>("Digits");
+		Proto.Many<Image>(d, "digit", 5).CopyTo(d.DigitImgArray, 0);
+		d.CommaArray[0] = Proto.Child<Image>(d, "comma");
+		var f = Proto.Scene<ParamDigitFloat>("Float");
+		f.DigitImgArray = Proto.Many<Image>(f, "digit", 2);
+		System.Array.Resize(ref f.DigitImgArray, 4);
+		foreach (var c in new Component[] { s, d, f }) c.gameObject.SetActive(true);
+		s.SetNumber(42);
+		d.SetNumber(42);
+		f.SetNumber(4.5f);
+		Assert.Equal(2, s.GetDigitNum());
+		Assert.Equal(2, d.GetDigitNum());
+		Assert.False(s.DigitImgArray[2].gameObject.activeSelf || s.CommaArray[0].gameObject.activeSelf);
+		Assert.False(d.DigitImgArray[2].enabled || d.CommaArray[0].enabled);
+		Assert.False(f.DigitImgArray[1].enabled);
+	}
+
+	[Fact]
+	public void PolygonsReadTheirTextureWithoutCopyingTheMaterial()
+	{
+		var mat = new Material((Shader)null) { mainTexture = new Texture2D(64, 64) };
+		foreach (var t in new[] { typeof(SimplePolygon), typeof(SimplePolygon3) })
+		{
+			var go = new GameObject(t.Name);
+			go.AddComponent<MeshRenderer>().materials = new[] { mat };
+			go.AddComponent(t);
+			Host.RunFrames(2);
+			Assert.Same(mat, go.GetComponent<MeshRenderer>().sharedMaterials[0]);
+		}
 	}
 }

@@ -37,6 +37,31 @@ public class StartTests : EngineTest
 	}
 
 	[Fact]
+	public void ATapWhileADialogOpensOrClosesIsNoAnswer()
+	{
+		var sys = Boot();
+		int yesCount = 0, noCount = 0;
+		var w = sys.CreateTextWindowYesNo(98, () => yesCount++, () => noCount++);
+		w.StartOpen(null);
+		w.HaiButton.bbp.OnButtonTapped();	// while it opens
+		Host.RunFrames(2);
+		w.HaiButton.bbp.OnButtonTapped();
+		w.IieButton.bbp.OnButtonTapped();	// while it closes
+		var art = (Sprite)Activator.CreateInstance(typeof(Sprite), true);
+		art.name = "mainImage";
+		Host.RegisterPrefab("Images/WindowImages/tips_01_jp/mainImage", art);
+		sys.CreateImageWindowYesNo(1, 98, () => yesCount++, () => noCount++);
+		var iw = UnityEngine.Object.FindObjectOfType<SystemImageWindowComponent>();
+		iw.HaiButton.bbp.OnButtonTapped();
+		iw.IieButton.bbp.OnButtonTapped();	// while it closes
+		Host.RunFrames(3);
+		Assert.Equal(2, SE(31));
+		Assert.Equal(0, SE(32));
+		Assert.Equal(2, yesCount);
+		Assert.Equal(0, noCount);
+	}
+
+	[Fact]
 	public void BackKeyAnswersNoAndRestoresTheBackKey()
 	{
 		var sys = Boot();

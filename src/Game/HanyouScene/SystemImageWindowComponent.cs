@@ -82,6 +82,7 @@ namespace Game.HanyouScene
 			// though the window then destroys itself.
 			HaiButton.bbp.OnButtonTapped = () =>
 			{
+				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.Yes);
 				SystemScene.Aamc.PlaySE(31);
 				Debug.Log("はいがタップされました");
@@ -92,6 +93,7 @@ namespace Game.HanyouScene
 
 			IieButton.bbp.OnButtonTapped = () =>
 			{
+				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.No);
 				SystemScene.Aamc.PlaySE(32);
 				Debug.Log("いいえがタップされました");
@@ -101,6 +103,7 @@ namespace Game.HanyouScene
 			};
 			OKButton.bbp.OnButtonTapped = () =>
 			{
+				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.OK);
 				SystemScene.Aamc.PlaySE(31);
 				Debug.Log("OKがタップされました");

@@ -26,8 +26,8 @@ namespace Game.HanyouScene
 		private SystemScene sysScene;
 
 		/// <summary>
-		/// Shared guard for opening and closing: while either animation runs, both StartOpen and
-		/// StartClose are ignored.
+		/// Shared guard for opening and closing: while either animation runs, StartOpen, StartClose
+		/// and the buttons' taps are ignored.
 		/// </summary>
 		private bool isAnimating;
 
@@ -72,6 +72,7 @@ namespace Game.HanyouScene
 			// unlike OnButtonClicked, which fires immediately.
 			HaiButton.bbp.OnButtonTapped = () =>
 			{
+				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.Yes);
 				SystemScene.Aamc.PlaySE(31);
 				Debug.Log("はいがタップされました");
@@ -83,6 +84,7 @@ namespace Game.HanyouScene
 
 			IieButton.bbp.OnButtonTapped = () =>
 			{
+				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.No);
 				SystemScene.Aamc.PlaySE(32);
 				Debug.Log("いいえがタップされました");
@@ -93,6 +95,7 @@ namespace Game.HanyouScene
 			};
 			OKButton.bbp.OnButtonTapped = () =>
 			{
+				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.OK);
 				SystemScene.Aamc.PlaySE(31);
 				Debug.Log("OKがタップされました");

@@ -51,6 +51,7 @@ namespace UnityEngine
 			get { Instance(); return (Material[])shared.Clone(); }
 			set { shared = (Material[])value.Clone(); instanced = false; }
 		}
+		public Material[] sharedMaterials => (Material[])shared.Clone();
 		public Material material
 		{
 			get { Instance(); return shared.Length == 0 ? null : shared[0]; }

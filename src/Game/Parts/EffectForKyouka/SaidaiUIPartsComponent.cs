@@ -48,8 +48,8 @@ namespace Game.Parts.EffectForKyouka
             // star animates.
             onSaidaiPartsEnteredCallback?.Invoke();
             
-            // With no valid star the chain stops here, so onFinshCallback is never invoked.
-            if (InStarPos < 0) return;
+            // With no valid star the chain goes straight on to the right panel.
+            if (InStarPos < 0) { procOnStarAnimeFinished(); return; }
 
             var star = StarAnimes[InStarPos];
 
