@@ -10,7 +10,7 @@ public class ImageEffect : MonoBehaviour {
 	public bool Bluring;
 	public Material mat;
 	void Start () {
-		// Without a camera or material no buffer is built; Update then works with a null buffer.
+		// Without a camera or material no buffer is built, and Update then does nothing.
 		if( TargetCamera == null ) {
 			return;
 		} 
@@ -33,10 +33,18 @@ public class ImageEffect : MonoBehaviour {
 		Bluring = true;
 	}
 	void Update () {
+		if( simple_blur == null ) return;
 		if( Bluring && !isBlured ) {
 			TargetCamera.AddCommandBuffer( CameraEvent.AfterEverything, simple_blur );
 			isBlured = true;
 		} else if( !Bluring && isBlured ) {
+			TargetCamera.RemoveCommandBuffer( CameraEvent.AfterEverything, simple_blur );
+			isBlured = false;
+		}
+	}
+	// Disabling or destroying takes the buffer off the camera; Update puts it back once enabled.
+	void OnDisable () {
+		if( isBlured ) {
 			TargetCamera.RemoveCommandBuffer( CameraEvent.AfterEverything, simple_blur );
 			isBlured = false;
 		}

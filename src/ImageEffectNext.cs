@@ -56,6 +56,7 @@ public class ImageEffectNext : MonoBehaviour
 	}
 	void Update()
 	{
+		if (simple_blur == null) return;
 		if (Bluring && !isBlured)
 		{
 			TargetCamera.AddCommandBuffer(CameraEvent.AfterEverything, simple_blur);
@@ -68,4 +69,13 @@ public class ImageEffectNext : MonoBehaviour
 		}
 	}
 
+	// Disabling or destroying takes the buffer off the camera; Update puts it back once enabled.
+	void OnDisable()
+	{
+		if (isBlured)
+		{
+			TargetCamera.RemoveCommandBuffer(CameraEvent.AfterEverything, simple_blur);
+			isBlured = false;
+		}
+	}
 }

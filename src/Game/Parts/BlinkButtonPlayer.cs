@@ -149,9 +149,10 @@ namespace Game.Parts
 				yield return null;
 			}
 
-			// Resets even after a cancel, so the button accepts input again.
+			// Accepts input again unless the state was changed meanwhile (ForceTerminate leaves None).
 			this._buttonAnimeGuard = false;
-			this._buttonState = LocalButtonState.WaitInput;
+			if (this._buttonState == LocalButtonState.ScheduledRelease)
+				this._buttonState = LocalButtonState.WaitInput;
 		}
 
 		/// <summary>
