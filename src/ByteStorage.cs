@@ -23,11 +23,11 @@ public class ByteStorage
     /// </summary>
     public void Encrypt()
     {
-        byte ealdTranctCrypt = 0;
+        byte key = 0;
         for (int pos = 0; pos < buffer.Length; pos++)
         {
-            buffer[pos] ^= ealdTranctCrypt;
-            ealdTranctCrypt += 7;
+            buffer[pos] ^= key;
+            key += 7;
         }
     }
 
@@ -43,8 +43,8 @@ public class ByteStorage
     /// </summary>
     public void Write(Stream output)
     {
-        byte[] str = BitConverter.GetBytes(pos);
-        output.Write(str, 0, str.Length);
+        byte[] bytes = BitConverter.GetBytes(pos);
+        output.Write(bytes, 0, bytes.Length);
         uint crc = CRC32.Compute(buffer, 0, pos);
         byte[] crcData = BitConverter.GetBytes(crc);
         output.Write(crcData, 0, crcData.Length);
@@ -58,63 +58,63 @@ public class ByteStorage
     /// </summary>
     public void Read(Stream input)
     {
-        byte[] inittial = new byte[4];
-        int len = input.Read(inittial, 0, 4);
+        byte[] lengthBytes = new byte[4];
+        int len = input.Read(lengthBytes, 0, 4);
         if (len != 4)
         {
             throw new Exception("invalid file format: read size:" + len);
         }
-        int initialLen = BitConverter.ToInt32(inittial, 0);
+        int dataLength = BitConverter.ToInt32(lengthBytes, 0);
         // On seekable streams the length is checked against the bytes left after the CRC field, so
         // a corrupt header cannot force a huge allocation.
-        if (initialLen < 0 || (input.CanSeek && initialLen > input.Length - input.Position - 4))
+        if (dataLength < 0 || (input.CanSeek && dataLength > input.Length - input.Position - 4))
         {
-            throw new Exception("invalid file format: data size:" + initialLen);
+            throw new Exception("invalid file format: data size:" + dataLength);
         }
-        buffer = new byte[initialLen];
+        buffer = new byte[dataLength];
 
-        byte[] crcRead = new byte[4];
-        len = input.Read(crcRead, 0, 4);
+        byte[] crcBytes = new byte[4];
+        len = input.Read(crcBytes, 0, 4);
         if (len != 4)
         {
             throw new Exception("invalid CRC position: read size:" + len);
         }
 
-        uint crcReaded = BitConverter.ToUInt32(crcRead, 0);
-        input.Read(buffer, 0, initialLen);
+        uint storedCrc = BitConverter.ToUInt32(crcBytes, 0);
+        input.Read(buffer, 0, dataLength);
         // Unscramble before the CRC check, since the stored CRC was computed over the plain bytes.
         Decrypt();
-        uint crcCheck = CRC32.Compute(buffer);
+        uint computedCrc = CRC32.Compute(buffer);
 
-        if (crcReaded != crcCheck)
+        if (storedCrc != computedCrc)
         {
-            throw new Exception("invalid CRC" + string.Format(" {0} vs {1}", crcReaded, crcCheck));
+            throw new Exception("invalid CRC" + string.Format(" {0} vs {1}", storedCrc, computedCrc));
         }
         pos = 0;
-        size = initialLen;
+        size = dataLength;
     }
 
     /// <summary>
     /// BitConverter writes a bool as one byte, which matches the 1-byte advance in LoadBool.
     /// </summary>
-    public void Store(bool i)
+    public void Store(bool value)
     {
-        byte[] str = BitConverter.GetBytes(i);
+        byte[] bytes = BitConverter.GetBytes(value);
         // The buffer doubles until the value fits, so a single large write may double more than
         // once.
-        while (size < str.Length + pos)
+        while (size < bytes.Length + pos)
         {
             doubler();
         }
-        Array.Copy(str, 0, buffer, pos, str.Length);
-        pos += str.Length;
+        Array.Copy(bytes, 0, buffer, pos, bytes.Length);
+        pos += bytes.Length;
     }
 
     public bool LoadBool()
     {
-        bool i = BitConverter.ToBoolean(buffer, pos);
+        bool value = BitConverter.ToBoolean(buffer, pos);
         pos += 1;
-        return i;
+        return value;
     }
 
     public void Store(bool[] bs)
@@ -130,30 +130,30 @@ public class ByteStorage
     /// </summary>
     public bool[] LoadBoolArray(int size)
     {
-        bool[] i = new bool[size];
-        for (int p = 0; p < size; p++)
+        bool[] values = new bool[size];
+        for (int i = 0; i < size; i++)
         {
-            i[p] = LoadBool();
+            values[i] = LoadBool();
         }
-        return i;
+        return values;
     }
 
-    public void Store(long i)
+    public void Store(long value)
     {
-        byte[] str = BitConverter.GetBytes(i);
-        while (size < str.Length + pos)
+        byte[] bytes = BitConverter.GetBytes(value);
+        while (size < bytes.Length + pos)
         {
             doubler();
         }
-        Array.Copy(str, 0, buffer, pos, str.Length);
-        pos += str.Length;
+        Array.Copy(bytes, 0, buffer, pos, bytes.Length);
+        pos += bytes.Length;
     }
 
     public long LoadLong()
     {
-        long i = BitConverter.ToInt64(buffer, pos);
+        long value = BitConverter.ToInt64(buffer, pos);
         pos += 8;
-        return i;
+        return value;
     }
 
     public void Store(long[] ls)
@@ -171,23 +171,23 @@ public class ByteStorage
 
     public long[] LoadLongArray(int size)
     {
-        long[] i = new long[size];
-        for (int p = 0; p < size; p++)
+        long[] values = new long[size];
+        for (int i = 0; i < size; i++)
         {
-            i[p] = LoadLong();
+            values[i] = LoadLong();
         }
-        return i;
+        return values;
     }
 
-    public void Store(int i)
+    public void Store(int value)
     {
-        byte[] str = BitConverter.GetBytes(i);
-        while (size < str.Length + pos)
+        byte[] bytes = BitConverter.GetBytes(value);
+        while (size < bytes.Length + pos)
         {
             doubler();
         }
-        Array.Copy(str, 0, buffer, pos, str.Length);
-        pos += str.Length;
+        Array.Copy(bytes, 0, buffer, pos, bytes.Length);
+        pos += bytes.Length;
     }
 
     /// <summary>
@@ -215,16 +215,16 @@ public class ByteStorage
         }
         byte[] bytes = new byte[strlen];
         Array.Copy(buffer, pos, bytes, 0, strlen);
-        string i = System.Text.Encoding.Unicode.GetString(bytes);
+        string value = System.Text.Encoding.Unicode.GetString(bytes);
         pos += strlen;
-        return i;
+        return value;
     }
 
     public int LoadInt()
     {
-        int i = BitConverter.ToInt32(buffer, pos);
+        int value = BitConverter.ToInt32(buffer, pos);
         pos += 4;
-        return i;
+        return value;
     }
 
     public void Store(int[] ints)
@@ -242,12 +242,12 @@ public class ByteStorage
 
     public int[] LoadIntArray(int size)
     {
-        int[] i = new int[size];
-        for (int p = 0; p < size; p++)
+        int[] values = new int[size];
+        for (int i = 0; i < size; i++)
         {
-            i[p] = LoadInt();
+            values[i] = LoadInt();
         }
-        return i;
+        return values;
     }
 
     /// <summary>
@@ -264,8 +264,8 @@ public class ByteStorage
 
     public int[][] LoadIntArrayOfArray(int size)
     {
-        int[][] i = new int[size][];
-        for (int p = 0; p < size; p++)
+        int[][] values = new int[size][];
+        for (int i = 0; i < size; i++)
         {
             int subsize = LoadInt();
             // Each int takes 4 bytes, so the inner length can be at most the remaining bytes / 4.
@@ -273,20 +273,20 @@ public class ByteStorage
             {
                 throw new Exception("invalid array length:" + subsize);
             }
-            i[p] = LoadIntArray(subsize);
+            values[i] = LoadIntArray(subsize);
         }
-        return i;
+        return values;
     }
 
     public void Store(float f)
     {
-        byte[] str = BitConverter.GetBytes(f);
-        while (size < str.Length + pos)
+        byte[] bytes = BitConverter.GetBytes(f);
+        while (size < bytes.Length + pos)
         {
             doubler();
         }
-        Array.Copy(str, 0, buffer, pos, str.Length);
-        pos += str.Length;
+        Array.Copy(bytes, 0, buffer, pos, bytes.Length);
+        pos += bytes.Length;
     }
 
     public void Store(Vector2 vec)
@@ -297,9 +297,9 @@ public class ByteStorage
 
     public float LoadFloat()
     {
-        float i = BitConverter.ToSingle(buffer, pos);
+        float value = BitConverter.ToSingle(buffer, pos);
         pos += 4;
-        return i;
+        return value;
     }
 
     public Vector2 LoadVector2()
@@ -336,9 +336,9 @@ public class ByteStorage
     /// </summary>
     private void doubler()
     {
-        byte[] ptr = new byte[buffer.Length * 2];
-        Array.Copy(buffer, ptr, size);
-        buffer = ptr;
+        byte[] newBuffer = new byte[buffer.Length * 2];
+        Array.Copy(buffer, newBuffer, size);
+        buffer = newBuffer;
         size = buffer.Length;
     }
 }
