@@ -104,8 +104,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < jngNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioJNG" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioJNG" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -115,8 +115,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < seNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioSE" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioSE" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -126,8 +126,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < bgmNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioBGM" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioBGM" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -168,10 +168,10 @@ public class AppAudioMasterComponent : MonoBehaviour
 
 		add_ses_go[addSeNameNumber] = new GameObject(AddSeName);
 		add_ses_go[addSeNameNumber].AddComponent<AudioSource>();
-		var a = add_ses_go[addSeNameNumber].GetComponent<AudioSource>();
-		a.playOnAwake = false;
-		a.clip = clip;
-		add_ses [addSeNameNumber] = a;
+		var audioSource = add_ses_go[addSeNameNumber].GetComponent<AudioSource>();
+		audioSource.playOnAwake = false;
+		audioSource.clip = clip;
+		add_ses [addSeNameNumber] = audioSource;
 
 		add_ses_go[addSeNameNumber].transform.parent = this.transform;
 	}
@@ -488,13 +488,13 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 	}
 
-	private void setVolume(List<AudioSource> ass, float vol)
+	private void setVolume(List<AudioSource> sources, float vol)
 	{
-		if (ass == null) { return; }
+		if (sources == null) { return; }
 		
-		foreach (AudioSource assList in ass) {
-			if (assList == null) { continue; }
-			assList.volume = vol;
+		foreach (AudioSource source in sources) {
+			if (source == null) { continue; }
+			source.volume = vol;
 		}
 		
 	}
