@@ -93,8 +93,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 		// gaps.
 		for (int i = 0; i < seNumMax; i++)
 		{
-			int for_fix = i;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>(string.Format("AudioAMB{0:D2}", for_fix));
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>(string.Format("AudioAMB{0:D2}", i));
 			if (audioSource == null)
 			{
 				break;
@@ -137,7 +136,6 @@ public class AppAudioMasterComponent : MonoBehaviour
 			audioSource.playOnAwake = false;
 			as_bgms.Add(audioSource);
 		}
-		int a = 4;
 	}
 
 	void Start()
@@ -411,8 +409,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	{
 		// Stack.Pop throws InvalidOperationException on an empty stack, so every RestoreBGM needs
 		// an earlier ChangeBGM.
-		int selectBgmNo = bgmStc.Pop();
-		PlayBGM(selectBgmNo);				
+		PlayBGM(bgmStc.Pop());				
 	}
 
 	public bool IsPlayingBGM(int i)
@@ -571,8 +568,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	private int getMapBgmIndex(UserData userData)
 	{
-		int selectBgmNo = 0;
-		return selectBgmNo;
+		return 0;
 	}
 
 	public bool IsJngPlaying(int i)
