@@ -121,9 +121,9 @@ public static class AppHelper
 
 	public static int RateToPercent2(float r)		//2.0->200
 	{
-		var a = r * 100;
+		var percent = r * 100;
 		// The cast truncates, so a float product landing just below a whole number loses 1.
-		int b = (int)a;
+		int b = (int)percent;
 		return (int)b;
 	}
 	
@@ -188,11 +188,11 @@ public static class AppHelper
 	{
 		// f keeps five decimals and is truncated. Converting a decimal outside the int range
 		// throws OverflowException, so |f| must stay under about 21474. Example: n = 1000, f = 1.5
-		// gives p = 150000 and a result of 1500.
-		int p = (int)(f * 100000.0m);
-		BigInteger a = (BigInteger)p * n;
-		a = a / 100000;
-		return a;
+		// gives scaledRate = 150000 and a result of 1500.
+		int scaledRate = (int)(f * 100000.0m);
+		BigInteger product = (BigInteger)scaledRate * n;
+		product = product / 100000;
+		return product;
 	}
 
 	public static string GetBackKeyMukouMessage()
@@ -217,7 +217,7 @@ public static class AppHelper
 		Debug.Log("Toast : " + str);
 		// Calls a static Java method through JNI, which is only available on Android. The using
 		// block releases the class reference.
-		using (AndroidJavaClass clag = new AndroidJavaClass("talroto.co.jp.bwgext.VALVIDORExtendedActivity"))
-			clag.CallStatic("ShowToastShort", str);
+		using (AndroidJavaClass activityClass = new AndroidJavaClass("talroto.co.jp.bwgext.VALVIDORExtendedActivity"))
+			activityClass.CallStatic("ShowToastShort", str);
 	}
 }
