@@ -68,14 +68,14 @@ public static class AppHelper
 
 	public static float PercentToRate(int p)	//100->1.0
 	{
-		return ((float)p) / 100.0f;
+		return p / 100.0f;
 	}
 	
 	public static float PercentToRate2(int p)	//100->2.0
 	{
 		// Adds the rate to 1: 50 gives 1.5.
 		var rate = AppHelper.PercentToRate(p);
-		return (float)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static decimal PercentToRateDecimal(int p)	//100->1.0
@@ -91,13 +91,13 @@ public static class AppHelper
 	public static decimal PercentToRateDecimal2(int p)	//100->2.0
 	{
 		decimal rate = AppHelper.PercentToRateDecimal(p);
-		return (decimal)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static decimal PercentToRateDecimal2(decimal p)	//100->2.0
 	{
 		decimal rate = AppHelper.PercentToRateDecimal(p);
-		return (decimal)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static float PercentToRate2(float p)	//100->2.0
@@ -124,7 +124,7 @@ public static class AppHelper
 		var percent = r * 100;
 		// The cast truncates, so a float product landing just below a whole number loses 1.
 		int b = (int)percent;
-		return (int)b;
+		return b;
 	}
 	
 	public static int RateToPercentDecimal2(decimal r)		//1.05->105
@@ -190,7 +190,7 @@ public static class AppHelper
 		// throws OverflowException, so |f| must stay under about 21474. Example: n = 1000, f = 1.5
 		// gives scaledRate = 150000 and a result of 1500.
 		int scaledRate = (int)(f * 100000.0m);
-		BigInteger product = (BigInteger)scaledRate * n;
+		BigInteger product = scaledRate * n;
 		product = product / 100000;
 		return product;
 	}

@@ -144,7 +144,7 @@ public class FadeManagerSprite : LocalMono
 		isFinished = false;
 		BeginAlpha = 0;
 		EndAlpha = 1;
-		if (FadingFrames != 0.0f) diff = (float)((EndAlpha - BeginAlpha) / FadingFrames);
+		if (FadingFrames != 0.0f) diff = (EndAlpha - BeginAlpha) / FadingFrames;
 	}
 
 	public void SetHalfFadingOutParams()
@@ -152,7 +152,7 @@ public class FadeManagerSprite : LocalMono
 		isFinished = false;
 		BeginAlpha = 0;
 		EndAlpha = 0.5f;
-		if (FadingFrames != 0.0f) diff = (float)((EndAlpha - BeginAlpha) / FadingFrames);
+		if (FadingFrames != 0.0f) diff = (EndAlpha - BeginAlpha) / FadingFrames;
 	}
 
 	protected override void onStart()
