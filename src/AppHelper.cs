@@ -109,28 +109,24 @@ public static class AppHelper
 	public static int RateToPercent(float r)		//2.0->100
 	{
 		// Inverse of PercentToRate2. The cast truncates toward zero: 1.555 gives 55.
-		int percentage = (int)((r - 1f) * 100);
-		return percentage;
+		return (int)((r - 1f) * 100);
 	}
 
 	public static int RateToPercent(decimal r)		//2.0->100
 	{
-		int percentage = (int)((r - 1) * 100);
-		return percentage;
+		return (int)((r - 1) * 100);
 	}
 
 	public static int RateToPercent2(float r)		//2.0->200
 	{
 		var percent = r * 100;
 		// The cast truncates, so a float product landing just below a whole number loses 1.
-		int b = (int)percent;
-		return b;
+		return (int)percent;
 	}
 	
 	public static int RateToPercentDecimal2(decimal r)		//1.05->105
 	{
-		decimal percentage = r * 100.0m;
-		return ((int)percentage);
+		return (int)(r * 100.0m);
 	}
 	
 	/// <summary>
@@ -147,22 +143,19 @@ public static class AppHelper
 	{
 		// JobId 0 maps to file 01, for example "pz_resource_01".
 		int textureNo = (int)id + 1;
-		string name = string.Format("Images/BlockTextures/pz_resource_{0:00}", textureNo);
-		return name;
+		return string.Format("Images/BlockTextures/pz_resource_{0:00}", textureNo);
 	}
 
 	public static string GetJobNamekoResourcePath(UserData.JobId id)
 	{
 		int textureNo = (int)id + 1;
-		string name = string.Format("Nameko/nameko_job{0:00}_anim", textureNo);
-		return name;
+		return string.Format("Nameko/nameko_job{0:00}_anim", textureNo);
 	}
 
 	public static string GetShopResourcePath(UserData.JobId id)
 	{
 		int textureNo = (int)id + 1;
-		string name = string.Format("Shop/shop_{0:00}", textureNo);
-		return name;
+		return string.Format("Shop/shop_{0:00}", textureNo);
 	}
 
 

@@ -197,8 +197,6 @@ public class GameDataLoader
 		//preFixの無いファイル名
 		var tmpLastIndexOf = path.LastIndexOf("/");
 		// With no '/', LastIndexOf gives -1 and the whole path is returned.
-		var fileName = path.Substring(tmpLastIndexOf + 1);
-
-		return fileName;
+		return path.Substring(tmpLastIndexOf + 1);
 	}//getFileNameExt
 }

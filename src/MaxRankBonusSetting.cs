@@ -8,13 +8,12 @@ public class MaxRankBonusSettingList : ScriptableObject
 
 	public MaxRankBonusSetting GetData(int jobId)
 	{
-		int i = jobId;
 		// Negative ids are not guarded and throw; ids past the end give null.
-		if (i >= Data.Count)
+		if (jobId >= Data.Count)
 		{
 			return null;
 		}
-		return Data[i];
+		return Data[jobId];
 	}
 }
 

@@ -1219,8 +1219,7 @@ public class SystemScene : LocalMono
     public static GameObject CommonLoadFromRes(string path)
     {
         Debug.Log("CommonLoad:" + path);
-        GameObject obj = Instantiate(Resources.Load(path) as GameObject);
-        return obj;
+        return Instantiate(Resources.Load(path) as GameObject);
     }
     /// <summary>
     /// 汎用シーン呼び出しを自作して格納

@@ -639,9 +639,7 @@ public class TitleScene : MonoBehaviour
         SystemScene.Aamc.PlaySE((int)AudioManager.SE.KettEl0);
 
         // 遊び方のURLを取得
-        string url = SettingWindowComponent.GetAsobikataUrl();
-
         // 指定したURLをアプリケーション外で処理（システムブラウザ実行）させる
-        Application.OpenURL(url);
+        Application.OpenURL(SettingWindowComponent.GetAsobikataUrl());
     }
 }
