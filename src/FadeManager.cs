@@ -22,7 +22,7 @@ public class FadeManager : LocalMono
 	private ArrayList onFinisheds;
 
 	#region pravate fields
-	private float c;
+	private float currentAlpha;
 	private float diff;
 	private bool fading = false;
 	private bool isFinished = false;
@@ -35,7 +35,7 @@ public class FadeManager : LocalMono
 
 	public void PrepareFadeOutState(Action a = null)
 	{
-		// c is not reset here, so the fade starts from the current alpha rather than BeginAlpha.
+		// currentAlpha is not reset here, so the fade starts from the current alpha rather than BeginAlpha.
 		SetFadingOutParams();
 		if (a != null)
 		{
@@ -114,7 +114,7 @@ public class FadeManager : LocalMono
 	protected override void onAwake()
 	{
 		base.onAwake();
-		c = BeginAlpha;
+		currentAlpha = BeginAlpha;
 		diff = 0f;
 		// Step per update: with 4 frames a 0 to 1 fade adds 0.25 each time. With 0 frames diff
 		// stays 0 and alpha never moves.
@@ -136,8 +136,8 @@ public class FadeManager : LocalMono
 		col.a = 1.0f;
 		Poly.color = col;
 
-		// The fade-in setters leave c as is, so it is forced to 1 to start from opaque.
-		c = 1;
+		// The fade-in setters leave currentAlpha as is, so it is forced to 1 to start from opaque.
+		currentAlpha = 1;
 		PrepareFadeInState(() => { });
 	}
 
@@ -174,24 +174,24 @@ public class FadeManager : LocalMono
 
 		if (fading && Application.isPlaying)
 		{
-			c += diff;
+			currentAlpha += diff;
 
 			if (diff > 0)
 			{
 				// Overshoot is clamped: steps of 0.3 reach 1.2 on the fourth update and are set to
 				// 1.
-				if (c >= EndAlpha)
+				if (currentAlpha >= EndAlpha)
 				{
-					c = EndAlpha;
+					currentAlpha = EndAlpha;
 					fading = false;
 					isFinished = true;
 				}
 			}
 			else if (diff < 0)
 			{
-				if (c <= EndAlpha)
+				if (currentAlpha <= EndAlpha)
 				{
-					c = EndAlpha;
+					currentAlpha = EndAlpha;
 					fading = false;
 					isFinished = true;
 				}
@@ -200,7 +200,7 @@ public class FadeManager : LocalMono
 			if (diff != 0)
 			{
 				UnityEngine.Color col = Poly.color;
-				col.a = c;
+				col.a = currentAlpha;
 				Poly.color = col;
 			}
 		}

@@ -20,7 +20,7 @@ public class FadeManagerSprite : LocalMono
 	private ArrayList onFinisheds;
 
 	#region pravate fields
-	private float c;
+	private float currentAlpha;
 	private float diff;
 	private bool fading = false;
 	private bool isFinished = false;
@@ -33,7 +33,7 @@ public class FadeManagerSprite : LocalMono
 
 	public void PrepareFadeOutState(Action a = null)
 	{
-		// The current alpha c is kept, so a fade begun midway continues from where it is.
+		// The current alpha currentAlpha is kept, so a fade begun midway continues from where it is.
 		SetFadingOutParams();
 		if (a != null)
 		{
@@ -112,7 +112,7 @@ public class FadeManagerSprite : LocalMono
 	protected override void onAwake()
 	{
 		base.onAwake();
-		c = BeginAlpha;
+		currentAlpha = BeginAlpha;
 		diff = 0f;
 		// With 4 frames, 0 to 1 moves 0.25 per update. Zero frames leaves diff at 0, so alpha does
 		// not change.
@@ -134,8 +134,8 @@ public class FadeManagerSprite : LocalMono
 		col.a = 1.0f;
 		Poly.color = col;
 
-		// Needed because SetFadingInParams does not touch c.
-		c = 1;
+		// Needed because SetFadingInParams does not touch currentAlpha.
+		currentAlpha = 1;
 		PrepareFadeInState(() => { });
 	}
 
@@ -172,23 +172,23 @@ public class FadeManagerSprite : LocalMono
 
 		if (fading && Application.isPlaying)
 		{
-			c += diff;
+			currentAlpha += diff;
 
 			if (diff > 0)
 			{
 				// Values past EndAlpha are clamped; a 0.3 step from 0.9 gives 1.2, stored as 1.
-				if (c >= EndAlpha)
+				if (currentAlpha >= EndAlpha)
 				{
-					c = EndAlpha;
+					currentAlpha = EndAlpha;
 					fading = false;
 					isFinished = true;
 				}
 			}
 			else if (diff < 0)
 			{
-				if (c <= EndAlpha)
+				if (currentAlpha <= EndAlpha)
 				{
-					c = EndAlpha;
+					currentAlpha = EndAlpha;
 					fading = false;
 					isFinished = true;
 				}
@@ -197,7 +197,7 @@ public class FadeManagerSprite : LocalMono
 			if (diff != 0)
 			{
 				UnityEngine.Color col = Poly.color;
-				col.a = c;
+				col.a = currentAlpha;
 				Poly.color = col;
 			}
 		}
