@@ -17,7 +17,7 @@ public class DummyScene : MonoBehaviour {
     /// <summary>
     /// ボタンを押しているか.
     /// </summary>
-    bool b = false;
+    bool isButtonPressed = false;
 
 /// <summary>
 /// 指定された順序で実行されるメソッド.

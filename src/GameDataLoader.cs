@@ -82,12 +82,12 @@ public class GameDataLoader
 			var index = i;
 			// File numbers are 1-based and padded to three digits: job 0 loads
 			// ShouhinUpgradeSetting_job001.
-			var j = i + 1;
-			var suShouhinUpgradeSetting = string.Format("PreLoadData/ShouhinUpgradeSetting_job{0:000}", j);
+			var fileNo = i + 1;
+			var suShouhinUpgradeSetting = string.Format("PreLoadData/ShouhinUpgradeSetting_job{0:000}", fileNo);
 			loaders.AddLoader<ShouhinUpgradeSettingList>(mb, suShouhinUpgradeSetting, true,
 				res => { setTarget.ShouhinUpgradeSettingsListProp[index] = res; });
 
-			var suRankSetting = string.Format("PreLoadData/RankSetting_job{0:000}", j);
+			var suRankSetting = string.Format("PreLoadData/RankSetting_job{0:000}", fileNo);
 			loaders.AddLoader<RankSettingList>(mb, suRankSetting, true, res => { setTarget.RankSettingListProp[index] = res; });
 
 		}

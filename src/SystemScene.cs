@@ -691,10 +691,10 @@ public class SystemScene : LocalMono
         seconds = seconds + Time.deltaTime;
 
 
-        int Ii = (int)seconds;//毎秒　頭切り捨て
-        if (Ii != (int)oldSeconds)
+        int wholeSeconds = (int)seconds;//毎秒　頭切り捨て
+        if (wholeSeconds != (int)oldSeconds)
         {
-            AppHelper.GetUserData().SetRirekiCount(UserData.RirekiId.PlayJikan, Ii);//プレイ時間
+            AppHelper.GetUserData().SetRirekiCount(UserData.RirekiId.PlayJikan, wholeSeconds);//プレイ時間
         }
         oldSeconds = seconds;
 

@@ -14,18 +14,18 @@ namespace LocalExt
 		{
 			// The finish callback clears this flag. Frame runs first, so the frame that finishes
 			// also ends the coroutine.
-			bool isFinish = true;
+			bool isRunning = true;
 
 			an.AddOnFinish(() =>
 			{
-				isFinish = false;
+				isRunning = false;
 			});
 
 			do
 			{
 				an.Frame();
 
-				if(!isFinish)
+				if(!isRunning)
 				{
 					yield break;
 				}

@@ -21,7 +21,7 @@ namespace LocalExt
 
 		private static IEnumerator alphaFadingProc(SpriteRenderer sp, AnimationNumber an, Action onFinish)
 		{
-			bool isFinish = true;
+			bool isRunning = true;
 			// Timing restarts here, so the fade runs from the start of the coroutine whatever the
 			// AnimationNumber was used for before.
 			an.StartTime = DateTime.UtcNow;
@@ -29,7 +29,7 @@ namespace LocalExt
 
 			an.AddOnFinish(() =>
 			{
-				isFinish = false;
+				isRunning = false;
 
 				if(onFinish != null)
 				{
@@ -41,7 +41,7 @@ namespace LocalExt
 			{
 				an.Frame();
 
-				if(isFinish)
+				if(isRunning)
 				{
 					// Alpha follows an.Current each frame, and RGB is kept.
 					var color = sp.color;

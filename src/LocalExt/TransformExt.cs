@@ -27,12 +27,12 @@ namespace LocalExt
 				else
 				{
 					//子を再帰的に探索
-					GameObject child2 = GetGameObjectFromChildren(child, name);
+					GameObject found = GetGameObjectFromChildren(child, name);
 
 					//見つかったら、そのGameObjectを返す
-					if (child2 != null)
+					if (found != null)
 					{
-						return child2;
+						return found;
 					}
 				}
 			}

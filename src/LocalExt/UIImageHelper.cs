@@ -14,7 +14,7 @@ namespace LocalExt
 
 		private static IEnumerator fadeProc(Image img, AnimationNumber an, Action onFinish)
 		{
-			bool isFinish = true;
+			bool isRunning = true;
 			// Both times are reset so the fade is timed from the start of the coroutine. onFinish
 			// may be null.
 			an.StartTime = DateTime.UtcNow;
@@ -22,7 +22,7 @@ namespace LocalExt
 
 			an.AddOnFinish(() =>
 			{
-				isFinish = false;
+				isRunning = false;
 
 				if(onFinish != null)
 				{
@@ -34,7 +34,7 @@ namespace LocalExt
 			{
 				an.Frame();
 
-				if(isFinish)
+				if(isRunning)
 				{
 					// Only alpha changes; the image's RGB is kept.
 					var color = img.color;

@@ -37,15 +37,15 @@ namespace Generic.Display
 		public static void SetScrollBarHeight(Canvas c, RectTransform view)
 		{
 			var topBarExtra = GetSpecialOffsetForHeight(c);
-			var boTtomBartra = new Vector2(148, GetAdHeight() + GetBottomMenuHeight());
+			var bottomBarExtra = new Vector2(148, GetAdHeight() + GetBottomMenuHeight());
 
-			var height = c.GetComponent<RectTransform>().sizeDelta.y - topBarExtra.x - topBarExtra.y - boTtomBartra.x - boTtomBartra.y;
+			var height = c.GetComponent<RectTransform>().sizeDelta.y - topBarExtra.x - topBarExtra.y - bottomBarExtra.x - bottomBarExtra.y;
 
 			var sizeDelta = view.sizeDelta;
 			sizeDelta.y = height;
 			view.sizeDelta = sizeDelta;
 
-			var posY = (-(topBarExtra.x + boTtomBartra.x) + (topBarExtra.y + boTtomBartra.y)) / 2;
+			var posY = (-(topBarExtra.x + bottomBarExtra.x) + (topBarExtra.y + bottomBarExtra.y)) / 2;
 
 			var anchoredPosition = view.anchoredPosition;
 			anchoredPosition.y = posY;

@@ -45,14 +45,14 @@ namespace Helper.Animator
         /// A null callback leaves the previous state unchanged. Matching is on the short name hash
         /// of the state.
         /// </summary>
-        public void SetExitCallback(string open, System.Action<string> cb)
+        public void SetExitCallback(string stateName, System.Action<string> cb)
         {
             if (cb == null)
             {
                 return;
             }
-            Hash = UnityEngine.Animator.StringToHash(open);
-            OriginalName = open;
+            Hash = UnityEngine.Animator.StringToHash(stateName);
+            OriginalName = stateName;
             callback = cb;
         }
 
@@ -71,9 +71,9 @@ namespace Helper.Animator
 
     public class StateMachineEnterCallbackMediator : StateMachineCallbackMediator
     {
-        public void SetEnterCallback(string open, System.Action<string> cb)
+        public void SetEnterCallback(string stateName, System.Action<string> cb)
         {
-            SetExitCallback(open, cb);
+            SetExitCallback(stateName, cb);
         }
 
         /// <summary>

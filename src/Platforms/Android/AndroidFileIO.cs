@@ -17,8 +17,8 @@ namespace Platforms.Android
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				FileInfo info = new FileInfo(GamePersistentDataPath + "/" + filename);
-				return info.Open(FileMode.OpenOrCreate, fa, fs);
+				FileInfo file = new FileInfo(GamePersistentDataPath + "/" + filename);
+				return file.Open(FileMode.OpenOrCreate, fa, fs);
 			}
 			return null;
 		}
@@ -27,10 +27,10 @@ namespace Platforms.Android
 		{
 			if (Application.platform == RuntimePlatform.Android)
 			{
-				FileInfo info = new FileInfo(GamePersistentDataPath + "/" + sourceFilename);
-				FileInfo info2 = new FileInfo(GamePersistentDataPath + "/" + dstFilename);
+				FileInfo srcFile = new FileInfo(GamePersistentDataPath + "/" + sourceFilename);
+				FileInfo dstFile = new FileInfo(GamePersistentDataPath + "/" + dstFilename);
 				// An existing destination is overwritten; on other platforms nothing is copied.
-				info.CopyTo(info2.FullName, true);
+				srcFile.CopyTo(dstFile.FullName, true);
 			}
 		}
 	}
