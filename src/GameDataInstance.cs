@@ -261,12 +261,12 @@ public class GameDataInstance : MonoBehaviour
 	/// <summary>
 	/// アプリケーションサスペンド時にセーブ処理を行う。
 	/// </summary>
-	/// <param name="b"></param>
-	void OnApplicationPause(bool b)
+	/// <param name="pauseStatus"></param>
+	void OnApplicationPause(bool pauseStatus)
 	{
 		// Saving on pause covers apps closed from the background, where OnApplicationQuit may not
 		// run on mobile.
-		if (b) SaveInstanceData();      // サスペンドに入る
+		if (pauseStatus) SaveInstanceData();      // サスペンドに入る
 		else AppHelper.GetUserData().AdjustBonusTime();       // サスペンド復帰
 	}
 

@@ -138,9 +138,9 @@ public class SystemScene : LocalMono
     private KakinItemSettingList kakinItemSettingList = null;
     private NamekoMessageSettingList namekoMessageSettingList = null;
 
-    public void SetBlur(bool b)
+    public void SetBlur(bool visible)
     {
-        if (b == true)
+        if (visible == true)
         {
             ShitajiManager.SetBlackVisible(true);
             return;
@@ -168,9 +168,9 @@ public class SystemScene : LocalMono
     {
         return pauseFlg[(int)id];
     }
-    public static void SetPause(PauseFlgId id, bool b)
+    public static void SetPause(PauseFlgId id, bool paused)
     {
-        pauseFlg[(int)id] = b;
+        pauseFlg[(int)id] = paused;
     }
 
     public NamekoMessageSettingList NamekoMessageSettingListProp
@@ -572,9 +572,9 @@ public class SystemScene : LocalMono
         string fullpath = dir + "/" + path;
 
         //AssetBundleの更新日時を表示
-        var tt = System.IO.File.GetLastWriteTime(fullpath);
+        var lastWriteTime = System.IO.File.GetLastWriteTime(fullpath);
         DbgDisp.AddDisplayString(
-                               "シーンファイル更新日時", tt.ToString()
+                               "シーンファイル更新日時", lastWriteTime.ToString()
                                );
 
         //AssetBundleの場所指定
@@ -633,8 +633,8 @@ public class SystemScene : LocalMono
     {
         path = "GameScene/" + path;
 
-        DateTime tt = File.GetLastWriteTime("Assets/Resources/" + path + ".prefab");
-        DbgDisp.AddDisplayString("シーンファイル更新日時", tt.ToString());
+        DateTime lastWriteTime = File.GetLastWriteTime("Assets/Resources/" + path + ".prefab");
+        DbgDisp.AddDisplayString("シーンファイル更新日時", lastWriteTime.ToString());
 
 
         Debug.Log(CurrentScene);

@@ -615,11 +615,11 @@ public class TitleScene : MonoBehaviour
 
         RectTransform tf = this.SysScene.Koukokuwaku.GetComponent<RectTransform>();
 
-        var oldPos = tf.anchoredPosition;
+        var pos = tf.anchoredPosition;
         // Only Y is moved, by the device-specific height offset, so the ad frame sits correctly on
         // special screens.
-        oldPos.y = Generic.Display.SpecialDisplayHelper.GetSpecialOffsetForHeight(this.SysScene.KoukokuwakuCanvas).y;
-        tf.anchoredPosition = oldPos;
+        pos.y = Generic.Display.SpecialDisplayHelper.GetSpecialOffsetForHeight(this.SysScene.KoukokuwakuCanvas).y;
+        tf.anchoredPosition = pos;
     }
 
     public void SetDebugVisibleFalse()

@@ -571,9 +571,9 @@ public class UserData : AppSerializable
 		return tipsChecked[(int)id];
 	}
 
-	public void SetTipsChecked(TipsId id, bool b)
+	public void SetTipsChecked(TipsId id, bool isChecked)
 	{
-		tipsChecked[(int)id] = b;
+		tipsChecked[(int)id] = isChecked;
 	}
 
 	public void DebugSetTipsAllLocked()
@@ -1037,9 +1037,9 @@ public class UserData : AppSerializable
 		return GetIsOwningShikaku(id) && GetIsShikakuActive(id);
 	}
 
-	public void SetShikakuActive(ShikakuId id, bool b)
+	public void SetShikakuActive(ShikakuId id, bool isActive)
 	{
-		shikaku[(int)id].IsActive = b;
+		shikaku[(int)id].IsActive = isActive;
 	}
 
 	/// <summary>

@@ -66,20 +66,20 @@ namespace Game.Title
             onClosed?.Invoke ();
         }
 
-        void setButtonsRaycast(bool b)
+        void setButtonsRaycast(bool enabled)
         {
             for (int i = 0; i < ButtonList.Length; ++i) {
-                ButtonList [i].raycastTarget = b;
+                ButtonList [i].raycastTarget = enabled;
             }
         }
 
-        void OnClicked(Localize.LocaleMode l)
+        void OnClicked(Localize.LocaleMode mode)
         {
             // Blocks further language taps while the confirmation is open; only the cancel path
             // turns them back on, since success changes scene.
             setButtonsRaycast (false);
-            var e = SysScene.CreateTextWindowYesNo (PromptMessage, () => {
-                switch (l)
+            var window = SysScene.CreateTextWindowYesNo (PromptMessage, () => {
+                switch (mode)
                 {
                     case Localize.LocaleMode.Jp:
                         AppHelper.GetUserData ().SetLocaliseId (UserData.LocalizeId.Jp);
@@ -103,12 +103,12 @@ namespace Game.Title
             });
 
             // Raises the dialog's canvas state so it draws above this window.
-            e.SetCanvasState (200);
+            window.SetCanvasState (200);
         }
 
-        void OnConfirmDialogClicked(ButtonResult obj)
+        void OnConfirmDialogClicked(ButtonResult result)
         {
-            switch (obj)
+            switch (result)
             {
                 case ButtonResult.Yes:
                     if (SysScene == null) {

@@ -10,9 +10,9 @@ namespace Helper.Animator
 		/// </summary>
 		public Action<string> EventCallbackAction = (string str) => {};
 
-		public void EventCallback(string callback)
+		public void EventCallback(string eventName)
 		{
-			EventCallbackAction(callback);
+			EventCallbackAction(eventName);
 		}
 	}
 }
