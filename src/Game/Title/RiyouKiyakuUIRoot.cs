@@ -24,12 +24,12 @@ namespace Game.Title
         void Awake ()
         {
             KiyakuButton.OnClicked = () => {
-                SystemScene.Aamc.PlaySE (31);
+                SystemScene.Aamc.PlaySE ((int)AudioMasterClass.SeId.Tap);
                 Game.PurchaseScene.PurchaseSceneRoot.OpenKiyakuBrowser ();
             };
 
             PPButton.OnClicked = () => {
-                SystemScene.Aamc.PlaySE (31);
+                SystemScene.Aamc.PlaySE ((int)AudioMasterClass.SeId.Tap);
                 Game.PurchaseScene.PurchaseSceneRoot.OpenPPBrowswer ();
             };
             AcceptButton.OnClicked = OnAcceptClicked;
@@ -37,8 +37,8 @@ namespace Game.Title
 
         void OnAcceptClicked ()
         {
-            SystemScene.Aamc.PlaySE (31);
-            SystemScene.Aamc.PlaySE (35);
+            SystemScene.Aamc.PlaySE ((int)AudioMasterClass.SeId.Tap);
+            SystemScene.Aamc.PlaySE ((int)AudioManager.SE.Saenai4);
             Close ();
         }
 
