@@ -32,7 +32,7 @@ public static class AppHelper
 	public static bool GetIsNormalBlock(PzlBlock bl)
 	{
 		// Patterns 0 to 9 are the coloured blocks.
-		if (0<=(int)bl.Pattern && (int)bl.Pattern<=9) {
+		if (PzlBlock.BlockPattern.Normal1<=bl.Pattern && bl.Pattern<=PzlBlock.BlockPattern.Normal5Ex) {
 			return true;
 		}
 		return false;

@@ -24,8 +24,8 @@ public static class DateTimeUtil {
 	/// </summary>
 	public static bool CheckFuture(long src, long now)
 	{
-		DateTime srcTime = DateTime.SpecifyKind(new DateTime(src * 10000000 + BaseTicks, DateTimeKind.Utc), DateTimeKind.Local);
-		DateTime nowTime = DateTime.SpecifyKind(new DateTime(now * 10000000 + BaseTicks, DateTimeKind.Utc), DateTimeKind.Local);
+		DateTime srcTime = DateTime.SpecifyKind(new DateTime(src * TimeSpan.TicksPerSecond + BaseTicks, DateTimeKind.Utc), DateTimeKind.Local);
+		DateTime nowTime = DateTime.SpecifyKind(new DateTime(now * TimeSpan.TicksPerSecond + BaseTicks, DateTimeKind.Utc), DateTimeKind.Local);
 		// An earlier year counts as a new day. Otherwise only the day of year is compared.
 		if (srcTime.Year < nowTime.Year) return true;
 		return srcTime.DayOfYear < nowTime.DayOfYear;

@@ -116,7 +116,7 @@ public class GameDataLoader
 
 		// Japanese, or an id of 0, loads the base file names; other languages append the localize
 		// string to each name.
-		if (localizeId == UserData.LocalizeId.Jp || localizeId == 0)
+		if (localizeId == UserData.LocalizeId.Jp || localizeId == UserData.LocalizeId.Default)
 		{
 			//日本語なら対応しない
 			localizeStr = string.Empty;

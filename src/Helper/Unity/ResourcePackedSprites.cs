@@ -60,7 +60,7 @@ namespace Helper.Unity
 
             // Expects names resource_003_3_0 through resource_003_3_83; a missing index throws
             // KeyNotFoundException.
-            for (int i = 0; i < 84; ++i)
+            for (int i = 0; i < UserData.ShikakuNum; ++i)
             {
                 result.Add(this.cache[string.Format("resource_003_3_{0}", i.ToString())]);
             }
@@ -75,7 +75,7 @@ namespace Helper.Unity
         {
             List<Sprite> result = new List<Sprite>();
 
-            for (int i = 0; i < 25; ++i)
+            for (int i = 0; i < DefineValues.Status.JobNum; ++i)
             {
                 result.Add(this.cache[string.Format("resource_003_2_{0}", i.ToString())]);
             }
@@ -90,7 +90,7 @@ namespace Helper.Unity
         {
             List<Sprite> result =  new List<Sprite>();
 
-            for (int i = 0; i < 10; ++i)
+            for (int i = 0; i < DefineValues.Status.ProductKindNum; ++i)
             {
                 // The format pads to two digits, giving block00 through block09.
                 result.Add(this.cache[string.Format("block{0:00}", i)]);
@@ -106,7 +106,7 @@ namespace Helper.Unity
         {
             List<Sprite> result =  new List<Sprite>();
 
-            for (int i = 0; i < 10; ++i)
+            for (int i = 0; i < DefineValues.Status.ProductKindNum; ++i)
             {
                 result.Add(this.cache[string.Format("block{0:00}_secret", i)]);
             }
