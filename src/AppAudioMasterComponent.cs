@@ -93,8 +93,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 		// gaps.
 		for (int i = 0; i < seNumMax; i++)
 		{
-			int for_fix = i;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>(string.Format("AudioAMB{0:D2}", for_fix));
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>(string.Format("AudioAMB{0:D2}", i));
 			if (audioSource == null)
 			{
 				break;
@@ -104,8 +103,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < jngNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioJNG" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioJNG" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -115,8 +114,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < seNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioSE" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioSE" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -126,8 +125,8 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 		for (int i = 0; i < bgmNumMax; i++)
 		{
-			int for_fix = i + 1;
-			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioBGM" + for_fix);
+			int number = i + 1;
+			AudioSource audioSource = this.GetComponentFromChildren<AudioSource>("AudioBGM" + number);
 			if (audioSource == null)
 			{
 				break;
@@ -137,7 +136,6 @@ public class AppAudioMasterComponent : MonoBehaviour
 			audioSource.playOnAwake = false;
 			as_bgms.Add(audioSource);
 		}
-		int a = 4;
 	}
 
 	void Start()
@@ -168,10 +166,10 @@ public class AppAudioMasterComponent : MonoBehaviour
 
 		add_ses_go[addSeNameNumber] = new GameObject(AddSeName);
 		add_ses_go[addSeNameNumber].AddComponent<AudioSource>();
-		var a = add_ses_go[addSeNameNumber].GetComponent<AudioSource>();
-		a.playOnAwake = false;
-		a.clip = clip;
-		add_ses [addSeNameNumber] = a;
+		var audioSource = add_ses_go[addSeNameNumber].GetComponent<AudioSource>();
+		audioSource.playOnAwake = false;
+		audioSource.clip = clip;
+		add_ses [addSeNameNumber] = audioSource;
 
 		add_ses_go[addSeNameNumber].transform.parent = this.transform;
 	}
@@ -411,8 +409,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	{
 		// Stack.Pop throws InvalidOperationException on an empty stack, so every RestoreBGM needs
 		// an earlier ChangeBGM.
-		int selectBgmNo = bgmStc.Pop();
-		PlayBGM(selectBgmNo);				
+		PlayBGM(bgmStc.Pop());				
 	}
 
 	public bool IsPlayingBGM(int i)
@@ -488,13 +485,13 @@ public class AppAudioMasterComponent : MonoBehaviour
 		}
 	}
 
-	private void setVolume(List<AudioSource> ass, float vol)
+	private void setVolume(List<AudioSource> sources, float vol)
 	{
-		if (ass == null) { return; }
+		if (sources == null) { return; }
 		
-		foreach (AudioSource assList in ass) {
-			if (assList == null) { continue; }
-			assList.volume = vol;
+		foreach (AudioSource source in sources) {
+			if (source == null) { continue; }
+			source.volume = vol;
 		}
 		
 	}
@@ -571,8 +568,7 @@ public class AppAudioMasterComponent : MonoBehaviour
 	
 	private int getMapBgmIndex(UserData userData)
 	{
-		int selectBgmNo = 0;
-		return selectBgmNo;
+		return 0;
 	}
 
 	public bool IsJngPlaying(int i)

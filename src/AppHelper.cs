@@ -32,7 +32,7 @@ public static class AppHelper
 	public static bool GetIsNormalBlock(PzlBlock bl)
 	{
 		// Patterns 0 to 9 are the coloured blocks.
-		if (0<=(int)bl.Pattern && (int)bl.Pattern<=9) {
+		if (PzlBlock.BlockPattern.Normal1<=bl.Pattern && bl.Pattern<=PzlBlock.BlockPattern.Normal5Ex) {
 			return true;
 		}
 		return false;
@@ -68,14 +68,14 @@ public static class AppHelper
 
 	public static float PercentToRate(int p)	//100->1.0
 	{
-		return ((float)p) / 100.0f;
+		return p / 100.0f;
 	}
 	
 	public static float PercentToRate2(int p)	//100->2.0
 	{
 		// Adds the rate to 1: 50 gives 1.5.
 		var rate = AppHelper.PercentToRate(p);
-		return (float)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static decimal PercentToRateDecimal(int p)	//100->1.0
@@ -91,13 +91,13 @@ public static class AppHelper
 	public static decimal PercentToRateDecimal2(int p)	//100->2.0
 	{
 		decimal rate = AppHelper.PercentToRateDecimal(p);
-		return (decimal)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static decimal PercentToRateDecimal2(decimal p)	//100->2.0
 	{
 		decimal rate = AppHelper.PercentToRateDecimal(p);
-		return (decimal)(1 + rate);
+		return 1 + rate;
 	}
 
 	public static float PercentToRate2(float p)	//100->2.0
@@ -109,28 +109,24 @@ public static class AppHelper
 	public static int RateToPercent(float r)		//2.0->100
 	{
 		// Inverse of PercentToRate2. The cast truncates toward zero: 1.555 gives 55.
-		int percentage = (int)((r - 1f) * 100);
-		return percentage;
+		return (int)((r - 1f) * 100);
 	}
 
 	public static int RateToPercent(decimal r)		//2.0->100
 	{
-		int percentage = (int)((r - 1) * 100);
-		return percentage;
+		return (int)((r - 1) * 100);
 	}
 
 	public static int RateToPercent2(float r)		//2.0->200
 	{
-		var a = r * 100;
+		var percent = r * 100;
 		// The cast truncates, so a float product landing just below a whole number loses 1.
-		int b = (int)a;
-		return (int)b;
+		return (int)percent;
 	}
 	
 	public static int RateToPercentDecimal2(decimal r)		//1.05->105
 	{
-		decimal percentage = r * 100.0m;
-		return ((int)percentage);
+		return (int)(r * 100.0m);
 	}
 	
 	/// <summary>
@@ -147,22 +143,19 @@ public static class AppHelper
 	{
 		// JobId 0 maps to file 01, for example "pz_resource_01".
 		int textureNo = (int)id + 1;
-		string name = string.Format("Images/BlockTextures/pz_resource_{0:00}", textureNo);
-		return name;
+		return string.Format("Images/BlockTextures/pz_resource_{0:00}", textureNo);
 	}
 
 	public static string GetJobNamekoResourcePath(UserData.JobId id)
 	{
 		int textureNo = (int)id + 1;
-		string name = string.Format("Nameko/nameko_job{0:00}_anim", textureNo);
-		return name;
+		return string.Format("Nameko/nameko_job{0:00}_anim", textureNo);
 	}
 
 	public static string GetShopResourcePath(UserData.JobId id)
 	{
 		int textureNo = (int)id + 1;
-		string name = string.Format("Shop/shop_{0:00}", textureNo);
-		return name;
+		return string.Format("Shop/shop_{0:00}", textureNo);
 	}
 
 
@@ -188,11 +181,11 @@ public static class AppHelper
 	{
 		// f keeps five decimals and is truncated. Converting a decimal outside the int range
 		// throws OverflowException, so |f| must stay under about 21474. Example: n = 1000, f = 1.5
-		// gives p = 150000 and a result of 1500.
-		int p = (int)(f * 100000.0m);
-		BigInteger a = (BigInteger)p * n;
-		a = a / 100000;
-		return a;
+		// gives scaledRate = 150000 and a result of 1500.
+		int scaledRate = (int)(f * 100000.0m);
+		BigInteger product = scaledRate * n;
+		product = product / 100000;
+		return product;
 	}
 
 	public static string GetBackKeyMukouMessage()
@@ -217,7 +210,7 @@ public static class AppHelper
 		Debug.Log("Toast : " + str);
 		// Calls a static Java method through JNI, which is only available on Android. The using
 		// block releases the class reference.
-		using (AndroidJavaClass clag = new AndroidJavaClass("talroto.co.jp.bwgext.VALVIDORExtendedActivity"))
-			clag.CallStatic("ShowToastShort", str);
+		using (AndroidJavaClass activityClass = new AndroidJavaClass("talroto.co.jp.bwgext.VALVIDORExtendedActivity"))
+			activityClass.CallStatic("ShowToastShort", str);
 	}
 }

@@ -82,12 +82,12 @@ public class GameDataLoader
 			var index = i;
 			// File numbers are 1-based and padded to three digits: job 0 loads
 			// ShouhinUpgradeSetting_job001.
-			var j = i + 1;
-			var suShouhinUpgradeSetting = string.Format("PreLoadData/ShouhinUpgradeSetting_job{0:000}", j);
+			var fileNo = i + 1;
+			var suShouhinUpgradeSetting = string.Format("PreLoadData/ShouhinUpgradeSetting_job{0:000}", fileNo);
 			loaders.AddLoader<ShouhinUpgradeSettingList>(mb, suShouhinUpgradeSetting, true,
 				res => { setTarget.ShouhinUpgradeSettingsListProp[index] = res; });
 
-			var suRankSetting = string.Format("PreLoadData/RankSetting_job{0:000}", j);
+			var suRankSetting = string.Format("PreLoadData/RankSetting_job{0:000}", fileNo);
 			loaders.AddLoader<RankSettingList>(mb, suRankSetting, true, res => { setTarget.RankSettingListProp[index] = res; });
 
 		}
@@ -116,7 +116,7 @@ public class GameDataLoader
 
 		// Japanese, or an id of 0, loads the base file names; other languages append the localize
 		// string to each name.
-		if (localizeId == UserData.LocalizeId.Jp || localizeId == 0)
+		if (localizeId == UserData.LocalizeId.Jp || localizeId == UserData.LocalizeId.Default)
 		{
 			//日本語なら対応しない
 			localizeStr = string.Empty;
@@ -197,8 +197,6 @@ public class GameDataLoader
 		//preFixの無いファイル名
 		var tmpLastIndexOf = path.LastIndexOf("/");
 		// With no '/', LastIndexOf gives -1 and the whole path is returned.
-		var fileName = path.Substring(tmpLastIndexOf + 1);
-
-		return fileName;
+		return path.Substring(tmpLastIndexOf + 1);
 	}//getFileNameExt
 }

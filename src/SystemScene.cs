@@ -138,9 +138,9 @@ public class SystemScene : LocalMono
     private KakinItemSettingList kakinItemSettingList = null;
     private NamekoMessageSettingList namekoMessageSettingList = null;
 
-    public void SetBlur(bool b)
+    public void SetBlur(bool visible)
     {
-        if (b == true)
+        if (visible == true)
         {
             ShitajiManager.SetBlackVisible(true);
             return;
@@ -168,9 +168,9 @@ public class SystemScene : LocalMono
     {
         return pauseFlg[(int)id];
     }
-    public static void SetPause(PauseFlgId id, bool b)
+    public static void SetPause(PauseFlgId id, bool paused)
     {
-        pauseFlg[(int)id] = b;
+        pauseFlg[(int)id] = paused;
     }
 
     public NamekoMessageSettingList NamekoMessageSettingListProp
@@ -572,9 +572,9 @@ public class SystemScene : LocalMono
         string fullpath = dir + "/" + path;
 
         //AssetBundleの更新日時を表示
-        var tt = System.IO.File.GetLastWriteTime(fullpath);
+        var lastWriteTime = System.IO.File.GetLastWriteTime(fullpath);
         DbgDisp.AddDisplayString(
-                               "シーンファイル更新日時", tt.ToString()
+                               "シーンファイル更新日時", lastWriteTime.ToString()
                                );
 
         //AssetBundleの場所指定
@@ -633,8 +633,8 @@ public class SystemScene : LocalMono
     {
         path = "GameScene/" + path;
 
-        DateTime tt = File.GetLastWriteTime("Assets/Resources/" + path + ".prefab");
-        DbgDisp.AddDisplayString("シーンファイル更新日時", tt.ToString());
+        DateTime lastWriteTime = File.GetLastWriteTime("Assets/Resources/" + path + ".prefab");
+        DbgDisp.AddDisplayString("シーンファイル更新日時", lastWriteTime.ToString());
 
 
         Debug.Log(CurrentScene);
@@ -691,10 +691,10 @@ public class SystemScene : LocalMono
         seconds = seconds + Time.deltaTime;
 
 
-        int Ii = (int)seconds;//毎秒　頭切り捨て
-        if (Ii != (int)oldSeconds)
+        int wholeSeconds = (int)seconds;//毎秒　頭切り捨て
+        if (wholeSeconds != (int)oldSeconds)
         {
-            AppHelper.GetUserData().SetRirekiCount(UserData.RirekiId.PlayJikan, Ii);//プレイ時間
+            AppHelper.GetUserData().SetRirekiCount(UserData.RirekiId.PlayJikan, wholeSeconds);//プレイ時間
         }
         oldSeconds = seconds;
 
@@ -1219,8 +1219,7 @@ public class SystemScene : LocalMono
     public static GameObject CommonLoadFromRes(string path)
     {
         Debug.Log("CommonLoad:" + path);
-        GameObject obj = Instantiate(Resources.Load(path) as GameObject);
-        return obj;
+        return Instantiate(Resources.Load(path) as GameObject);
     }
     /// <summary>
     /// 汎用シーン呼び出しを自作して格納

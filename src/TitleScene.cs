@@ -615,11 +615,11 @@ public class TitleScene : MonoBehaviour
 
         RectTransform tf = this.SysScene.Koukokuwaku.GetComponent<RectTransform>();
 
-        var oldPos = tf.anchoredPosition;
+        var pos = tf.anchoredPosition;
         // Only Y is moved, by the device-specific height offset, so the ad frame sits correctly on
         // special screens.
-        oldPos.y = Generic.Display.SpecialDisplayHelper.GetSpecialOffsetForHeight(this.SysScene.KoukokuwakuCanvas).y;
-        tf.anchoredPosition = oldPos;
+        pos.y = Generic.Display.SpecialDisplayHelper.GetSpecialOffsetForHeight(this.SysScene.KoukokuwakuCanvas).y;
+        tf.anchoredPosition = pos;
     }
 
     public void SetDebugVisibleFalse()
@@ -639,9 +639,7 @@ public class TitleScene : MonoBehaviour
         SystemScene.Aamc.PlaySE((int)AudioManager.SE.KettEl0);
 
         // 遊び方のURLを取得
-        string url = SettingWindowComponent.GetAsobikataUrl();
-
         // 指定したURLをアプリケーション外で処理（システムブラウザ実行）させる
-        Application.OpenURL(url);
+        Application.OpenURL(SettingWindowComponent.GetAsobikataUrl());
     }
 }
