@@ -79,23 +79,17 @@ namespace UnityEngine
 		sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 		public static ILogger unityLogger { get; } = new Logger();
 		public static bool isDebugBuild => true;
-		/// <summary>Everything logged, for the host to read.</summary>
-		public static readonly List<string> Lines = new List<string>();
 
+		// The line is made as the engine makes it (the message's ToString runs) and goes nowhere.
 		static void Write(string kind, object message)
 		{
 			if (!unityLogger.logEnabled) return;
-			var line = kind + (message?.ToString() ?? "Null");
-			if (Lines.Count > 5000) Lines.RemoveRange(0, 1000);
-			Lines.Add(line);
+			_ = kind + (message?.ToString() ?? "Null");
 		}
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
-		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogError(object message, Object context) => Write("Error: ", message);
-		public static void LogException(Exception e) => Lines.Add("Exception: " + e);
+		public static void LogException(Exception e) { }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
