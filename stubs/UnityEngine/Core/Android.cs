@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		readonly string kind;
 		internal AndroidJavaObject(string kind, bool _) { this.kind = kind; }
-		public AndroidJavaObject(string className, params object[] args) { kind = className; }
 
 		public T Call<T>(string methodName, params object[] args)
 		{
@@ -26,7 +25,6 @@ namespace UnityEngine
 			}
 			return (T)result;
 		}
-		public void Call(string methodName, params object[] args) => Call<object>(methodName, args);
 
 		static string Dir(string sub)
 		{

@@ -15,15 +15,10 @@ namespace UnityEngine
 		public string tag { get => gameObjectRef.tag; set => gameObjectRef.tag = value; }
 		public bool CompareTag(string t) => gameObjectRef.tag == t;
 
-		public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
 		public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-		public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => gameObjectRef.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObjectRef.GetComponentInParent<T>();
-		public void SendMessage(string methodName) => gameObjectRef.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObjectRef.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObjectRef.SendMessage(methodName, value, options);
 	}
 

@@ -17,10 +17,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { Host.AddRoot(this); }
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (var t in types) AddComponent(t);
-		}
 		internal GameObject(string name, bool detached)
 		{
 			this.name = name;
@@ -119,13 +115,6 @@ namespace UnityEngine
 		{
 			var all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default;
-		}
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			var list = new List<Component>();
-			Gather(this, type, includeInactive, list);
-			return list.Count > 0 ? list[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
 		public static Object Instantiate(Object original) => Clone(original, null, false);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
 		static Object Clone(Object original, Transform parent, bool worldPositionStays)
 		{

@@ -33,14 +33,13 @@ namespace UnityEngine
 		public readonly List<AudioClip> PlayedClips = new List<AudioClip>();
 
 		bool started;
-		bool paused;
 		float startTime;
 
 		public bool isPlaying
 		{
 			get
 			{
-				if (!started || paused || clip == null) return false;
+				if (!started || clip == null) return false;
 				if (loop) return true;
 				return Time.time - startTime < clip.length;
 			}
@@ -50,19 +49,11 @@ namespace UnityEngine
 		{
 			PlayedClips.Add(clip);
 			started = true;
-			paused = false;
 			startTime = Time.time;
 		}
 
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 		public void PlayOneShot(AudioClip clip, float volumeScale) => PlayedClips.Add(clip);
 
-		public void Stop() { started = false; paused = false; }
-
-		public void Pause()
-		{
-			if (!isPlaying) return;
-			paused = true;
-		}
+		public void Stop() { started = false; }
 	}
 }

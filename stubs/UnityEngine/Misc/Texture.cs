@@ -13,12 +13,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
-	public class RenderTexture : Texture
-	{
-		public int depth { get; set; }
-
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-	}
+	public class RenderTexture : Texture { }
 
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 }
