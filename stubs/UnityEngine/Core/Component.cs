@@ -60,7 +60,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
-		internal IEnumerator routine;
 		internal object wait;
 		internal float resumeAt;
 		internal int lastStep = -1;

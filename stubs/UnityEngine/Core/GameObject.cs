@@ -13,7 +13,6 @@ namespace UnityEngine
 		readonly Transform trans;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { Host.AddRoot(this); }

@@ -72,7 +72,6 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(src.name, true);
 			copy.tag = src.tag;
-			copy.layer = src.layer;
 			copy.SetActiveQuiet(src.activeSelf);
 			map[src] = copy;
 			map[src.transform] = copy.transform;

@@ -5,15 +5,12 @@ namespace UnityEngine.EventSystems
 	public abstract class AbstractEventData
 	{
 		protected bool m_Used;
-		public virtual bool used => m_Used;
 		public virtual void Use() { m_Used = true; }
-		public virtual void Reset() { m_Used = false; }
 	}
 
 	public class BaseEventData : AbstractEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-		public EventSystem eventSystem { get; }
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData

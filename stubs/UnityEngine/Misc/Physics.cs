@@ -14,7 +14,7 @@ namespace UnityEngine
 			{
 				if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
 				if (Intersect(ray, c.bounds, out float d) && d <= maxDistance)
-					hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+					hits.Add(new RaycastHit { collider = c });
 			}
 			return hits.ToArray();
 		}

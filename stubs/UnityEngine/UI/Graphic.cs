@@ -7,10 +7,8 @@ namespace UnityEngine.UI
 	{
 		public virtual Color color { get; set; } = Color.white;
 		public virtual bool raycastTarget { get; set; } = true;
-		public virtual Material material { get; set; }
 		public virtual Texture mainTexture => null;
 		public RectTransform rectTransform => transform as RectTransform;
-		public Canvas canvas => GetComponentInParent<Canvas>();
 	}
 
 	public abstract class MaskableGraphic : Graphic { }

@@ -1,9 +1,5 @@
 // Stand-in for Unity's RawImage (engine not present): holds values, draws nothing.
 namespace UnityEngine.UI
 {
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture { get; set; }
-		public override Texture mainTexture => texture;
-	}
+	public class RawImage : MaskableGraphic { }
 }
