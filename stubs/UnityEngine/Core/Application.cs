@@ -79,10 +79,10 @@ namespace UnityEngine
 		public static bool isDebugBuild => true;
 
 		// The line is made as the engine makes it (the message's ToString runs) and goes nowhere.
-		static void Write(string kind, object message)
+		static void Write(string prefix, object message)
 		{
 			if (!unityLogger.logEnabled) return;
-			_ = kind + (message?.ToString() ?? "Null");
+			_ = prefix + (message?.ToString() ?? "Null");
 		}
 		public static void Log(object message) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);

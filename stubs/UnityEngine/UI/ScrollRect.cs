@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
 	public class ScrollRect : UnityEngine.EventSystems.UIBehaviour
 	{
-		float vertical = 1f;
-		public float verticalNormalizedPosition { get => vertical; set => vertical = Mathf.Clamp(value, 0f, 1f); }
+		float verticalPosition = 1f;
+		public float verticalNormalizedPosition { get => verticalPosition; set => verticalPosition = Mathf.Clamp(value, 0f, 1f); }
 	}
 }
