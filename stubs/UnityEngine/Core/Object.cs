@@ -41,7 +41,7 @@ namespace UnityEngine
 				return CloneTree(go, parent);
 			if (original is Component c)
 			{
-				var root = CloneTree(c.gameObject, parent, out var map);
+				CloneTree(c.gameObject, parent, out var map);
 				return map[c];
 			}
 			var copy = (Object)Activator.CreateInstance(original.GetType(), true);
