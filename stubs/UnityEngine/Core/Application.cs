@@ -53,7 +53,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
@@ -61,12 +60,11 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = deltaTime = unscaledTime = 0f; frameCount = 0; timeScale = 1f; }
 	}
 
 	public interface ILogger
@@ -79,23 +77,17 @@ namespace UnityEngine
 		sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 		public static ILogger unityLogger { get; } = new Logger();
 		public static bool isDebugBuild => true;
-		/// <summary>Everything logged, for the host to read.</summary>
-		public static readonly List<string> Lines = new List<string>();
 
-		static void Write(string kind, object message)
+		// The line is made as the engine makes it (the message's ToString runs) and goes nowhere.
+		static void Write(string prefix, object message)
 		{
 			if (!unityLogger.logEnabled) return;
-			var line = kind + (message?.ToString() ?? "Null");
-			if (Lines.Count > 5000) Lines.RemoveRange(0, 1000);
-			Lines.Add(line);
+			_ = prefix + (message?.ToString() ?? "Null");
 		}
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
-		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogError(object message, Object context) => Write("Error: ", message);
-		public static void LogException(Exception e) => Lines.Add("Exception: " + e);
+		public static void LogException(Exception e) { }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

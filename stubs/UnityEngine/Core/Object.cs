@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
 		public static Object Instantiate(Object original) => Clone(original, null, false);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
 
 		static Object Clone(Object original, Transform parent, bool worldPositionStays)
 		{
@@ -42,7 +41,7 @@ namespace UnityEngine
 				return CloneTree(go, parent);
 			if (original is Component c)
 			{
-				var root = CloneTree(c.gameObject, parent, out var map);
+				CloneTree(c.gameObject, parent, out var map);
 				return map[c];
 			}
 			var copy = (Object)Activator.CreateInstance(original.GetType(), true);
@@ -73,7 +72,6 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(src.name, true);
 			copy.tag = src.tag;
-			copy.layer = src.layer;
 			copy.SetActiveQuiet(src.activeSelf);
 			map[src] = copy;
 			map[src.transform] = copy.transform;
