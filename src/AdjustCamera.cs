@@ -20,7 +20,6 @@ public class AdjustCamera : MonoBehaviour
 
 	private void Start()
 	{
-		float num = AdjustCamera.DevelopCameraWidth / AdjustCamera.DevelopCameraHeight;
 		AdjustCamera.deviceAspect = (float)Screen.width / (float)Screen.height;
 		Debug.Log("deviceAspect = " + AdjustCamera.deviceAspect);
 
@@ -28,12 +27,12 @@ public class AdjustCamera : MonoBehaviour
 		if (AdjustCamera.deviceAspect >= 0.6)
 			return;
 
-		// Example for 1080x2160 (aspect 0.5): num2 = 800*2160/1080 = 1600, num3 = 1600*640/800 =
-		// 1280, so orthographicSize = 640.
-		float num2 = AdjustCamera.DevelopCameraWidth * (float)Screen.height / (float)Screen.width;
-		float num3 = num2 * 640f / AdjustCamera.DevelopCameraWidth;
+		// Example for 1080x2160 (aspect 0.5): heightAtDevelopWidth = 800*2160/1080 = 1600,
+		// viewHeight = 1600*640/800 = 1280, so orthographicSize = 640.
+		float heightAtDevelopWidth = AdjustCamera.DevelopCameraWidth * (float)Screen.height / (float)Screen.width;
+		float viewHeight = heightAtDevelopWidth * 640f / AdjustCamera.DevelopCameraWidth;
 		Camera camera = this.c;
-		camera.orthographicSize = num3 / 2f;
+		camera.orthographicSize = viewHeight / 2f;
 	}
 
 	/// <summary>

@@ -25,17 +25,17 @@ public class AnimationNumber
 	public float Current;
 	private bool isActive;
 
-	public AnimationNumber(float b, float e, float f)
+	public AnimationNumber(float begin, float end, float frames)
 	{
 		this.onFinishes = new ArrayList();
-		this.Begin = b;
-		this.End = e;
-		this.Frames = f;
-		// With f == 0, diff stays 0, and FrameEaseIn and FrameEaseOut then take their non-negative
+		this.Begin = begin;
+		this.End = end;
+		this.Frames = frames;
+		// With frames == 0, diff stays 0, and FrameEaseIn and FrameEaseOut then take their non-negative
 		// clamp branch.
-		if (f != 0f)
+		if (frames != 0f)
 		{
-			this.diff = (e - b) / f;
+			this.diff = (end - begin) / frames;
 		}
 		this.Current = this.Begin;
 		this.isActive = true;
@@ -121,11 +121,11 @@ public class AnimationNumber
 
 		// Frames is used as seconds here. Example: range 0 to 1, Frames 4, total elapsed 1 s gives
 		// 0.25.
-		float diff = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
-		this.Current = this.Begin + diff;
+		float offset = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
+		this.Current = this.Begin + offset;
 
 		// The sign of the offset from Begin picks which side of End the value is clamped on.
-		if (diff < 0)
+		if (offset < 0)
 		{
 			if (this.Current <= this.End)
 			{
@@ -219,17 +219,17 @@ public class AnimationNumber
 		// x is shifted into -1..0, so x*x*x + 1 rises from 0 to 1. At half time it gives 0.875 of
 		// the range.
 		x--;
-		float getValue = (this.End - this.Begin) * (x * x * x + 1f) + this.Begin;
+		float value = (this.End - this.Begin) * (x * x * x + 1f) + this.Begin;
 		// A value farther from End than the previous one snaps to End and fires the callbacks.
 		// isActive is left set here.
-		if (Math.Abs(prevValue - End) < Math.Abs(getValue - End))		//xはだんだん小さくなるはずなので、値が大きくなる場合はなにかのミスと考えられる
+		if (Math.Abs(prevValue - End) < Math.Abs(value - End))		//xはだんだん小さくなるはずなので、値が大きくなる場合はなにかのミスと考えられる
 		{
 			this.Current = this.End;
 			this.onFinishCount();
 			return;
 		}
 
-		this.Current = getValue;
+		this.Current = value;
 		this.prevValue = this.Current;
 
 
