@@ -198,9 +198,9 @@ public class FukidashiDigit : ParamDigitSsae {
 
             // Math.Pow returns a double, so a power of ten is exact only as far as double
             // precision holds.
-            BigInteger calc = (BigInteger)Math.Pow(10, i);
-            BigInteger tmpCalc = n / calc;
-            int tmpData = (int)(tmpCalc % 10);
+            BigInteger placeValue = (BigInteger)Math.Pow(10, i);
+            BigInteger shifted = n / placeValue;
+            int tmpData = (int)(shifted % 10);
             digitArray[i] = tmpData;
         }
 

@@ -28,17 +28,17 @@ public class ParamDigit : MonoBehaviour
 		defaultPos = this.transform.localPosition;
 	}
 
-	private void setDigit(Image img, int num)
+	private void setDigit(Image img, int digit)
 	{
-		if (num > 9) {
+		if (digit > 9) {
 			return;
 		}
 		// Negative digits are ignored, which covers negative inputs, whose remainders are
 		// negative.
-		if (num < 0) {
+		if (digit < 0) {
 			return;
 		}
-		img.sprite = SpriteArray[num];
+		img.sprite = SpriteArray[digit];
 	}
 
 	// エクストラな数字
@@ -71,9 +71,9 @@ public class ParamDigit : MonoBehaviour
 
             // Math.Pow works in double, so above about 10^15 the divisor can be inexact and the
             // upper digits may be wrong.
-            BigInteger digit = (BigInteger)Math.Pow(10, i);
-            BigInteger num2 = n / digit;
-            int ketaNum = (int)(num2 % 10);
+            BigInteger placeValue = (BigInteger)Math.Pow(10, i);
+            BigInteger shifted = n / placeValue;
+            int ketaNum = (int)(shifted % 10);
 			setDigit (DigitImgArray[i], ketaNum);
 			digitArray [i] = ketaNum;
 		}

@@ -23,11 +23,11 @@ public class ParamDigitFloat : MonoBehaviour
 	// 数値を代入して数桁分表示、SetNumberで数値を代入するとSetDigitが呼ばれて、数字が更次される
 	public void SetNumber(float f)
 	{
-		int i = (int)f;
+		int intPart = (int)f;
 		// Only one decimal place is kept and it is truncated: 3.78 shows 3.7. Float error can turn
 		// 0.3 into 2.
-		int fl = (int)((f - i) * 10);
-		setDigit(FloatNumImg, fl);
+		int tenths = (int)((f - intPart) * 10);
+		setDigit(FloatNumImg, tenths);
 
 		int[] digitArray = new int[DigitImgArray.Length];
 
@@ -39,9 +39,9 @@ public class ParamDigitFloat : MonoBehaviour
 			}
 			DigitImgArray[j].enabled = true;
 
-			BigInteger digit = (BigInteger)System.Math.Pow(10, j);
-			BigInteger num = (BigInteger)i / digit;
-			int ketaNum = (int)(num % 10);
+			BigInteger placeValue = (BigInteger)System.Math.Pow(10, j);
+			BigInteger shifted = (BigInteger)intPart / placeValue;
+			int ketaNum = (int)(shifted % 10);
 			setDigit (DigitImgArray[j], ketaNum);
 			digitArray [j] = ketaNum;
 		}

@@ -57,9 +57,9 @@ public class ParamDigitSsae : LocalMono
 			}
 			DigitImgArray[i].gameObject.SetActive(true);
 
-			BigInteger digit = (BigInteger)Math.Pow(10, i);
-			BigInteger num2 = n / digit;
-			int ketaNum = (int)(num2 % 10);
+			BigInteger placeValue = (BigInteger)Math.Pow(10, i);
+			BigInteger shifted = n / placeValue;
+			int ketaNum = (int)(shifted % 10);
 			setDigit (DigitImgArray[i], ketaNum);
 			digitArray [i] = ketaNum;
 		}
