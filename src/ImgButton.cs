@@ -10,17 +10,17 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
 
     private Button btn;
     /// <summary>
-    /// This hides MonoBehaviour.enabled; it is a separate flag and does not turn the component off.
+    /// A separate flag from MonoBehaviour.enabled; it does not turn the component off.
     /// </summary>
-    private bool enabled = true;
+    private bool isInputEnabled = true;
     // Use this for initialization
     void Start () {
         // The white overlay is matched to the button image's size and position so it covers it
         // exactly.
-        RectTransform white = White.rectTransform;
-        RectTransform btn = BtnImg.rectTransform;
-        white.sizeDelta = btn.sizeDelta;
-        white.localPosition = btn.localPosition;
+        RectTransform whiteRect = White.rectTransform;
+        RectTransform btnImgRect = BtnImg.rectTransform;
+        whiteRect.sizeDelta = btnImgRect.sizeDelta;
+        whiteRect.localPosition = btnImgRect.localPosition;
         this.btn = GetComponent<Button>();
     }
 
@@ -39,7 +39,7 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
 
         btn.interactable = b;
         btn.enabled = b;
-        enabled = b;
+        isInputEnabled = b;
     }
     //特定の名前の画像だけ、Raycastの有無を切り替えたいときは、
     //とりあえず名前を指定してOn/Offできるようにしておく。
@@ -71,7 +71,7 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
             resetBlinkState();
             return;
         }
-        if (!enabled) {
+        if (!isInputEnabled) {
             resetBlinkState();
             return;
         }
@@ -82,7 +82,7 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     /// button restores full alpha.
     /// </summary>
     public void OnPointerDown(PointerEventData eventData) {
-        if (!enabled) {
+        if (!isInputEnabled) {
             return;
         }
         Color col = BtnImg.color;
@@ -90,7 +90,7 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
         BtnImg.color = col;
     }
     public void OnPointerExit(PointerEventData eventData) {
-        if (!enabled) {
+        if (!isInputEnabled) {
             return;
         }
         Color col = BtnImg.color;
@@ -101,7 +101,7 @@ public class ImgButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     /// 自身にEventTriggerでイベントを追加するときに使う。
     /// </summary>
     public void OnClick() {
-        if (!enabled) {
+        if (!isInputEnabled) {
             return;
         }
         Debug.Log("ButtonClicked");
