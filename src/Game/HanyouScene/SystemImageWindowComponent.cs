@@ -36,10 +36,10 @@ namespace Game.HanyouScene
 		{
 			// Any later entry into "InitializeAndWaitOpening" destroys this window, including a
 			// return to it without StartClose.
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				Destroy(gameObject);
@@ -148,12 +148,12 @@ namespace Game.HanyouScene
 			this.opened = false;
 			BaseAnime.SetTrigger("close");
 
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// Replaces the callback registered in Awake for the same state, so the caller's
 			// callback runs before destruction.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				callback?.Invoke();

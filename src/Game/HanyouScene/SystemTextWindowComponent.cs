@@ -123,11 +123,11 @@ namespace Game.HanyouScene
 
 			isAnimating = true;
 
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// Entering "WaitClosing" marks the end of the open animation and clears the guard.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("開きました");
 				callback?.Invoke();
@@ -150,11 +150,11 @@ namespace Game.HanyouScene
 
 			isAnimating = true;
 			SystemScene.Aamc.PlaySE(36);
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// The guard is cleared just before the object is destroyed.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				callback?.Invoke();

@@ -146,9 +146,9 @@ namespace Game.Parts.EffectForKyouka
         /// </summary>
         public void StartAnimation(System.Action onFinished)
         {
-            var callback = ThisAnime.GetBehaviour<CellStateCallback>();
-            callback.ignoreForFirst = false;
-            callback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
+            var stateCallback = ThisAnime.GetBehaviour<CellStateCallback>();
+            stateCallback.ignoreForFirst = false;
+            stateCallback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
             {
                 this.OnKyoukaEffectAnimeFinished(onFinished);
 

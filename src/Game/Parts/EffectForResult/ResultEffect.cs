@@ -52,9 +52,9 @@ namespace Game.Parts.EffectForResult
         {
             // Both open and close use the same behaviour, so the latest registration decides which
             // callback runs on state enter.
-            var cr = ThisAnime.GetBehaviour<CellStateCallback>();
-            cr.ignoreForFirst = false;
-            cr.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
+            var stateCallback = ThisAnime.GetBehaviour<CellStateCallback>();
+            stateCallback.ignoreForFirst = false;
+            stateCallback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
             {
                 onWindowOpened?.Invoke();
             },"Result_WindowIn_Finished");
@@ -63,9 +63,9 @@ namespace Game.Parts.EffectForResult
 
         public void StartClose(Action onWindowClosed)
         {
-            var cr = ThisAnime.GetBehaviour<CellStateCallback>();
-            cr.ignoreForFirst = false;
-            cr.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
+            var stateCallback = ThisAnime.GetBehaviour<CellStateCallback>();
+            stateCallback.ignoreForFirst = false;
+            stateCallback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
             {
                 onWindowClosed?.Invoke();
             }, "Result_Init");

@@ -98,7 +98,7 @@ namespace Game.Parts.NamekoList
             ThisAnime.SetTrigger("kare");
         }
 
-        public void SetFaceSprite( Sprite getCachedSprite) => NamekoIcon.sprite = getCachedSprite;
+        public void SetFaceSprite( Sprite sprite) => NamekoIcon.sprite = sprite;
         public void ReleaseSprite()=> NamekoIcon.sprite = null;
     }
 }

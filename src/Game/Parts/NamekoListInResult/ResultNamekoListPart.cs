@@ -71,9 +71,9 @@ namespace Game.Parts.NamekoListInResult
             mediator.InvokeOnExit(a, asi, layerIndex);
         }
 
-        public void SetFaceSprite(Sprite getCachedSprite)
+        public void SetFaceSprite(Sprite sprite)
         {
-            NamekoIcon.sprite = getCachedSprite;
+            NamekoIcon.sprite = sprite;
             // Resizes to the sprite's own pixel size, so the layout follows the art.
             NamekoIcon.SetNativeSize();
         }
