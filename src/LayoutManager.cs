@@ -27,7 +27,7 @@ public class LayoutManager : MonoBehaviour
 		}
 		
 		// カメラの望遠値
-		float CTOT = this.SysScene.MainCamera.orthographicSize;
+		float orthoSize = this.SysScene.MainCamera.orthographicSize;
 
 		Vector3 lp = this.Obj.transform.localPosition;
 
@@ -40,7 +40,7 @@ public class LayoutManager : MonoBehaviour
 		float screenH = (float)Screen.height;
 		
 		// 実機やエディタのサイズを 9:16 に直した数値
-		float screenW16_9 = CTOT * 2.0f * screenW / screenH;
+		float screenW16_9 = orthoSize * 2.0f * screenW / screenH;
 
 		// Both adjustments are zero, so the safe area does not move anything yet.
 		float safeAreaAdjustUp = 0;
@@ -53,17 +53,17 @@ public class LayoutManager : MonoBehaviour
 		if(this.LytVertical == LayoutVertical.Up)
 		{
 			// Keeps the distance from the design camera's top edge and reapplies it against the
-			// live camera's top (CTOT).
+			// live camera's top (orthoSize).
 			top = (camH / 2.0f - lp.y);
 			top += safeAreaAdjustUp;
-			lp.y = CTOT - top;
+			lp.y = orthoSize - top;
 		}
 		else if(this.LytVertical == LayoutVertical.Down)
 		{
             top = -(-(camH / 2.0f) - lp.y);
 		    top += safeAreaAdjustDown;
 
-            lp.y = -CTOT + top;
+            lp.y = -orthoSize + top;
 
 			Debug.Log("down "+ this.Obj.name + " lp.y = " + lp.y);
 			Debug.Log("down upDist = " + top + " name = " + this.Obj.name + " lp.y = " + lp.y);
@@ -72,9 +72,9 @@ public class LayoutManager : MonoBehaviour
 		{
 			float max = camH / 2.0f; 
 			// Keeps the proportional position, e.g. y=2 on a half height of 4 stays at half of
-			// CTOT.
+			// orthoSize.
 			float rate = lp.y / max;
-			lp.y =CTOT *  rate;
+			lp.y =orthoSize *  rate;
 		}
 	
 		float left  = 0;
