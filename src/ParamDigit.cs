@@ -10,7 +10,7 @@ public class ParamDigit : MonoBehaviour
 
 	public Sprite[] SpriteArray = new Sprite[10];	// 数字に対応したスプライト
 	public Sprite[] ExSpriteArray = new Sprite[8];	// エクストラに対応したスプライト
-	public Image[] DigitImgArray = new Image[10];		// 画像化したsscaeの配列
+	public Image[] DigitImgArray = new Image[10];		// 画像化したssaeの配列
 	public Image[] CommaArray = new Image[4];
 	protected int digitNum = 0;			// 桁数
 	private BigInteger num = 0;				// 数字を代入

@@ -6,7 +6,7 @@ public class ParamDigitFloat : MonoBehaviour
 {
 	public Image FloatNumImg;
 	public Sprite[] SpriteArray = new Sprite[10];	// 数字に対応したスプライト
-	public Image[] DigitImgArray = new Image[4];		// 画像化したsscaeの配列
+	public Image[] DigitImgArray = new Image[4];		// 画像化したssaeの配列
 
 	void Start () {
 

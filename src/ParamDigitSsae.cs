@@ -11,7 +11,7 @@ public class ParamDigitSsae : LocalMono
     /// </summary>
     protected static readonly int digitMax = 10;
 
-    public Script_SpriteStudio_Root[] DigitImgArray = new Script_SpriteStudio_Root[digitMax];       // 画像化したsscaeの配列
+    public Script_SpriteStudio_Root[] DigitImgArray = new Script_SpriteStudio_Root[digitMax];       // 画像化したssaeの配列
     public Script_SpriteStudio_Root[] CommaArray = new Script_SpriteStudio_Root[4];
     protected int digitNum = 0;			// 桁数
     protected int[] digitArray = new int[digitMax];
