@@ -20,7 +20,7 @@ public class AdjustCamera : MonoBehaviour
 
 	private void Start()
 	{
-		AdjustCamera.deviceAspect = (float)Screen.width / (float)Screen.height;
+		AdjustCamera.deviceAspect = (float)Screen.width / Screen.height;
 		Debug.Log("deviceAspect = " + AdjustCamera.deviceAspect);
 
 		// Aspect 0.6 or wider keeps the default size of 508; only taller screens are refit.
@@ -29,7 +29,7 @@ public class AdjustCamera : MonoBehaviour
 
 		// Example for 1080x2160 (aspect 0.5): heightAtDevelopWidth = 800*2160/1080 = 1600,
 		// viewHeight = 1600*640/800 = 1280, so orthographicSize = 640.
-		float heightAtDevelopWidth = AdjustCamera.DevelopCameraWidth * (float)Screen.height / (float)Screen.width;
+		float heightAtDevelopWidth = AdjustCamera.DevelopCameraWidth * Screen.height / Screen.width;
 		float viewHeight = heightAtDevelopWidth * 640f / AdjustCamera.DevelopCameraWidth;
 		Camera camera = this.c;
 		camera.orthographicSize = viewHeight / 2f;

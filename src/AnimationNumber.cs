@@ -57,32 +57,32 @@ public class AnimationNumber
 
 	public static AnimationNumber CreateFadingInCount()	//Frames:FadingFrame
 	{
-		return new AnimationNumber(0f, 1f, (float)AnimationNumber.FadingFrame);
+		return new AnimationNumber(0f, 1f, AnimationNumber.FadingFrame);
 	}
 
 	public static AnimationNumber CreateFadingOutCount()	//Frames:FadingFrame
 	{
-		return new AnimationNumber(1f, 0f, (float)AnimationNumber.FadingFrame);
+		return new AnimationNumber(1f, 0f, AnimationNumber.FadingFrame);
 	}
 
 	public static AnimationNumber CreateMovingCountX(GameObject gm, float move, int frame)
 	{
-		return new AnimationNumber(gm.transform.localPosition.x, gm.transform.localPosition.x + move, (float)frame);
+		return new AnimationNumber(gm.transform.localPosition.x, gm.transform.localPosition.x + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountY(GameObject gm, float move, int frame)
 	{
-		return new AnimationNumber(gm.transform.localPosition.y, gm.transform.localPosition.y + move, (float)frame);
+		return new AnimationNumber(gm.transform.localPosition.y, gm.transform.localPosition.y + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountX(TextMesh tm, float move, int frame)
 	{
-		return new AnimationNumber(tm.transform.localPosition.x, tm.transform.localPosition.x + move, (float)frame);
+		return new AnimationNumber(tm.transform.localPosition.x, tm.transform.localPosition.x + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountY(TextMesh tm, float move, int frame)
 	{
-		return new AnimationNumber(tm.transform.localPosition.y, tm.transform.localPosition.y + move, (float)frame);
+		return new AnimationNumber(tm.transform.localPosition.y, tm.transform.localPosition.y + move, frame);
 	}
 
 	public void AddOnFinish(Action a)

@@ -36,8 +36,8 @@ public class LayoutManager : MonoBehaviour
 		float camW = (AdjustCamera.DefaultOrthographicSize * 2.0f) * (AdjustCamera.DevelopCameraWidth / AdjustCamera.DevelopCameraHeight);
 
 		// 実機やエディタのサイズ
-		float screenW = (float)Screen.width;
-		float screenH = (float)Screen.height;
+		float screenW = Screen.width;
+		float screenH = Screen.height;
 		
 		// 実機やエディタのサイズを 9:16 に直した数値
 		float screenW16_9 = orthoSize * 2.0f * screenW / screenH;

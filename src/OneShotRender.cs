@@ -74,7 +74,7 @@ public class OneShotRender : MonoBehaviour {
 		float height	= ForMainCamera.orthographicSize * 2.0f;//カメラの高さ
 		// The quad is scaled to fill the orthographic view. With size 5 on a 1080x1920 screen it
 		// is 10 high and 5.625 wide.
-		float width 		= height * (float)ForMainCamera.pixelWidth / ForMainCamera.pixelHeight;//カメラの幅
+		float width 		= height * ForMainCamera.pixelWidth / ForMainCamera.pixelHeight;//カメラの幅
 
 		Vector3 localScale = new Vector3 (width, height, 1);
 		quad.transform.localScale = localScale;

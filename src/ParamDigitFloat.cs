@@ -40,7 +40,7 @@ public class ParamDigitFloat : MonoBehaviour
 			DigitImgArray[j].enabled = true;
 
 			BigInteger placeValue = (BigInteger)System.Math.Pow(10, j);
-			BigInteger shifted = (BigInteger)intPart / placeValue;
+			BigInteger shifted = intPart / placeValue;
 			int ketaNum = (int)(shifted % 10);
 			setDigit (DigitImgArray[j], ketaNum);
 			digitArray [j] = ketaNum;

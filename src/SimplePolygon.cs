@@ -196,10 +196,10 @@ public class SimplePolygon : LocalMono
         }
         // UV v is measured from the bottom, so the top edge is 1 - top. With a 256-high texture
         // and top 64, v = 0.75.
-        float top = (float)TextureSourceTop / (float)texture.height;
-        float left = (float)TextureSourceLeft / (float)texture.width;
-        float width = (float)TextureSourceWidth / (float)texture.width;
-        float height = (float)TextureSourceHeight / (float)texture.height;
+        float top = (float)TextureSourceTop / texture.height;
+        float left = (float)TextureSourceLeft / texture.width;
+        float width = (float)TextureSourceWidth / texture.width;
+        float height = (float)TextureSourceHeight / texture.height;
 
         Vector2[] uv =
         {

@@ -192,10 +192,10 @@ public class SimplePolygon3 : LocalMono
         }
         // UV v is measured from the bottom. A negative source width or height gives mirrored UVs,
         // while the quad keeps a positive size.
-        float top = (float)TextureSourceTop / (float)texture.height;
-        float left = (float)TextureSourceLeft / (float)texture.width;
-        float width = (float)TextureSourceWidth / (float)texture.width;
-        float height = (float)TextureSourceHeight / (float)texture.height;
+        float top = (float)TextureSourceTop / texture.height;
+        float left = (float)TextureSourceLeft / texture.width;
+        float width = (float)TextureSourceWidth / texture.width;
+        float height = (float)TextureSourceHeight / texture.height;
 
         Vector2[] uv =
         {
