@@ -31,8 +31,7 @@ public class AdjustCamera : MonoBehaviour
 		// viewHeight = 1600*640/800 = 1280, so orthographicSize = 640.
 		float heightAtDevelopWidth = AdjustCamera.DevelopCameraWidth * Screen.height / Screen.width;
 		float viewHeight = heightAtDevelopWidth * 640f / AdjustCamera.DevelopCameraWidth;
-		Camera camera = this.c;
-		camera.orthographicSize = viewHeight / 2f;
+		this.c.orthographicSize = viewHeight / 2f;
 	}
 
 	/// <summary>

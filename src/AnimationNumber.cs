@@ -110,10 +110,8 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
 		// Elapsed time is measured from PrevFrameTime, so it has to be set before the first call.
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中
@@ -168,9 +166,7 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中
@@ -207,9 +203,7 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中

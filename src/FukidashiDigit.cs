@@ -199,9 +199,7 @@ public class FukidashiDigit : ParamDigitSsae {
             // Math.Pow returns a double, so a power of ten is exact only as far as double
             // precision holds.
             BigInteger placeValue = (BigInteger)Math.Pow(10, i);
-            BigInteger shifted = n / placeValue;
-            int tmpData = (int)(shifted % 10);
-            digitArray[i] = tmpData;
+            digitArray[i] = (int)((n / placeValue) % 10);
         }
 
         //数字再生

@@ -76,8 +76,7 @@ public class OneShotRender : MonoBehaviour {
 		// is 10 high and 5.625 wide.
 		float width 		= height * ForMainCamera.pixelWidth / ForMainCamera.pixelHeight;//カメラの幅
 
-		Vector3 localScale = new Vector3 (width, height, 1);
-		quad.transform.localScale = localScale;
+		quad.transform.localScale = new Vector3 (width, height, 1);
 		White.SetActive (true);
 
 

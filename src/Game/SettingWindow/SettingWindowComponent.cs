@@ -101,8 +101,7 @@ namespace Game.SettingWindow
 			OnAsobikataButtonClicked = delegate {
 				SystemScene.Aamc.PlaySE(31);
 				Debug.Log("遊び方");
-				string url = GetAsobikataUrl();
-				Application.OpenURL(url);
+				Application.OpenURL(GetAsobikataUrl());
 			};
 			OnVolumeChanged = delegate(VolumeCategory category, int i) {
 				Debug.Log(string.Format("{0}の音量を{1}にする", category, i));

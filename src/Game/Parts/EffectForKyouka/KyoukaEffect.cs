@@ -135,8 +135,7 @@ namespace Game.Parts.EffectForKyouka
 
             // Clears the state-enter callback so a later entry into the state does not run
             // onFinished again.
-            var cellFinishedBehavior = ThisAnime.GetBehaviour<CellStateCallback>();
-            cellFinishedBehavior.EraseOnStateEnterCallback();
+            ThisAnime.GetBehaviour<CellStateCallback>().EraseOnStateEnterCallback();
 
         }
 
