@@ -84,7 +84,7 @@ namespace Game.HanyouScene
 			{
 				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.Yes);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("はいがタップされました");
 				StartClose(() =>
 				{
@@ -105,7 +105,7 @@ namespace Game.HanyouScene
 			{
 				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.OK);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("OKがタップされました");
 				StartClose(() =>
 				{
@@ -128,7 +128,7 @@ namespace Game.HanyouScene
 		public void StartOpen()
 		{
 			BaseAnime.SetTrigger("open");
-			SystemScene.Aamc.PlaySE(35);
+			SystemScene.Aamc.PlaySE((int)AudioManager.SE.Saenai4);
 
 			this.opened = true;
 		}

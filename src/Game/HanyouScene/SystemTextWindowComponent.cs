@@ -50,7 +50,7 @@ namespace Game.HanyouScene
 		/// </summary>
 		public void Initialize(WindowsMode mode, string text)
 		{
-			SystemScene.Aamc.PlaySE(35);
+			SystemScene.Aamc.PlaySE((int)AudioManager.SE.Saenai4);
 			BaseAnime.Update(0);
 
 			this.isAnimating = false;
@@ -74,7 +74,7 @@ namespace Game.HanyouScene
 			{
 				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.Yes);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("はいがタップされました");
 				StartClose(() =>
 				{
@@ -97,7 +97,7 @@ namespace Game.HanyouScene
 			{
 				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.OK);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("OKがタップされました");
 				StartClose(() =>
 				{

@@ -57,7 +57,7 @@ namespace Game.SettingWindow
 			Initialize(userdata.BgmVolumePos + 1, userdata.SeVolumePos + 1, userdata.BgmOnFlg, userdata.SeOnFlg);
 
 			OnOsusumeAppButtonClicked = delegate {
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("おすすめ");
 				string url = string.Empty;
 				switch (AppHelper.GetUserData().GetLocalizeId())
@@ -78,7 +78,7 @@ namespace Game.SettingWindow
 				Application.OpenURL(url);
 			};
 			OnJouhouButtonClicked = delegate {
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("情報");
 				string url = string.Empty;
 				switch (AppHelper.GetUserData().GetLocalizeId())
@@ -99,7 +99,7 @@ namespace Game.SettingWindow
 				Application.OpenURL(url);
 			};
 			OnAsobikataButtonClicked = delegate {
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("遊び方");
 				Application.OpenURL(GetAsobikataUrl());
 			};
@@ -112,16 +112,16 @@ namespace Game.SettingWindow
 				}
 
 				SystemScene.Aamc.SetVolumeFromUserData(userdata);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 			};
 			MusicOOS.OnChanged = delegate(bool state) {
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log(string.Format("Musicが{0}になった", state));
 				userdata.BgmOnFlg = state;
 				SystemScene.Aamc.SetVolumeFromUserData(userdata);
 			};
 			SEOOS.OnChanged = delegate(bool state) {
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log(string.Format("Seが{0}になった", state));
 				userdata.SeOnFlg = state;
 				SystemScene.Aamc.SetVolumeFromUserData(userdata);
