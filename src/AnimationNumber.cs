@@ -25,17 +25,17 @@ public class AnimationNumber
 	public float Current;
 	private bool isActive;
 
-	public AnimationNumber(float b, float e, float f)
+	public AnimationNumber(float begin, float end, float frames)
 	{
 		this.onFinishes = new ArrayList();
-		this.Begin = b;
-		this.End = e;
-		this.Frames = f;
-		// With f == 0, diff stays 0, and FrameEaseIn and FrameEaseOut then take their non-negative
+		this.Begin = begin;
+		this.End = end;
+		this.Frames = frames;
+		// With frames == 0, diff stays 0, and FrameEaseIn and FrameEaseOut then take their non-negative
 		// clamp branch.
-		if (f != 0f)
+		if (frames != 0f)
 		{
-			this.diff = (e - b) / f;
+			this.diff = (end - begin) / frames;
 		}
 		this.Current = this.Begin;
 		this.isActive = true;
@@ -57,32 +57,32 @@ public class AnimationNumber
 
 	public static AnimationNumber CreateFadingInCount()	//Frames:FadingFrame
 	{
-		return new AnimationNumber(0f, 1f, (float)AnimationNumber.FadingFrame);
+		return new AnimationNumber(0f, 1f, AnimationNumber.FadingFrame);
 	}
 
 	public static AnimationNumber CreateFadingOutCount()	//Frames:FadingFrame
 	{
-		return new AnimationNumber(1f, 0f, (float)AnimationNumber.FadingFrame);
+		return new AnimationNumber(1f, 0f, AnimationNumber.FadingFrame);
 	}
 
 	public static AnimationNumber CreateMovingCountX(GameObject gm, float move, int frame)
 	{
-		return new AnimationNumber(gm.transform.localPosition.x, gm.transform.localPosition.x + move, (float)frame);
+		return new AnimationNumber(gm.transform.localPosition.x, gm.transform.localPosition.x + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountY(GameObject gm, float move, int frame)
 	{
-		return new AnimationNumber(gm.transform.localPosition.y, gm.transform.localPosition.y + move, (float)frame);
+		return new AnimationNumber(gm.transform.localPosition.y, gm.transform.localPosition.y + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountX(TextMesh tm, float move, int frame)
 	{
-		return new AnimationNumber(tm.transform.localPosition.x, tm.transform.localPosition.x + move, (float)frame);
+		return new AnimationNumber(tm.transform.localPosition.x, tm.transform.localPosition.x + move, frame);
 	}
 
 	public static AnimationNumber CreateMovingCountY(TextMesh tm, float move, int frame)
 	{
-		return new AnimationNumber(tm.transform.localPosition.y, tm.transform.localPosition.y + move, (float)frame);
+		return new AnimationNumber(tm.transform.localPosition.y, tm.transform.localPosition.y + move, frame);
 	}
 
 	public void AddOnFinish(Action a)
@@ -110,10 +110,8 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
 		// Elapsed time is measured from PrevFrameTime, so it has to be set before the first call.
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中
@@ -121,11 +119,11 @@ public class AnimationNumber
 
 		// Frames is used as seconds here. Example: range 0 to 1, Frames 4, total elapsed 1 s gives
 		// 0.25.
-		float diff = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
-		this.Current = this.Begin + diff;
+		float offset = (this.End - this.Begin) * (float)(this.TotalPastSeconds / this.Frames);
+		this.Current = this.Begin + offset;
 
 		// The sign of the offset from Begin picks which side of End the value is clamped on.
-		if (diff < 0)
+		if (offset < 0)
 		{
 			if (this.Current <= this.End)
 			{
@@ -168,9 +166,7 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中
@@ -207,9 +203,7 @@ public class AnimationNumber
 			this.onFinishCount();
 			return;
 		}
-		DateTime utcNow = DateTime.UtcNow;
-		double totalSeconds = (utcNow - this.PrevFrameTime).TotalSeconds;
-		this.TotalPastSeconds += totalSeconds;
+		this.TotalPastSeconds += (DateTime.UtcNow - this.PrevFrameTime).TotalSeconds;
 		this.PrevFrameTime = DateTime.UtcNow;
 
 		this.prevPauseFlag = SystemScene.GetIsPause(SystemScene.PauseFlgId.Game);	// ポーズ中
@@ -219,17 +213,17 @@ public class AnimationNumber
 		// x is shifted into -1..0, so x*x*x + 1 rises from 0 to 1. At half time it gives 0.875 of
 		// the range.
 		x--;
-		float getValue = (this.End - this.Begin) * (x * x * x + 1f) + this.Begin;
+		float value = (this.End - this.Begin) * (x * x * x + 1f) + this.Begin;
 		// A value farther from End than the previous one snaps to End and fires the callbacks.
 		// isActive is left set here.
-		if (Math.Abs(prevValue - End) < Math.Abs(getValue - End))		//xはだんだん小さくなるはずなので、値が大きくなる場合はなにかのミスと考えられる
+		if (Math.Abs(prevValue - End) < Math.Abs(value - End))		//xはだんだん小さくなるはずなので、値が大きくなる場合はなにかのミスと考えられる
 		{
 			this.Current = this.End;
 			this.onFinishCount();
 			return;
 		}
 
-		this.Current = getValue;
+		this.Current = value;
 		this.prevValue = this.Current;
 
 

@@ -198,10 +198,8 @@ public class FukidashiDigit : ParamDigitSsae {
 
             // Math.Pow returns a double, so a power of ten is exact only as far as double
             // precision holds.
-            BigInteger calc = (BigInteger)Math.Pow(10, i);
-            BigInteger tmpCalc = n / calc;
-            int tmpData = (int)(tmpCalc % 10);
-            digitArray[i] = tmpData;
+            BigInteger placeValue = (BigInteger)Math.Pow(10, i);
+            digitArray[i] = (int)((n / placeValue) % 10);
         }
 
         //数字再生

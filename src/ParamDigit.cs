@@ -10,7 +10,7 @@ public class ParamDigit : MonoBehaviour
 
 	public Sprite[] SpriteArray = new Sprite[10];	// 数字に対応したスプライト
 	public Sprite[] ExSpriteArray = new Sprite[8];	// エクストラに対応したスプライト
-	public Image[] DigitImgArray = new Image[10];		// 画像化したsscaeの配列
+	public Image[] DigitImgArray = new Image[10];		// 画像化したssaeの配列
 	public Image[] CommaArray = new Image[4];
 	protected int digitNum = 0;			// 桁数
 	private BigInteger num = 0;				// 数字を代入
@@ -28,17 +28,17 @@ public class ParamDigit : MonoBehaviour
 		defaultPos = this.transform.localPosition;
 	}
 
-	private void setDigit(Image img, int num)
+	private void setDigit(Image img, int digit)
 	{
-		if (num > 9) {
+		if (digit > 9) {
 			return;
 		}
 		// Negative digits are ignored, which covers negative inputs, whose remainders are
 		// negative.
-		if (num < 0) {
+		if (digit < 0) {
 			return;
 		}
-		img.sprite = SpriteArray[num];
+		img.sprite = SpriteArray[digit];
 	}
 
 	// エクストラな数字
@@ -71,9 +71,9 @@ public class ParamDigit : MonoBehaviour
 
             // Math.Pow works in double, so above about 10^15 the divisor can be inexact and the
             // upper digits may be wrong.
-            BigInteger digit = (BigInteger)Math.Pow(10, i);
-            BigInteger num2 = n / digit;
-            int ketaNum = (int)(num2 % 10);
+            BigInteger placeValue = (BigInteger)Math.Pow(10, i);
+            BigInteger shifted = n / placeValue;
+            int ketaNum = (int)(shifted % 10);
 			setDigit (DigitImgArray[i], ketaNum);
 			digitArray [i] = ketaNum;
 		}

@@ -36,10 +36,10 @@ namespace Game.HanyouScene
 		{
 			// Any later entry into "InitializeAndWaitOpening" destroys this window, including a
 			// return to it without StartClose.
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				Destroy(gameObject);
@@ -84,7 +84,7 @@ namespace Game.HanyouScene
 			{
 				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.Yes);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("はいがタップされました");
 				StartClose(() =>
 				{
@@ -105,7 +105,7 @@ namespace Game.HanyouScene
 			{
 				if (!opened) return;
 				this.OnButtonClicked(ButtonResult.OK);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("OKがタップされました");
 				StartClose(() =>
 				{
@@ -128,7 +128,7 @@ namespace Game.HanyouScene
 		public void StartOpen()
 		{
 			BaseAnime.SetTrigger("open");
-			SystemScene.Aamc.PlaySE(35);
+			SystemScene.Aamc.PlaySE((int)AudioManager.SE.Saenai4);
 
 			this.opened = true;
 		}
@@ -148,12 +148,12 @@ namespace Game.HanyouScene
 			this.opened = false;
 			BaseAnime.SetTrigger("close");
 
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// Replaces the callback registered in Awake for the same state, so the caller's
 			// callback runs before destruction.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				callback?.Invoke();

@@ -50,7 +50,7 @@ namespace Game.HanyouScene
 		/// </summary>
 		public void Initialize(WindowsMode mode, string text)
 		{
-			SystemScene.Aamc.PlaySE(35);
+			SystemScene.Aamc.PlaySE((int)AudioManager.SE.Saenai4);
 			BaseAnime.Update(0);
 
 			this.isAnimating = false;
@@ -74,7 +74,7 @@ namespace Game.HanyouScene
 			{
 				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.Yes);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("はいがタップされました");
 				StartClose(() =>
 				{
@@ -97,7 +97,7 @@ namespace Game.HanyouScene
 			{
 				if (isAnimating) return;
 				this.OnButtonClicked(ButtonResult.OK);
-				SystemScene.Aamc.PlaySE(31);
+				SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 				Debug.Log("OKがタップされました");
 				StartClose(() =>
 				{
@@ -123,11 +123,11 @@ namespace Game.HanyouScene
 
 			isAnimating = true;
 
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// Entering "WaitClosing" marks the end of the open animation and clears the guard.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("開きました");
 				callback?.Invoke();
@@ -150,11 +150,11 @@ namespace Game.HanyouScene
 
 			isAnimating = true;
 			SystemScene.Aamc.PlaySE(36);
-			CellStateCallback na = BaseAnime.GetBehaviour<CellStateCallback>();
-			na.ignoreForFirst = false;
+			CellStateCallback stateCallback = BaseAnime.GetBehaviour<CellStateCallback>();
+			stateCallback.ignoreForFirst = false;
 
 			// The guard is cleared just before the object is destroyed.
-			na.RegisterOnStateEnterCallback((a, b, c) =>
+			stateCallback.RegisterOnStateEnterCallback((a, b, c) =>
 			{
 				Debug.Log("閉じました");
 				callback?.Invoke();

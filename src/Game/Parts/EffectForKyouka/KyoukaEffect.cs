@@ -135,8 +135,7 @@ namespace Game.Parts.EffectForKyouka
 
             // Clears the state-enter callback so a later entry into the state does not run
             // onFinished again.
-            var cellFinishedBehavior = ThisAnime.GetBehaviour<CellStateCallback>();
-            cellFinishedBehavior.EraseOnStateEnterCallback();
+            ThisAnime.GetBehaviour<CellStateCallback>().EraseOnStateEnterCallback();
 
         }
 
@@ -146,9 +145,9 @@ namespace Game.Parts.EffectForKyouka
         /// </summary>
         public void StartAnimation(System.Action onFinished)
         {
-            var callback = ThisAnime.GetBehaviour<CellStateCallback>();
-            callback.ignoreForFirst = false;
-            callback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
+            var stateCallback = ThisAnime.GetBehaviour<CellStateCallback>();
+            stateCallback.ignoreForFirst = false;
+            stateCallback.RegisterOnStateEnterCallback((Animator a, AnimatorStateInfo b, int c) =>
             {
                 this.OnKyoukaEffectAnimeFinished(onFinished);
 
