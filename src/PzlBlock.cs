@@ -189,23 +189,23 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public int GetBlockRate()
 	{
-		int num = RateElem;
-		int num2 = -1;
+		int rateElem = RateElem;
+		int rate = -1;
 		int id = 21;
 		UserData userData = AppHelper.GetUserData();
 		// Clamp first so an index above the table is only used when the owned setting allows it.
-		num = getBlockRateElem(num);
-		if (num < blockRate.Length)
+		rateElem = getBlockRateElem(rateElem);
+		if (rateElem < blockRate.Length)
 		{
-			num2 = blockRate[num];
+			rate = blockRate[rateElem];
 		}
 		else
 		{
 			ShikakuSetting data = Manager.SysScene.ShikakuSettingListProp.GetData(id);
-			num2 = (int)data.ParamData[num - blockRate.Length].GetParam(1);
+			rate = (int)data.ParamData[rateElem - blockRate.Length].GetParam(1);
 		}
-		UnityEngine.Debug.Log((object)("重ねがけレート取得　" + num2));
-		return num2;
+		UnityEngine.Debug.Log((object)("重ねがけレート取得　" + rate));
+		return rate;
 	}
 
 	/// <summary>
@@ -313,35 +313,35 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void PlayOutAnimeKasanegakeRate()
 	{
-		int num = -1;
+		int animeNo = -1;
 		switch (RateElem)
 		{
 		case 1:
-			num = 1;
+			animeNo = 1;
 			break;
 		case 2:
-			num = 3;
+			animeNo = 3;
 			break;
 		case 3:
-			num = 5;
+			animeNo = 5;
 			break;
 		case 4:
-			num = 7;
+			animeNo = 7;
 			break;
 		case 5:
-			num = 9;
+			animeNo = 9;
 			break;
 		case 6:
-			num = 11;
+			animeNo = 11;
 			break;
 		case 7:
-			num = 13;
+			animeNo = 13;
 			break;
 		case 8:
-			num = 15;
+			animeNo = 15;
 			break;
 		}
-		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, num, 1, SystemScene.PauseFlgId.Game, delegate
+		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, animeNo, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);
 	}
@@ -392,10 +392,10 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		// it in front of the block.
 		if ((UnityEngine.Object)kasanegakeRateSsae == (UnityEngine.Object)null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/block_bonus") as GameObject);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
-			kasanegakeRateSsae = gameObject.GetComponent<Script_SpriteStudio_Root>();
+			GameObject badge = UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/block_bonus") as GameObject);
+			badge.transform.parent = base.transform;
+			badge.transform.localPosition = new Vector3(0f, 0f, -2f);
+			kasanegakeRateSsae = badge.GetComponent<Script_SpriteStudio_Root>();
 		}
 		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, anmeNo, 0, SystemScene.PauseFlgId.Game, delegate
 		{
@@ -408,9 +408,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void SetRateElem(int r)
 	{
-		int num = getBlockRateElem(r);
-		RateElem = num;
-		DispKasanegakeRate(num);
+		int clampedElem = getBlockRateElem(r);
+		RateElem = clampedElem;
+		DispKasanegakeRate(clampedElem);
 	}
 
 	public void ResetRateElem()
@@ -444,9 +444,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		{
 			'_'
 		};
-		string[] array = name.Split(separator);
-		BX = int.Parse(array[array.Length - 2]);
-		BY = int.Parse(array[array.Length - 1]);
+		string[] parts = name.Split(separator);
+		BX = int.Parse(parts[parts.Length - 2]);
+		BY = int.Parse(parts[parts.Length - 1]);
 	}
 
 	protected override void onAwake()
@@ -465,17 +465,17 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void Gravity()
 	{
-		float num = FallingParam;
-		if (fallingGoalY < base.gameObject.transform.localPosition.y + num)
+		float step = FallingParam;
+		if (fallingGoalY < base.gameObject.transform.localPosition.y + step)
 		{
 			Vector3 localPosition = base.gameObject.transform.localPosition;
-			localPosition.y += num;
+			localPosition.y += step;
 			base.gameObject.transform.localPosition = localPosition;
 			return;
 		}
-		Vector3 localPosition2 = base.gameObject.transform.localPosition;
-		localPosition2.y = fallingGoalY;
-		base.gameObject.transform.localPosition = localPosition2;
+		Vector3 goalPosition = base.gameObject.transform.localPosition;
+		goalPosition.y = fallingGoalY;
+		base.gameObject.transform.localPosition = goalPosition;
 		Manager.FallenBlockNum[BX]++;
 		SetNormalBlockAnime(0, 1, SystemScene.PauseFlgId.Game, delegate
 		{
@@ -510,12 +510,12 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// ErasedBlockCount rises only when the Out animation ends, so the manager can wait for each
 	/// clear to finish.
 	/// </summary>
-	private void er()
+	private void eraseNormal()
 	{
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 2, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 			Manager.ErasedBlockCount++;
-			UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount er() : " + BX + ", " + BY + "[" + Pattern + "]"));
+			UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount eraseNormal() : " + BX + ", " + BY + "[" + Pattern + "]"));
 		}, -1, 0f);
 		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
 		{
@@ -527,7 +527,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		ResetRateElem();
 	}
 
-	private void erSp()
+	private void eraseSpecial()
 	{
 		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
 		{
@@ -553,7 +553,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			{
 				Manager.ErasedBlockCount++;
 				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
-				erSp();
+				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.DanboruwoKeshitaSousuu, new System.Numerics.BigInteger(1L));
 		}
@@ -563,13 +563,13 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			{
 				Manager.ErasedBlockCount++;
 				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
-				erSp();
+				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.KabiWoKeshitaSousuu, new System.Numerics.BigInteger(1L));
 		}
 		else
 		{
-			er();
+			eraseNormal();
 		}
 	}
 
@@ -619,14 +619,14 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 				SpecialBlockSsae = null;
 				IsMucin = false;
 			}
-			GameObject gameObject = null;
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/mucin_anim") as GameObject));
-			gameObject.SetActive(true);
-			specialBlockPrefab = gameObject;
-			SpecialBlockSsae = gameObject.GetComponentInChildren<Script_SpriteStudio_Root>();
-			gameObject.name = "Mucin_" + base.name;
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+			GameObject overlay = null;
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/mucin_anim") as GameObject));
+			overlay.SetActive(true);
+			specialBlockPrefab = overlay;
+			SpecialBlockSsae = overlay.GetComponentInChildren<Script_SpriteStudio_Root>();
+			overlay.name = "Mucin_" + base.name;
+			overlay.transform.parent = base.transform;
+			overlay.transform.localPosition = new Vector3(0f, 0f, -2f);
 			ControlPrefab.SetActive(true);
 			IsMucin = true;
 		}
@@ -703,39 +703,39 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		}
 		Color = PzlBlock.BlockColor.None;
 		SetMucin(false);
-		GameObject gameObject = null;
+		GameObject overlay = null;
 		switch (ptn)
 		{
 		case PzlBlock.BlockPattern.Bomb:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/bomb_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/bomb_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.CardBoard:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/cardboard_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/cardboard_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.RocketTate:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket02_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket02_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.RocketYoko:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket01_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket01_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Kabi:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/kabi_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/kabi_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Star:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/star_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/star_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Angel:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/angel_panel") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/angel_panel") as GameObject));
 			break;
 		}
-		// Every special pattern except None gets a prefab here. None leaves gameObject null, which
+		// Every special pattern except None gets a prefab here. None leaves overlay null, which
 		// makes this line throw.
-		gameObject.SetActive(true);
-		specialBlockPrefab = gameObject;
-		SpecialBlockSsae = gameObject.GetComponentInChildren<Script_SpriteStudio_Root>();
-		gameObject.name = ptn + "_" + base.name;
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+		overlay.SetActive(true);
+		specialBlockPrefab = overlay;
+		SpecialBlockSsae = overlay.GetComponentInChildren<Script_SpriteStudio_Root>();
+		overlay.name = ptn + "_" + base.name;
+		overlay.transform.parent = base.transform;
+		overlay.transform.localPosition = new Vector3(0f, 0f, -2f);
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 1, 0, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);
@@ -795,14 +795,14 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		UnityEngine.Debug.Log((object)("AnimEndKabi " + InstanceRoot.IndexAnimation));
 		if (InstanceRoot.IndexAnimation == 3)
 		{
-			int mTRandomInt = RandomUtil.GetMTRandomInt(3);
-			if (mTRandomInt == 0)
+			int roll = RandomUtil.GetMTRandomInt(3);
+			if (roll == 0)
 			{
 				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 4, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
-			else if (mTRandomInt == 1)
+			else if (roll == 1)
 			{
 				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 5, 1, SystemScene.PauseFlgId.Game, delegate
 				{
