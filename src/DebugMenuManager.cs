@@ -93,10 +93,10 @@ public class DebugMenuManager : LocalMono
 		for (int i = 0; i < this.SysScene.JobSettingListProp.Data.Count; i++)
 		{
 			// Position i is cast to a JobId, so the dropdown order must match the enum order.
-			JobSetting jSetting = this.SysScene.JobSettingListProp.GetData((UserData.JobId)i);
-			Dropdown.OptionData jObject = new Dropdown.OptionData();
-			jObject.text = jSetting.Name;
-			this.JobDrop.options.Add(jObject);
+			JobSetting jobSetting = this.SysScene.JobSettingListProp.GetData((UserData.JobId)i);
+			Dropdown.OptionData option = new Dropdown.OptionData();
+			option.text = jobSetting.Name;
+			this.JobDrop.options.Add(option);
 		}
 
 		//資格情報
@@ -245,15 +245,15 @@ public class DebugMenuManager : LocalMono
 
 	public void ApplyShikaku()
 	{
-		int sikaku = this.ShikakuDrop.value;
+		int shikakuNo = this.ShikakuDrop.value;
 		int lv = this.ShikakuLvDrop.value;
 		// Dropdown index 0 means active and 1 means inactive.
-		bool isVal = (this.ShikakuOnOffDrop.value == 0);
-		Debug.Log("資格No = " + sikaku + ", LV = " + lv + ", Active = " + isVal);
+		bool isActive = (this.ShikakuOnOffDrop.value == 0);
+		Debug.Log("資格No = " + shikakuNo + ", LV = " + lv + ", Active = " + isActive);
 
-		UserData d = AppHelper.GetUserData();
-		d.SetShikakuLevel(sikaku, lv);
-		d.SetShikakuActive((UserData.ShikakuId)sikaku, isVal);
+		UserData userData = AppHelper.GetUserData();
+		userData.SetShikakuLevel(shikakuNo, lv);
+		userData.SetShikakuActive((UserData.ShikakuId)shikakuNo, isActive);
 	}
 
 	public void UpdateShikakuDisp()
@@ -262,12 +262,12 @@ public class DebugMenuManager : LocalMono
 		// The dropdown index is the ShikakuId, as in ApplyShikaku.
 		int ShikakuNo = this.ShikakuDrop.value;
 		this.ShikakuLvDrop.value = userData.GetShikakuLevel(ShikakuNo);
-		int Sikaku_0_1 = 0;
+		int onOffIndex = 0;
 		if (!userData.GetIsShikakuActive(ShikakuNo))
 		{
-			Sikaku_0_1 = 1;
+			onOffIndex = 1;
 		}
-		this.ShikakuOnOffDrop.value = Sikaku_0_1;
+		this.ShikakuOnOffDrop.value = onOffIndex;
 	}
 
 

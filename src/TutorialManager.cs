@@ -60,7 +60,7 @@ public class TutorialManager : MonoBehaviour
 	/// Anchor offset from the display helper, filled in initialize; its y shifts masks and the
 	/// touch icon for the current screen.
 	/// </summary>
-	private Vector2 anc;
+	private Vector2 anchorOffset;
 	
 	[Serializable]
 	public class TutorialPhaseData
@@ -178,12 +178,12 @@ public class TutorialManager : MonoBehaviour
 		RibbonAnime.gameObject.SetActive(false);
 
 		var cam=AppHelper.GetUserData().SysScene.MainCamera;
-		anc = Generic.Display.SpecialDisplayHelper.GetAnchorPositionForSSParts(cam);
+		anchorOffset = Generic.Display.SpecialDisplayHelper.GetAnchorPositionForSSParts(cam);
 		var pos = MaskList[(int)MaskId.MokutekinoSetsumei1].transform.position;
-		pos.y += anc.y;
+		pos.y += anchorOffset.y;
 		MaskList[(int)MaskId.MokutekinoSetsumei1].transform.position = pos;
 		pos = MaskList[(int)MaskId.Karenamekonitsuite1].transform.position;
-		pos.y += anc.y;
+		pos.y += anchorOffset.y;
 		MaskList[(int)MaskId.Karenamekonitsuite1].transform.position = pos;
 	}
 	
@@ -229,24 +229,24 @@ public class TutorialManager : MonoBehaviour
 		SetPhaseState(nextState);
 	}
 	
-	private void setMaskVisible(int st, bool b)
+	private void setMaskVisible(int id, bool b)
 	{
-		if (MaskList[(int)st] == null)
+		if (MaskList[(int)id] == null)
 		{
 			return;
 		}
 		
-		MaskList[(int)st].SetActive(b);
+		MaskList[(int)id].SetActive(b);
 	}
 	
-	private void setMaskVisible(MaskId st, bool b)
+	private void setMaskVisible(MaskId id, bool b)
 	{
-		if (MaskList[(int)st] == null)
+		if (MaskList[(int)id] == null)
 		{
 			return;
 		}
 		
-		MaskList[(int) st].SetActive(b);
+		MaskList[(int) id].SetActive(b);
 	}
 	
 	private void setMaskVisibleAll(bool b)
@@ -258,24 +258,24 @@ public class TutorialManager : MonoBehaviour
 		}
 	}
 	
-	private void setTextImgVisible(int st, bool b)
+	private void setTextImgVisible(int id, bool b)
 	{
-		if (TextImgList[(int)st] == null)
+		if (TextImgList[(int)id] == null)
 		{
 			return;
 		}
 		
-		TextImgList[(int)st].SetActive(b);
+		TextImgList[(int)id].SetActive(b);
 	}
 	
-	private void setTextImgVisible(TextImgId st, bool b)
+	private void setTextImgVisible(TextImgId id, bool b)
 	{
-		if (TextImgList[(int)st] == null)
+		if (TextImgList[(int)id] == null)
 		{
 			return;
 		}
 		
-		TextImgList[(int)st].SetActive(b);
+		TextImgList[(int)id].SetActive(b);
 	}
 	
 	private void setTextImgVisibleAll(bool b)
@@ -370,7 +370,7 @@ public class TutorialManager : MonoBehaviour
 						v.x = fukidashiMaskPos.x;
 						// The anchor y is added here because fukidashiMaskPos is a fixed value,
 						// unlike the masks already shifted in initialize.
-						v.y = fukidashiMaskPos.y + anc.y;
+						v.y = fukidashiMaskPos.y + anchorOffset.y;
 						FrameAnime.transform.localPosition = v;
 						SsaeExt.SetSsaeAnime(this, FrameAnime, 0, 0, SystemScene.PauseFlgId.Game, () => { }, -1, 0f);
 						setTextImgVisible(TextImgId.MokutekinoSetsumei1, true);

@@ -12,15 +12,15 @@ public static class UserInput
     /// <summary>
     /// Uses only the first touch, and the caller must ensure at least one touch exists.
     /// </summary>
-    private static RaycastHit[] getCurrentHits(Camera c)
+    private static RaycastHit[] getCurrentHits(Camera camera)
     {
         MousePosition = Input.touches[0].position;
-        MousePositionRay = c.ScreenPointToRay(MousePosition);
-        var raycastHits = Physics.RaycastAll(c.ScreenPointToRay(MousePosition));
+        MousePositionRay = camera.ScreenPointToRay(MousePosition);
+        var raycastHits = Physics.RaycastAll(camera.ScreenPointToRay(MousePosition));
         return raycastHits;
     }
 
-    private static void SendMessages(RaycastHit[] hits, string methodName, params object[] ps)
+    private static void SendMessages(RaycastHit[] hits, string methodName, params object[] args)
     {
         foreach (var hit in hits)
         {
@@ -30,15 +30,15 @@ public static class UserInput
             }
             // The arguments arrive as a single object[]; receivers that need no argument are
             // skipped without error.
-            hit.transform.SendMessage(methodName, ps, SendMessageOptions.DontRequireReceiver);
+            hit.transform.SendMessage(methodName, args, SendMessageOptions.DontRequireReceiver);
         }
     }
 
     //シーンゲーム上の１つの人機体に対して操作を与えます。
-    public static void MouseProcess(string methodName, params object[] p)
+    public static void MouseProcess(string methodName, params object[] args)
     {
         // Camera.main is required whenever a touch is present.
-        var g = Camera.main;
+        var camera = Camera.main;
         //コントローラー発動
         if (Input.touchCount == 0)
         {
@@ -50,22 +50,22 @@ public static class UserInput
         {
             case TouchPhase.Began:
                 {
-                    var hits = getCurrentHits(g);
-                    SendMessages(hits, methodName, KeyState.Down, p);
+                    var hits = getCurrentHits(camera);
+                    SendMessages(hits, methodName, KeyState.Down, args);
                 }
                 break;
             case TouchPhase.Moved:
             case TouchPhase.Stationary:
                 {
-                    RaycastHit[] hits = getCurrentHits(g);
-                    SendMessages(hits, methodName, KeyState.Button, p);
+                    RaycastHit[] hits = getCurrentHits(camera);
+                    SendMessages(hits, methodName, KeyState.Button, args);
                 }
                 break;
             case TouchPhase.Ended:
             case TouchPhase.Canceled:
                 {
-                    var hits = getCurrentHits(g);
-                    SendMessages(hits, methodName, KeyState.Up, p);
+                    var hits = getCurrentHits(camera);
+                    SendMessages(hits, methodName, KeyState.Up, args);
                 }
                 break;
             default:

@@ -99,10 +99,10 @@ namespace Game.MainScene
 				return;
 			}
 
-			int c = Target.transform.childCount;
+			int childCount = Target.transform.childCount;
 			List<GameObject> cached = new List<GameObject>();
 
-			for (int i = 0; i < c; ++i)
+			for (int i = 0; i < childCount; ++i)
 			{
 				Transform childAt = Target.transform.GetChild(i);
 				cached.Add(childAt.gameObject);
