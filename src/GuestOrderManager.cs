@@ -306,26 +306,26 @@ public class GuestOrderManager : LocalMono {
         UserData userData = AppHelper.GetUserData();
         int rank = userData.Rank;
         RankSetting rank_setting = sysScene.RankSettingListProp[(int)userData.GetJob()].GetData(rank);
-        int tmpID = 0;
+        int patternIndex = 0;
         int randSum = 0;
         // Weighted pick: rand is 0..99 and each BlockShutugenDataList entry is a percent weight;
         // with weights 30,50,20 a roll of 45 passes 30, stops under 80 and picks index 1. If the
-        // weights sum to 100 or less and rand is not reached, tmpID stays 0.
+        // weights sum to 100 or less and rand is not reached, patternIndex stays 0.
         int rand = RandomUtil.GetMTRandomInt(100);
         for (int i = 0; i < rank_setting.BlockShutugenDataList.Count; i++) {
             randSum += rank_setting.BlockShutugenDataList[i];
             if (rand < randSum) {
-                tmpID = i;
+                patternIndex = i;
                 break;
             }
         }
         // The picked index is cast straight to BlockPattern, so the weight list order must match
         // the enum order.
-        OrderPattern = (PzlBlock.BlockPattern)tmpID;
-        long cNum = CurrentNamekoData.OrderNum;
+        OrderPattern = (PzlBlock.BlockPattern)patternIndex;
+        long orderNum = CurrentNamekoData.OrderNum;
 
         //オーダー要求数を店ランクの洋客倍率を元に調整
-        cNum = (long)((decimal)cNum * rank_setting.YoukyuuBairitsu);
+        orderNum = (long)((decimal)orderNum * rank_setting.YoukyuuBairitsu);
         //個体差決め
         int kotaisaKettei = RandomUtil.GetMTRandomInt(4);
         decimal orderUpDown = 0;//個体差と資格の補正の計
@@ -343,7 +343,7 @@ public class GuestOrderManager : LocalMono {
         }
 
         //計算
-        long resultOrderNum = cNum + (long)(cNum * AppHelper.PercentToRate(orderUpDown));
+        long resultOrderNum = orderNum + (long)(orderNum * AppHelper.PercentToRate(orderUpDown));
         // Large skill reductions can push the count to zero or below; at least one block is always
         // asked for, so an order never starts already cleared.
         if (resultOrderNum <= 0) {
@@ -352,8 +352,8 @@ public class GuestOrderManager : LocalMono {
         Debug.Log("エクセル設定要求数：" + CurrentNamekoData.OrderNum + "個体差 " + kotaisa + ", 資格と個体差による調整 " + orderUpDown + "%");
         //オーダー要求セット
         orderNumRest = resultOrderNum;
-        OrderPattern = (PzlBlock.BlockPattern)tmpID;
-        return (int)tmpID;
+        OrderPattern = (PzlBlock.BlockPattern)patternIndex;
+        return (int)patternIndex;
     }
     //ブロックのオーダー残り数を減らす
     public bool SubOrderNum(long subNum) {
@@ -362,13 +362,13 @@ public class GuestOrderManager : LocalMono {
         if (orderNumRest == 0) {
             return false;
         }
-        bool is_change = false;
+        bool isCleared = false;
 
         orderNumRest -= subNum;
         // Overshoot is clamped to 0; callers treat a true return as the order being cleared.
         if (orderNumRest <= 0) {//注文数と投入ブロックが等しいかブロック数のほうが多いときはClearの準備
             orderNumRest = 0;//0は前提としてある
-            is_change = true;
+            isCleared = true;
         }
 
         //前回の数字が帰ってくる前にorderNumが更新されるために、数字が追いついてこないのを防止
@@ -382,7 +382,7 @@ public class GuestOrderManager : LocalMono {
                 PzlScene.OutPastGuestNameko();
             }
         }
-        return is_change;//値が変わったかを示しておく。
+        return isCleared;//注文をクリアしたかを示しておく。
     }
 
     public long GetOrderNumRest() {
@@ -418,15 +418,15 @@ public class GuestOrderManager : LocalMono {
         }
         RankSetting rankSetting = AppHelper.GetUserData().GetRankSetting();
         int tmpMoney = AppHelper.RateToPercent((decimal)rankSetting.RewardRate);//1万じゃない
-        int getMoney = 0;
+        int reward = 0;
         decimal houshuuUpPercent = GetShikakuHoushuuPercent();
 
-        int noriNum = CurrentNamekoData.Reward;
+        int baseReward = CurrentNamekoData.Reward;
         // A wilted guest pays based on the first entry of setting 1 instead of its own reward, and
         // at one tenth further down.
         if (KaretaFlag) {
             NamekoSetting tmpNameko = PzlScene.SysScene.NamekoSettingListProp.GetData(1);
-            noriNum = tmpNameko.NamekoDataList[0].Reward;
+            baseReward = tmpNameko.NamekoDataList[0].Reward;
         }
 
 
@@ -436,22 +436,22 @@ public class GuestOrderManager : LocalMono {
         decimal maxRankBonusSumRate = AppHelper.GetUserData().GetMaxRankBonusSumRatio();
         // Every factor multiplies; example 100 x 1.0 x 1.2 x 1.1 x 1.0 = 132, and a wilted guest
         // gets 13.2.
-        decimal rawReward = noriNum * percentCountRate * rankSetting.RewardRate * percentHoushuuRate * maxRankBonusSumRate;
+        decimal rawReward = baseReward * percentCountRate * rankSetting.RewardRate * percentHoushuuRate * maxRankBonusSumRate;
         if(KaretaFlag) {
             rawReward = rawReward * 0.1m;
         }
         // Rounded up, so any positive raw reward pays at least 1.
-        getMoney = (int)Math.Ceiling(rawReward);
+        reward = (int)Math.Ceiling(rawReward);
 
         Debug.Log("お客カウント" + AppHelper.GetUserData().GetStageGuestCount() +
-            ", 元々の報酬: " + noriNum + ", 個体差: x" + percentCountRate 
+            ", 元々の報酬: " + baseReward + ", 個体差: x" + percentCountRate 
             + ", ランクボーナス: x" + rankSetting.RewardRate
             + ", 資格ボーナス: x" + percentHoushuuRate
             + " 最大お店ランクボーナス" + maxRankBonusSumRate + ""
             + " KaretaFlag: x" + KaretaFlag
             + ", 丸める前の報酬: " + rawReward
-            + ", 最終結果: " + getMoney);
-        AppHelper.GetUserData().GetStageUserData().Rewards.Add(getMoney);
+            + ", 最終結果: " + reward);
+        AppHelper.GetUserData().GetStageUserData().Rewards.Add(reward);
         resetOrder();
         PzlScene.PBManager.SetPanelAreaNormal();//危険ブロック表示をNormalにしておく
     }

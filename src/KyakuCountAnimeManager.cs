@@ -60,9 +60,9 @@ public class KyakuCountAnimeManager : MonoBehaviour
             
 
             // Extracts digit i; for n = 123 and i = 1, 123 / 10 = 12 and 12 % 10 = 2.
-            int digit = (int)Math.Pow(10, i);
-            int num = n / digit;
-            int ketaNum = num % 10;
+            int placeValue = (int)Math.Pow(10, i);
+            int shifted = n / placeValue;
+            int ketaNum = shifted % 10;
             setDigit(KyakuNum[i], ketaNum);
 			digitArray[i] = ketaNum;
 		}

@@ -30,17 +30,17 @@ public class OkyakusamanoKoe : MonoBehaviour
 		// UI構築
 		//--------
 		GameObject go = sysScene.CommonLoadLocalize("Prefabs/RectangleAd/RectangleAdCanvas", false);
-		RectangleAdsCanvas rac = go.GetComponent<RectangleAdsCanvas>();
+		RectangleAdsCanvas adsCanvas = go.GetComponent<RectangleAdsCanvas>();
 		Canvas canvas = go.GetComponent<Canvas>();
-		FlexibleWindow Target = rac.TargetUIRoot;
+		FlexibleWindow window = adsCanvas.TargetUIRoot;
 		canvas.worldCamera = Camera.main;
 		canvas.sortingOrder = 200;
-		Target.BottomBannerAdHeight = (int)SpecialDisplayHelper.GetAdHeight();
+		window.BottomBannerAdHeight = (int)SpecialDisplayHelper.GetAdHeight();
 
 
 		//以下テキストデータ読み込み
-		int dataCount = RandomUtil.GetMTRandomInt(sysScene.NamekoMessageSettingListProp.Data.Count);
-		NamekoMessageItem message = sysScene.NamekoMessageSettingListProp.GetData(dataCount);
+		int messageIndex = RandomUtil.GetMTRandomInt(sysScene.NamekoMessageSettingListProp.Data.Count);
+		NamekoMessageItem message = sysScene.NamekoMessageSettingListProp.GetData(messageIndex);
 
 
         // 60%でプレゼントボタン解放
@@ -61,8 +61,8 @@ public class OkyakusamanoKoe : MonoBehaviour
         }
 
 		sysScene.PresentFlag = presentFlag;
-		Target.Initialize(message.MessageLine1, message.MessageLine2, presentFlag);
-		Target.Open(
+		window.Initialize(message.MessageLine1, message.MessageLine2, presentFlag);
+		window.Open(
     		() => {
 				Debug.Log("レクタングルウィンドウが出たよ");
 				PzlScene.OkyakusamaNoKoeRectangleAdsConsumed = true;
@@ -76,12 +76,12 @@ public class OkyakusamanoKoe : MonoBehaviour
 			
 		// The previous back-key handler is saved, and the override restores it after closing the
 		// window once, by the back key or by the OK button.
-		Action opb = SystemScene.OnPressedBackKey;
+		Action prevOnPressedBackKey = SystemScene.OnPressedBackKey;
         SystemScene.OnPressedBackKey = () => 
         {
-			Target.OnClose();
-            SystemScene.OnPressedBackKey = opb;
+			window.OnClose();
+            SystemScene.OnPressedBackKey = prevOnPressedBackKey;
         };
-		Target.OKButton.OnClicked = () => { Target.OnClose(); SystemScene.OnPressedBackKey = opb; };
+		window.OKButton.OnClicked = () => { window.OnClose(); SystemScene.OnPressedBackKey = prevOnPressedBackKey; };
 	}
 }

@@ -79,7 +79,7 @@ public class PauseMenuManager : LocalMono {
         string localize = AppHelper.GetUserData().GetLocalizeString();
 
         PzlScene = GameObject.Find("PuzzleScene" + localize + "(Clone)").GetComponent<PuzzleScene>();
-        UserData UserData = AppHelper.GetUserData();
+        UserData userData = AppHelper.GetUserData();
         state = LocalState.Closed;
 
         // These rest positions are read before the panels are moved or hidden. The close
@@ -114,7 +114,7 @@ public class PauseMenuManager : LocalMono {
         }
 
         // 表示条件を満たさなければボタンを表示しない
-        if (UserData.GetIsTutorial() || !UserData.GetIsUnlocked(UserData.UnlockFunctionId.IkinariMisejimai))
+        if (userData.GetIsTutorial() || !userData.GetIsUnlocked(UserData.UnlockFunctionId.IkinariMisejimai))
         {
             PauseMenuButton.SetActive(false);
         }
@@ -367,13 +367,13 @@ public class PauseMenuManager : LocalMono {
             this.SetButtonEnabled(false);
             this.SysScene.CommonBar.TojiruButton.SetEnabled(false);
 
-            var tmd = this.SysScene.SystemMessageSettingListProp;
+            var messages = this.SysScene.SystemMessageSettingListProp;
 
             this.SysScene.CreateTextWindowOkOnly(
-                tmd.GetData(69).Text,
+                messages.GetData(69).Text,
                 () =>
                 {
-                    this.SysScene.CreateTextWindowOkOnly(tmd.GetData(70).Text,
+                    this.SysScene.CreateTextWindowOkOnly(messages.GetData(70).Text,
                     () =>
                     {
                         ud.SetTipsChecked(UserData.TipsId.FirstSkill, true);
@@ -567,9 +567,9 @@ public class PauseMenuManager : LocalMono {
             return;
         }
 
-        var rirekishoObj = SysScene.CommonLoadLocalize("Prefabs/SettingWindow/BaseWindow", false);
-        rirekishoObj.transform.SetParent(PzlScene.UICanvasTemae.transform, false);
-        var settingScene = rirekishoObj.GetComponent<Game.SettingWindow.SettingWindowComponent>();
+        var settingWindowObj = SysScene.CommonLoadLocalize("Prefabs/SettingWindow/BaseWindow", false);
+        settingWindowObj.transform.SetParent(PzlScene.UICanvasTemae.transform, false);
+        var settingScene = settingWindowObj.GetComponent<Game.SettingWindow.SettingWindowComponent>();
 
 
         // The previous handler is put back only in the Close callback. If settingScene is missing,

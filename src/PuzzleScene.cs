@@ -471,14 +471,14 @@ public class PuzzleScene : LocalMono
 
         prevFrameDate = DateTime.UtcNow;
 
-        SpriteRenderer[] parents = GameObject.Find("SeriagariMemoriParent").GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < parents.Length; i++)
+        SpriteRenderer[] memoriRenderers = GameObject.Find("SeriagariMemoriParent").GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < memoriRenderers.Length; i++)
         {
             // Maps each child to its tick by the number at the end of its name, so the order of
             // the children in the hierarchy does not matter. A name without that number makes
             // int.Parse throw.
-            string key = parents[i].name.Replace("SeriagariMemori", string.Empty);
-            seriagariMemori[int.Parse(key) - 1] = parents[i];
+            string key = memoriRenderers[i].name.Replace("SeriagariMemori", string.Empty);
+            seriagariMemori[int.Parse(key) - 1] = memoriRenderers[i];
         }
 
 
@@ -641,7 +641,7 @@ public class PuzzleScene : LocalMono
 
         // The rarity draw works on a scale of 1024. Rate 0 is the common share, and everything
         // else (1024 minus rate 0) is the non-common share.
-        var rand1 = RandomUtil.GetMTRandomInt(1024);
+        var rarityRoll = RandomUtil.GetMTRandomInt(1024);
         int namekoRarity = -1;
         {
             var originRate = setting.NamekoDataList[0].Rate;
@@ -649,30 +649,30 @@ public class PuzzleScene : LocalMono
 
             int addRate = 0;
             if (ud.GetActiveSkillFlagList(UserData.SkillId.Yobikomijouzu)) addRate = 50;
-            var passiveVal = 0m;
-            passiveVal += ud.PassiveSkill.ShutsugenUpRare;
+            var rareShutsugenUp = 0m;
+            rareShutsugenUp += ud.PassiveSkill.ShutsugenUpRare;
             // Skills widen the non-common share by a percentage of itself. For example, if the
             // rest is 200 and the bonus is 50%, the threshold becomes 200 + 100 = 300.
-            addRate = originRedRestRate + (int)(originRedRestRate * AppHelper.PercentToRate(addRate + passiveVal));
-            if (rand1 < addRate)
+            addRate = originRedRestRate + (int)(originRedRestRate * AppHelper.PercentToRate(addRate + rareShutsugenUp));
+            if (rarityRoll < addRate)
             {
                 var originGoldRate = setting.NamekoDataList[3].Rate;
 
-                var passiveVal2 = 0m;
-                passiveVal2 += ud.PassiveSkill.ShutsugenUpGold;
+                var goldShutsugenUp = 0m;
+                goldShutsugenUp += ud.PassiveSkill.ShutsugenUpGold;
                        
                 // The gold passive skill scales the gold rate to produce the range for the draw
                 // below. If the passive is 0, dice is 0.
-                var dice = (int)(originGoldRate * AppHelper.PercentToRate(passiveVal2));
+                var dice = (int)(originGoldRate * AppHelper.PercentToRate(goldShutsugenUp));
 
                 // The second draw stays within the original non-common share, so the skill bonus
                 // above affects only whether this branch is reached.
-                var rand2 = RandomUtil.GetMTRandomInt(originRedRestRate);
-                if (rand2 < originGoldRate)
+                var rareRoll = RandomUtil.GetMTRandomInt(originRedRestRate);
+                if (rareRoll < originGoldRate)
                 {
-                    // The gold draw can fail to pick a rarity when rand3 is not below rate 3.
+                    // The gold draw can fail to pick a rarity when goldRoll is not below rate 3.
                     // namekoRarity then stays -1 and is turned into common below.
-                    var rand3 = RandomUtil.GetMTRandomInt(dice);
+                    var goldRoll = RandomUtil.GetMTRandomInt(dice);
                     var rateSum = 0;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
@@ -681,7 +681,7 @@ public class PuzzleScene : LocalMono
                             continue;
                         }
                         rateSum += setting.NamekoDataList[i].Rate;
-                        if (rand3 < rateSum)
+                        if (goldRoll < rateSum)
                         {
                             namekoRarity = i;
                             break;
@@ -690,9 +690,9 @@ public class PuzzleScene : LocalMono
                 }
                 else
                 {
-                    // Non-gold branch. rand2 is past the gold share, so the running sum starts there;
+                    // Non-gold branch. rareRoll is past the gold share, so the running sum starts there;
                     // it adds the rates of rarities other than 0 and 3 and picks the first one
-                    // whose running sum exceeds rand2.
+                    // whose running sum exceeds rareRoll.
                     var rateSum = originGoldRate;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
@@ -705,7 +705,7 @@ public class PuzzleScene : LocalMono
                             continue;
                         }
                         rateSum += setting.NamekoDataList[i].Rate;
-                        if (rand2 < rateSum)
+                        if (rareRoll < rateSum)
                         {
                             namekoRarity = i;
                             break;
@@ -850,8 +850,8 @@ public class PuzzleScene : LocalMono
         {
             prevFrameDate = now;
         }
-        var wkValue = now - prevFrameDate;
-        SysScene.KeikaJikan = wkValue.TotalSeconds;
+        var elapsed = now - prevFrameDate;
+        SysScene.KeikaJikan = elapsed.TotalSeconds;
 
 		if (IsTengokuTime)
         {

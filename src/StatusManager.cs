@@ -101,13 +101,13 @@ public class StatusManager : LocalMono
 
 		const int UP_LANK = 1;
 		int lank = ud.Rank;
-		bool UpGokui = false;
+		bool isNewMaxRank = false;
 		int maxRank = ud.GetMaxRank();
 		// Set when this rank-up reaches or passes the maximum rank, which is the only case that
 		// can show the max-rank bonus.
 		if (lank + 1 > maxRank)
 		{
-			UpGokui = true;
+			isNewMaxRank = true;
 		}
 
 
@@ -170,7 +170,7 @@ public class StatusManager : LocalMono
 
 		// 最大おみせランクの〜
 		int maxRankBonusId = -1;
-		if (UpGokui)
+		if (isNewMaxRank)
 		{
 			// Only ranks 50 and 100 have a bonus banner; any other new maximum leaves the id at -1
 			// and shows no banner.
@@ -738,7 +738,7 @@ public class StatusManager : LocalMono
 	{
 		// 店舗ランクと商品機能レベルから
 		UserData userData = AppHelper.GetUserData();
-		int shouhinNum = userData.GetShouhinLevel(color);
+		int shouhinLv = userData.GetShouhinLevel(color);
 		int currentRank = userData.Rank;
 		UserData.JobId jobId = userData.GetJob();
 		RankSetting rankSetting = sysScene.RankSettingListProp[(int)jobId].GetData(currentRank);
@@ -747,7 +747,7 @@ public class StatusManager : LocalMono
 		// Shows output for a single piece at combo 1 with a fixed 0.1 factor, so the value is a
 		// display baseline and not the actual in-puzzle yield.
 		long dispSeisan = PzlScene.PBManager.CalcDamage(color,
-			shouhinNum,
+			shouhinLv,
 			rankSetting.SeisanRate,
 			combo: 1,
 			setsujitsusaOrZero: 0.1m);
@@ -775,7 +775,7 @@ public class StatusManager : LocalMono
 		// 店舗ランクと商品機能レベルから
 		UserData userData = AppHelper.GetUserData();
 		// 現在の商品機能の強化レベル
-		int shouhinNum = userData.GetShouhinLevel(color);
+		int shouhinLv = userData.GetShouhinLevel(color);
 		// お店のランクを取得して
 		int currentRank = userData.Rank;
 		// 職業を取得して
@@ -786,7 +786,7 @@ public class StatusManager : LocalMono
 
 		// 次のレベルに上がった状態でのセイサンスウを算出
 		long dispSeisan = PzlScene.PBManager.CalcDamage(color,
-			shouhinNum + 1,
+			shouhinLv + 1,
 			rankSetting.SeisanRate,
 			1,
 			new decimal(0.1));
