@@ -204,7 +204,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			ShikakuSetting data = Manager.SysScene.ShikakuSettingListProp.GetData(id);
 			rate = (int)data.ParamData[rateElem - blockRate.Length].GetParam(1);
 		}
-		UnityEngine.Debug.Log((object)("重ねがけレート取得　" + rate));
+		UnityEngine.Debug.Log("重ねがけレート取得　" + rate);
 		return rate;
 	}
 
@@ -356,7 +356,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		switch (r)
 		{
 		case 0:
-			if ((UnityEngine.Object)kasanegakeRateSsae != (UnityEngine.Object)null)
+			if (kasanegakeRateSsae != null)
 			{
 				destroySafety(kasanegakeRateSsae.gameObject);
 			}
@@ -390,7 +390,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		}
 		// The badge is created lazily on the first non-zero rate and reused afterwards; z -2 draws
 		// it in front of the block.
-		if ((UnityEngine.Object)kasanegakeRateSsae == (UnityEngine.Object)null)
+		if (kasanegakeRateSsae == null)
 		{
 			GameObject badge = UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/block_bonus") as GameObject);
 			badge.transform.parent = base.transform;
@@ -515,11 +515,11 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 2, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 			Manager.ErasedBlockCount++;
-			UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount eraseNormal() : " + BX + ", " + BY + "[" + Pattern + "]"));
+			UnityEngine.Debug.Log("190301_++ErasedBlockCount eraseNormal() : " + BX + ", " + BY + "[" + Pattern + "]");
 		}, -1, 0f);
-		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		if (specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("delete " + base.name));
+			UnityEngine.Debug.Log("delete " + base.name);
 			specialBlockPrefab.SetActive(false);
 			UnityEngine.Object.Destroy(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -529,9 +529,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 
 	private void eraseSpecial()
 	{
-		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		if (specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("delete " + base.name));
+			UnityEngine.Debug.Log("delete " + base.name);
 			specialBlockPrefab.SetActive(false);
 			UnityEngine.Object.Destroy(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -552,7 +552,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 1, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
-				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
+				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
 				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.DanboruwoKeshitaSousuu, new System.Numerics.BigInteger(1L));
@@ -562,7 +562,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 0, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
-				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
+				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
 				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.KabiWoKeshitaSousuu, new System.Numerics.BigInteger(1L));
@@ -608,9 +608,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	{
 		if (b)
 		{
-			if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+			if (specialBlockPrefab != null)
 			{
-				UnityEngine.Debug.Log((object)("SetMucin true " + base.name + ", " + Pattern + ", " + specialBlockPrefab));
+				UnityEngine.Debug.Log("SetMucin true " + base.name + ", " + Pattern + ", " + specialBlockPrefab);
 				specialBlockPrefab.SetActive(false);
 				destroySafety(specialBlockPrefab);
 				specialBlockPrefab = null;
@@ -630,9 +630,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			ControlPrefab.SetActive(true);
 			IsMucin = true;
 		}
-		else if (IsMucin && (UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		else if (IsMucin && specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("SetMucin false " + base.name + ", " + Pattern + ", " + specialBlockPrefab));
+			UnityEngine.Debug.Log("SetMucin false " + base.name + ", " + Pattern + ", " + specialBlockPrefab);
 			specialBlockPrefab.SetActive(false);
 			destroySafety(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -677,7 +677,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 
 	public void DeleteSpecialBlock()
 	{
-		if (!((UnityEngine.Object)specialBlockPrefab == (UnityEngine.Object)null))
+		if (!(specialBlockPrefab == null))
 		{
 			specialBlockPrefab.SetActive(false);
 			destroySafety(specialBlockPrefab);
@@ -792,7 +792,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public bool AnimEndKabi(Script_SpriteStudio_Root InstanceRoot, GameObject ObjectControl)
 	{
-		UnityEngine.Debug.Log((object)("AnimEndKabi " + InstanceRoot.IndexAnimation));
+		UnityEngine.Debug.Log("AnimEndKabi " + InstanceRoot.IndexAnimation);
 		if (InstanceRoot.IndexAnimation == 3)
 		{
 			int roll = RandomUtil.GetMTRandomInt(3);
