@@ -325,7 +325,7 @@ public class GuestOrderManager : LocalMono {
         long orderNum = CurrentNamekoData.OrderNum;
 
         //オーダー要求数を店ランクの洋客倍率を元に調整
-        orderNum = (long)((decimal)orderNum * rank_setting.YoukyuuBairitsu);
+        orderNum = (long)(orderNum * rank_setting.YoukyuuBairitsu);
         //個体差決め
         int kotaisaKettei = RandomUtil.GetMTRandomInt(4);
         decimal orderUpDown = 0;//個体差と資格の補正の計
@@ -353,7 +353,7 @@ public class GuestOrderManager : LocalMono {
         //オーダー要求セット
         orderNumRest = resultOrderNum;
         OrderPattern = (PzlBlock.BlockPattern)patternIndex;
-        return (int)patternIndex;
+        return patternIndex;
     }
     //ブロックのオーダー残り数を減らす
     public bool SubOrderNum(long subNum) {
@@ -417,7 +417,7 @@ public class GuestOrderManager : LocalMono {
             break;
         }
         RankSetting rankSetting = AppHelper.GetUserData().GetRankSetting();
-        int tmpMoney = AppHelper.RateToPercent((decimal)rankSetting.RewardRate);//1万じゃない
+        int tmpMoney = AppHelper.RateToPercent(rankSetting.RewardRate);//1万じゃない
         int reward = 0;
         decimal houshuuUpPercent = GetShikakuHoushuuPercent();
 

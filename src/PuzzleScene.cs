@@ -342,7 +342,7 @@ public class PuzzleScene : LocalMono
 			Debug.Log("開きました");
 		});
 
-        var obj = GameObject.Instantiate(PuzzleStartAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleStartAnimePrefab);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
         PuzzleStartAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         // Gameplay unlocks only when the start animation ends. Until then the block manager stays
@@ -938,7 +938,7 @@ public class PuzzleScene : LocalMono
 		SystemScene.Aamc.PlayJngAndBgm(2, bgmVal);
 
         PuzzleAnimeView.SetActive(true);
-        var obj = GameObject.Instantiate(PuzzleEndAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleEndAnimePrefab);
         obj.transform.parent = PuzzleAnimeView.transform;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
@@ -956,7 +956,7 @@ public class PuzzleScene : LocalMono
     {
 		isCanBackkey = false;
         PuzzleAnimeView.SetActive(true);
-        var obj = GameObject.Instantiate(PuzzleCloseAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleCloseAnimePrefab);
         obj.transform.parent = PuzzleAnimeView.transform;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
@@ -1552,7 +1552,7 @@ Debug.Log("成功チェックついた");
     private void playOpAnime()
     {
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/op_cutin");
-        OpCutinAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        OpCutinAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         PuzzleAnimeView.SetActive(true);
         OpCutinAnime.transform.parent = PuzzleAnimeView.transform;
         OpCutinAnime.transform.localPosition = new Vector3(0f, 0f, -100f);
@@ -1560,7 +1560,7 @@ Debug.Log("成功チェックついた");
         this.SetSsaeAnime(OpCutinAnime, (int)OpCutinAnimeId.Anime1, 1, SystemScene.PauseFlgId.Game, () =>
         {
             GameObject obj2 = SysScene.CommonLoad("Nameko/nameko_op01_anim");
-            OpNamekoAnime = obj2.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            OpNamekoAnime = obj2.GetComponent<Script_SpriteStudio_Root>();
             OpNamekoAnime.transform.parent = NamekoAnimeParent.transform;
             OpNamekoAnime.transform.localPosition = Vector3.zero;
             PlayerNamekoSsae.gameObject.SetActive(false);
@@ -1626,19 +1626,19 @@ Debug.Log("成功チェックついた");
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/congrat");
         PuzzleAnimeView.SetActive(true);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
-        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         this.SetSsaeAnime(congratAnime, 0, 1, SystemScene.PauseFlgId.Ending, () =>
         {
             // ED1
             obj = SysScene.CommonLoadLocalize("OpCutin/ed1_cutin");
             obj.transform.SetParent(PuzzleAnimeView.transform, false);
-            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
             this.SetSsaeAnime(edCutinAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>
             {
                 // なめこ
                 obj = SysScene.CommonLoad("Nameko/nameko_ed_01");
                 obj.transform.SetParent(NamekoAnimeParent.transform, false);
-                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
                 edNamekoAnime1.transform.localPosition = Vector3.zero;
                 PlayerNamekoSsae.gameObject.SetActive(false);
                 ModokiSsae.gameObject.SetActive(false);
@@ -1710,19 +1710,19 @@ Debug.Log("成功チェックついた");
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/congrat");
         PuzzleAnimeView.SetActive(true);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
-        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         this.SetSsaeAnime(congratAnime, 1, 1, SystemScene.PauseFlgId.Ending, () =>
         {
             // ED2
             obj = SysScene.CommonLoadLocalize("OpCutin/ed2_cutin");
             obj.transform.SetParent(PuzzleAnimeView.transform, false);
-            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
             this.SetSsaeAnime(edCutinAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>
             {
                 // なめこ
                 obj = SysScene.CommonLoad("Nameko/nameko_ed_02");
                 obj.transform.SetParent(NamekoAnimeParent.transform, false);
-                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
                 edNamekoAnime1.transform.localPosition = Vector3.zero;
                 ModokiSsae.gameObject.SetActive(false);
                 this.SetSsaeAnime(edNamekoAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>

@@ -294,7 +294,7 @@ public class StatusManager : LocalMono
 			int nextCost = upSd.CostToNext;
 			// The cost-down percent is applied as a negative rate and the result is truncated. For
 			// example, 1000 NP with 10% off gives 1000 + (int)(-100) = 900.
-			nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
+			nextCost += (int)(nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
 			// 次のグレードの必要コストを出して
 
 			if (upSd.Lv >= 100)
@@ -336,7 +336,7 @@ public class StatusManager : LocalMono
 		// The displayed bonus is the product of three rates. For example, 1.5 × 1.0 × 1.2 = 1.8
 		// gives 180%, shown as +80.
 		decimal resultRewardRate = nextRewardRate * maxRankBonusSumRate * shikakuRate;
-		BigInteger zougen = (BigInteger)AppHelper.RateToPercentDecimal2(resultRewardRate);
+		BigInteger zougen = AppHelper.RateToPercentDecimal2(resultRewardRate);
 		// 報酬のランク実効値（100％基準）
 		BigInteger dispGanbariPower =
 			zougen - BigInteger.Parse("100");
@@ -354,7 +354,7 @@ public class StatusManager : LocalMono
 		decimal nextSeisanRate = lankSd.SeisanRate;
 		decimal shikakuSeisanRate = AppHelper.PercentToRateDecimal2(seisanRate);
 		decimal resultSeisanRate = nextSeisanRate * maxRankBonusSumRate * shikakuSeisanRate;
-		BigInteger shikakuSeisanZougen = (BigInteger)AppHelper.RateToPercentDecimal2(resultSeisanRate);
+		BigInteger shikakuSeisanZougen = AppHelper.RateToPercentDecimal2(resultSeisanRate);
 		BigInteger SeisanGanbariPower =
 			shikakuSeisanZougen - BigInteger.Parse("100");
 		if (SeisanGanbariPower > 9999999999L)
@@ -655,7 +655,7 @@ public class StatusManager : LocalMono
 		int nextCost = upSd.CostToNext;
 		// This must match the cost formula in UpdateParamDisp and GetIsCanGradeUpShouhin, or the
 		// displayed and checked costs will differ from the cost actually charged.
-		nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
+		nextCost += (int)(nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
 
 		// 手持ちＮＰが足りなかったら
 		if (!ud.SubNp(nextCost))
@@ -707,7 +707,7 @@ public class StatusManager : LocalMono
 
 			// 次のグレードの必要コストを出して
 			int nextCost = upSd.CostToNext;
-			nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-userData.PassiveSkill.ShouhinUpgradeCostDown));
+			nextCost += (int)(nextCost * AppHelper.PercentToRate(-userData.PassiveSkill.ShouhinUpgradeCostDown));
 
 			// 手持ちＮＰが足りてたら
 			if (userData.Np >= nextCost)

@@ -231,12 +231,12 @@ public class TutorialManager : MonoBehaviour
 	
 	private void setMaskVisible(int id, bool b)
 	{
-		if (MaskList[(int)id] == null)
+		if (MaskList[id] == null)
 		{
 			return;
 		}
 		
-		MaskList[(int)id].SetActive(b);
+		MaskList[id].SetActive(b);
 	}
 	
 	private void setMaskVisible(MaskId id, bool b)
@@ -260,12 +260,12 @@ public class TutorialManager : MonoBehaviour
 	
 	private void setTextImgVisible(int id, bool b)
 	{
-		if (TextImgList[(int)id] == null)
+		if (TextImgList[id] == null)
 		{
 			return;
 		}
 		
-		TextImgList[(int)id].SetActive(b);
+		TextImgList[id].SetActive(b);
 	}
 	
 	private void setTextImgVisible(TextImgId id, bool b)
