@@ -142,12 +142,11 @@ public class PauseMenuManager : LocalMono {
         // スキルTEXT設定
         for (int i = 0; i < DefineValues.Status.SkillNum - 1; i++)
         {
-            int tempI = i;
             // Message ids 4, 2 and 3 hold the shared labels for the unowned, next-stock and in-use
             // states.
-            Mishuutoku[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(4).Text;
-            TsuginoStockMade[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(2).Text;
-            ShiyouchuText[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(3).Text;
+            Mishuutoku[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(4).Text;
+            TsuginoStockMade[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(2).Text;
+            ShiyouchuText[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(3).Text;
         }
     }
 
@@ -157,58 +156,56 @@ public class PauseMenuManager : LocalMono {
         var userData = AppHelper.GetUserData();
         for (int i = 0; i < DefineValues.Status.SkillNum - 1; i++)
         {
-            int tempI = i;
-
             // 未取得
-            if (!userData.GetIsOwningShikaku(49 + tempI))
+            if (!userData.GetIsOwningShikaku(49 + i))
             {
                 // 起動中スキル更新
-                setShiyoutyu((UserData.SkillId)tempI, false);
+                setShiyoutyu((UserData.SkillId)i, false);
 
-                Locks[tempI].SetActive(true);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(true);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(true);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(true);
+                ShiyouButtons[i].SetActive(false);
             }
             //更新開放していない
-            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)(49 + tempI)))
+            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)(49 + i)))
             {
-                Locks[tempI].SetActive(true);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(true);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // スキルストック無し
-            else if (getIsStockZero((UserData.SkillId)tempI))
+            else if (getIsStockZero((UserData.SkillId)i))
             {
                 // With no stock left, the in-use marker still appears while the skill's effect is
                 // running.
-                bool isActivated = userData.GetActiveSkillFlagList((UserData.SkillId)tempI);
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(isActivated);
-                ShiyouFuka[tempI].SetActive(isActivated);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                bool isActivated = userData.GetActiveSkillFlagList((UserData.SkillId)i);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(isActivated);
+                ShiyouFuka[i].SetActive(isActivated);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // スキル使用中
-            else if (userData.GetActiveSkillFlagList((UserData.SkillId)tempI))
+            else if (userData.GetActiveSkillFlagList((UserData.SkillId)i))
             {
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(true);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(true);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // 通常表示
             else
             {
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(false);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(true);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(false);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(true);
             }
         }
     }
@@ -235,9 +232,7 @@ public class PauseMenuManager : LocalMono {
         }
         prevStock[(int)id] = stock + exStock;
 
-        var result = (stock + exStock).ToString();
-
-        return result;
+        return (stock + exStock).ToString();
     }
 
     private string createTimeText(double seconds)
@@ -245,9 +240,7 @@ public class PauseMenuManager : LocalMono {
         TimeSpan span = TimeSpan.FromSeconds(seconds);
         // Shows only minutes and seconds; whole hours are dropped. For example, 3725 seconds
         // displays as "02:05".
-        string result = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
-
-        return result;
+        return string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
     }
 
     /// <summary>ストック関連の表示を更新する</summary>

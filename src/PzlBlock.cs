@@ -485,8 +485,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 
 	public void SetDefaultPosition()
 	{
-		Vector3 defaultPzlBlockPos = DefineValues.PzlBlock.GetDefaultPzlBlockPos(BX, BY);
-		base.transform.localPosition = defaultPzlBlockPos;
+		base.transform.localPosition = DefineValues.PzlBlock.GetDefaultPzlBlockPos(BX, BY);
 		Ssae.transform.localPosition = new Vector3(0f, 0f, 0f);
 	}
 
@@ -668,8 +667,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			break;
 		}
 		// The cell index equals the pattern value, so the sprite cells must follow enum order.
-		int num2 = (int)ptn;
-		Ssae.CellChange(index, 0, num2, true);
+		Ssae.CellChange(index, 0, (int)ptn, true);
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 4, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);

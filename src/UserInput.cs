@@ -16,8 +16,7 @@ public static class UserInput
     {
         MousePosition = Input.touches[0].position;
         MousePositionRay = camera.ScreenPointToRay(MousePosition);
-        var raycastHits = Physics.RaycastAll(camera.ScreenPointToRay(MousePosition));
-        return raycastHits;
+        return Physics.RaycastAll(camera.ScreenPointToRay(MousePosition));
     }
 
     private static void SendMessages(RaycastHit[] hits, string methodName, params object[] args)
