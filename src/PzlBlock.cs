@@ -191,7 +191,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	{
 		int rateElem = RateElem;
 		int rate = -1;
-		int id = 21;
+		int id = (int)UserData.ShikakuId.BairitsuJougenAgeShi;
 		UserData userData = AppHelper.GetUserData();
 		// Clamp first so an index above the table is only used when the owned setting allows it.
 		rateElem = getBlockRateElem(rateElem);
@@ -317,28 +317,28 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		switch (RateElem)
 		{
 		case 1:
-			animeNo = 1;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X2Out;
 			break;
 		case 2:
-			animeNo = 3;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X4Out;
 			break;
 		case 3:
-			animeNo = 5;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X8Out;
 			break;
 		case 4:
-			animeNo = 7;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X12Out;
 			break;
 		case 5:
-			animeNo = 9;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X24Out;
 			break;
 		case 6:
-			animeNo = 11;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X32Out;
 			break;
 		case 7:
-			animeNo = 13;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X64Out;
 			break;
 		case 8:
-			animeNo = 15;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X128Out;
 			break;
 		}
 		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, animeNo, 1, SystemScene.PauseFlgId.Game, delegate
@@ -362,28 +362,28 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			}
 			return;
 		case 1:
-			anmeNo = 0;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X2;
 			break;
 		case 2:
-			anmeNo = 2;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X4;
 			break;
 		case 3:
-			anmeNo = 4;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X8;
 			break;
 		case 4:
-			anmeNo = 6;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X12;
 			break;
 		case 5:
-			anmeNo = 8;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X24;
 			break;
 		case 6:
-			anmeNo = 10;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X32;
 			break;
 		case 7:
-			anmeNo = 12;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X64;
 			break;
 		case 8:
-			anmeNo = 14;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X128;
 			break;
 		default:
 			return;
@@ -477,7 +477,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		goalPosition.y = fallingGoalY;
 		base.gameObject.transform.localPosition = goalPosition;
 		Manager.FallenBlockNum[BX]++;
-		SetNormalBlockAnime(0, 1, SystemScene.PauseFlgId.Game, delegate
+		SetNormalBlockAnime((int)PzlBlock.NormalAnimeId.Landing, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		});
 		isFalling = false;
@@ -511,7 +511,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	private void eraseNormal()
 	{
-		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 2, 1, SystemScene.PauseFlgId.Game, delegate
+		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, (int)PzlBlock.NormalAnimeId.Out, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 			Manager.ErasedBlockCount++;
 			UnityEngine.Debug.Log("190301_++ErasedBlockCount eraseNormal() : " + BX + ", " + BY + "[" + Pattern + "]");
@@ -548,7 +548,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		Erased = true;
 		if (Pattern == PzlBlock.BlockPattern.CardBoard)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 1, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, (int)PzlBlock.CardBoardAnimeId.Break, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
 				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
@@ -558,7 +558,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		}
 		else if (Pattern == PzlBlock.BlockPattern.Kabi)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 0, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, (int)PzlBlock.KabiAnimeId.Break, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
 				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
@@ -791,31 +791,31 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	public bool AnimEndKabi(Script_SpriteStudio_Root InstanceRoot, GameObject ObjectControl)
 	{
 		UnityEngine.Debug.Log("AnimEndKabi " + InstanceRoot.IndexAnimation);
-		if (InstanceRoot.IndexAnimation == 3)
+		if (InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Wait)
 		{
 			int roll = RandomUtil.GetMTRandomInt(3);
 			if (roll == 0)
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 4, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Roll, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
 			else if (roll == 1)
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 5, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Jump, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
 			else
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 3, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Wait, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
 		}
-		else if (InstanceRoot.IndexAnimation == 4 || InstanceRoot.IndexAnimation == 5)
+		else if (InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Roll || InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Jump)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 3, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Wait, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 			}, -1, 0f);
 		}
