@@ -116,38 +116,38 @@ namespace Game.CustomerVoice
 			Rect frameRect = new Rect(scenecoord - frameSize / 2f, frameSize);
 			// Corner and edge pieces are 24 units wide, so each is placed 12 in from the frame
 			// edge and the centre strips are 24 narrower.
-			float sp = frameRect.yMin + 12f;
+			float sp = frameRect.yMin + PartHalfSize;
 			float scaledWidth = frameRect.width - 24f;
 
-			UIEx.SetAnchoredPos(PartRB, frameRect.xMax - 12f, sp);
-			UIEx.SetAnchoredPos(PartLB, frameRect.xMin + 12f, sp);
+			UIEx.SetAnchoredPos(PartRB, frameRect.xMax - PartHalfSize, sp);
+			UIEx.SetAnchoredPos(PartLB, frameRect.xMin + PartHalfSize, sp);
 			UIEx.SetAnchoredPos(PartCB, frameRect.center.x, sp);
 			UIEx.SetWidth(PartCB, scaledWidth);
 
 			// Middle row is shifted down by half the title offset and shortened by the title
 			// offset and the bottom piece height.
-			float positionY = frameRect.center.y - 16f;
-			float scaledHeight = frameRect.height - 32f - 24f;
-			UIEx.SetAnchoredPos(PartRC, frameRect.xMax - 12f, positionY);
+			float positionY = frameRect.center.y - TitleOffsetForTopHalf;
+			float scaledHeight = frameRect.height - TitleOffsetForTop - 24f;
+			UIEx.SetAnchoredPos(PartRC, frameRect.xMax - PartHalfSize, positionY);
 			UIEx.SetHeight(PartRC, scaledHeight);
 
-			UIEx.SetAnchoredPos(PartLC, frameRect.xMin + 12f, positionY);
+			UIEx.SetAnchoredPos(PartLC, frameRect.xMin + PartHalfSize, positionY);
 			UIEx.SetHeight(PartLC, scaledHeight);
 
 			UIEx.SetAnchoredPos(PartCC, frameRect.center.x, positionY);
 			UIEx.SetSize(PartCC, scaledWidth, scaledHeight);
 
 			// Upper
-			float upPos = frameRect.yMax - 12f - 32f;
-			UIEx.SetAnchoredPos(PartRU, frameRect.xMax - 12f, upPos);
-			UIEx.SetAnchoredPos(PartLU, frameRect.xMin + 12f, upPos);
+			float upPos = frameRect.yMax - PartHalfSize - TitleOffsetForTop;
+			UIEx.SetAnchoredPos(PartRU, frameRect.xMax - PartHalfSize, upPos);
+			UIEx.SetAnchoredPos(PartLU, frameRect.xMin + PartHalfSize, upPos);
 			UIEx.SetAnchoredPos(PartCU, frameRect.center.x, upPos);
 			UIEx.SetWidth(PartCU, scaledWidth);
 
-			UIEx.SetAnchoredPos(UpperPartRoot, frameRect.center.x, frameRect.yMax - 60f);
+			UIEx.SetAnchoredPos(UpperPartRoot, frameRect.center.x, frameRect.yMax - TitleSizeHeightHalf);
 
 			// 持つウィンドウの位置
-			float offset1ypos = frameRect.yMax - 432f - half;
+			float offset1ypos = frameRect.yMax - UpperSize - half;
 
 			// Stored so that OnClose hides the ad at the same position where Open showed it.
 			offsetXDP = ComplexScreen.CalculateNativeDPSize(0, sceneHeightDelta, screenHeight, displayScale);
