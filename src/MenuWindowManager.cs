@@ -142,7 +142,7 @@ public class MenuWindowManager : LocalMono
 	/// </summary>
 	public void OnTouchedOpenButton()
 	{
-		SystemScene.Aamc.PlaySE(31);
+		SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 		SetButtonsEnable(false);
 		MenuWindowOut(() =>
 		{
@@ -176,7 +176,7 @@ public class MenuWindowManager : LocalMono
 	/// </summary>
 	public void OnTouchedZukanButton()
 	{
-		SystemScene.Aamc.PlaySE(31);
+		SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 		SetButtonsEnable(false);
 		PzlScene.SysScene.CommonBar.OutAnime(() =>
 		{
@@ -190,7 +190,7 @@ public class MenuWindowManager : LocalMono
 	/// </summary>
 	void openScene(string path)
 	{
-		SystemScene.Aamc.PlaySE(31);
+		SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 		SetButtonsEnable(false);
 		MenuWindowOut(() =>
 		{

@@ -23,7 +23,7 @@ public class OkyakusamanoKoe : MonoBehaviour
     public void OnTouched()
     {
         Debug.Log("お客様の声がタッチされた");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 		// Buttons stay disabled until the window's close callback enables them again.
 		PzlScene.MWManager.SetButtonsEnable(false);
 

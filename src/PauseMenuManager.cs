@@ -301,7 +301,7 @@ public class PauseMenuManager : LocalMono {
             return;
         }
 
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         // ボタンを消す
         PauseMenuButton.SetActive(false);
@@ -512,7 +512,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedRirekishoButton()
     {
         Debug.Log("履歴書ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)
@@ -552,7 +552,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedSetteiButton()
     {
         Debug.Log("設定ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)
@@ -594,7 +594,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedKounyuuButton()
     {
         Debug.Log("購入ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)

@@ -178,7 +178,7 @@ public class ResultMenuManager : LocalMono
 			return;
 		}
 		skipFlag = true;
-		SystemScene.Aamc.PlaySE(31);
+		SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 		ApplyHensai();
 		ThisAnime.SetTrigger("out");
 		PzlScene.SysScene.CommonBar.OutAnime(() =>
