@@ -127,7 +127,7 @@ public class PauseMenuManager : LocalMono {
             SkillName[i].text = skillSetting.Name;
 
             //説明文
-            int lv = AppHelper.GetUserData().GetShikakuLevel(49 + i);
+            int lv = AppHelper.GetUserData().GetShikakuLevel((int)UserData.ShikakuId.YobikomiJouzuShi + i);
             // Level 0 means the shikaku is not owned yet. Level 1 text is shown so the description
             // is never empty.
             if (lv == 0)
@@ -157,7 +157,7 @@ public class PauseMenuManager : LocalMono {
         for (int i = 0; i < DefineValues.Status.SkillNum - 1; i++)
         {
             // 未取得
-            if (!userData.GetIsOwningShikaku(49 + i))
+            if (!userData.GetIsOwningShikaku((int)UserData.ShikakuId.YobikomiJouzuShi + i))
             {
                 // 起動中スキル更新
                 setShiyoutyu((UserData.SkillId)i, false);
@@ -169,7 +169,7 @@ public class PauseMenuManager : LocalMono {
                 ShiyouButtons[i].SetActive(false);
             }
             //更新開放していない
-            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)(49 + i)))
+            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)((int)UserData.ShikakuId.YobikomiJouzuShi + i)))
             {
                 Locks[i].SetActive(true);
                 Shiyouchu[i].SetActive(false);

@@ -162,7 +162,7 @@ public class PuzzleScene : LocalMono
     /// </summary>
     public static class MenuShop2Animation
     {
-        public const int TutoNamekoShop = 4;
+        public const int TutoNamekoShop = (int)OpNamekoAnimeId.Anime4_2;
     }
 
 	public class GuestData
@@ -445,7 +445,7 @@ public class PuzzleScene : LocalMono
         PlayerNamekoSsae.FunctionPlayEnd = AnimEndPlayerNameko;
 
 
-        this.SetSsaeAnime(PlayerNamekoSsae, 0, 1, SystemScene.PauseFlgId.Game,() =>
+        this.SetSsaeAnime(PlayerNamekoSsae, (int)PlayerNamekoAnimeId.Wait1, 1, SystemScene.PauseFlgId.Game,() =>
         {
         });
         // Resets both customer slots before the first customer is created in slot 0.
@@ -464,7 +464,7 @@ public class PuzzleScene : LocalMono
         });
         // Products cleared while the customer was still walking in are applied when the entry
         // animation finishes. This can clear the order right away.
-        this.SetSsaeAnime(ssae, 0, 1, SystemScene.PauseFlgId.Game, () => {  
+        this.SetSsaeAnime(ssae, (int)GuestNamekoAnimeId.In, 1, SystemScene.PauseFlgId.Game, () => {  
             ApplyProductDuringInAnime();
             SetGuestAnimeWait(ssae);
         });
@@ -656,7 +656,7 @@ public class PuzzleScene : LocalMono
             addRate = originRedRestRate + (int)(originRedRestRate * AppHelper.PercentToRate(addRate + rareShutsugenUp));
             if (rarityRoll < addRate)
             {
-                var originGoldRate = setting.NamekoDataList[3].Rate;
+                var originGoldRate = setting.NamekoDataList[(int)GuestOrderManager.NamekoRarity.Gold].Rate;
 
                 var goldShutsugenUp = 0m;
                 goldShutsugenUp += ud.PassiveSkill.ShutsugenUpGold;
@@ -676,7 +676,7 @@ public class PuzzleScene : LocalMono
                     var rateSum = 0;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
-                        if (i != 3)
+                        if (i != (int)GuestOrderManager.NamekoRarity.Gold)
                         {
                             continue;
                         }
@@ -696,11 +696,11 @@ public class PuzzleScene : LocalMono
                     var rateSum = originGoldRate;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
-                        if (i == 0)
+                        if (i == (int)GuestOrderManager.NamekoRarity.Normal)
                         {
                             continue;
                         }
-                        if (i == 3)
+                        if (i == (int)GuestOrderManager.NamekoRarity.Gold)
                         {
                             continue;
                         }
@@ -716,22 +716,22 @@ public class PuzzleScene : LocalMono
             }
             else
             {
-                namekoRarity = 0;
+                namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
             }
         } //抽選終了
 
 		// During the opening tutorial every customer is common.
 		if (AppHelper.GetUserData ().GetIsTutoState (UserData.TutoState.PuzzleKuroya)) {
-			namekoRarity = 0;
+			namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
 		}
 
         if(namekoRarity < 0)
         {
-            namekoRarity = 0;
+            namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
         }
         Debug.Log("なめこのレアリティ抽選結果：" + (GuestOrderManager.NamekoRarity)namekoRarity);
 
-		if(namekoRarity == 3)
+		if(namekoRarity == (int)GuestOrderManager.NamekoRarity.Gold)
 		{
 			SystemScene.Aamc.PlaySE(27);
 		}
@@ -1069,7 +1069,7 @@ Debug.Log("枯れた");
             {
                 seriagariMemori[i].gameObject.SetActive(false);
             }
-            this.SetSsaeAnime(BGSsae, 1, 1, SystemScene.PauseFlgId.Game, () =>
+            this.SetSsaeAnime(BGSsae, (int)BGAnimeId.EveningToNight, 1, SystemScene.PauseFlgId.Game, () =>
             {
                 SystemScene.SetPause(SystemScene.PauseFlgId.Game, true);
                 RMManager.gameObject.SetActive(true);
@@ -1090,7 +1090,7 @@ Debug.Log("枯れた");
         PBManager.FadeOutPanelArea();
         PMManager.PauseMenuButton.SetActive(false);
         GekihaNamekoList.gameObject.SetActive(false);
-		this.SetSsaeAnime(BGSsae, 1, 1, SystemScene.PauseFlgId.Game, () =>
+		this.SetSsaeAnime(BGSsae, (int)BGAnimeId.EveningToNight, 1, SystemScene.PauseFlgId.Game, () =>
         {
             playOpAnime();
         });
@@ -1152,7 +1152,7 @@ Debug.Log("成功チェックついた");
             SystemScene.Aamc.PlaySE(24);
             SystemScene.Aamc.PlayBGM(5);
             //終業BG
-            this.SetSsaeAnime(BGSsae, 0, 1, SystemScene.PauseFlgId.Game, () =>
+            this.SetSsaeAnime(BGSsae, (int)BGAnimeId.MorningToEvening, 1, SystemScene.PauseFlgId.Game, () =>
             {
             });
             KCManager.DispLastKyakuCount();
@@ -1289,7 +1289,7 @@ Debug.Log("成功チェックついた");
 			var namekoId = SysScene.NamekoDieSettingListProp.GetData((int)GOManager.CurrentNamekoKind).No;
 			GekihaNamekoList.EnterWithLoad(namekoId, delegate (string str) {
 			});
-	        this.SetSsaeAnime(ssae, 0, 1, SystemScene.PauseFlgId.Game, () =>
+	        this.SetSsaeAnime(ssae, (int)GuestNamekoAnimeId.In, 1, SystemScene.PauseFlgId.Game, () =>
 	        {
                 ApplyProductDuringInAnime();
 	            SetGuestAnimeWait(ssae);
@@ -1395,7 +1395,7 @@ Debug.Log("成功チェックついた");
             // animation.
             if (kareRestTurn < 5)
             {
-                this.SetSsaeAnime(GOManager.Fukidashi, 5, 1, SystemScene.PauseFlgId.Game, () =>
+                this.SetSsaeAnime(GOManager.Fukidashi, (int)GuestOrderManager.FukidashiAnimeId.Warning, 1, SystemScene.PauseFlgId.Game, () =>
                 {
             });
             }

@@ -297,7 +297,7 @@ public class StatusManager : LocalMono
 			nextCost += (int)(nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
 			// 次のグレードの必要コストを出して
 
-			if (upSd.Lv >= 100)
+			if (upSd.Lv >= UserData.ShouhinLevelMax)
 			{
 				ShouhinGradeUpCostText[i].text = "MAX";
 			}
@@ -696,7 +696,7 @@ public class StatusManager : LocalMono
 		UserData userData = AppHelper.GetUserData();
 		// 任意の商品機能のインスタンスを取得して
 		ShouhinUpgradeSetting upSd = userData.GetshouhinSetting(color);
-		if (upSd.Lv >= 100)
+		if (upSd.Lv >= UserData.ShouhinLevelMax)
 		{
 			// 100Lvの商品だったら変わらない
 			return false;
