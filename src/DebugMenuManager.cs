@@ -45,7 +45,7 @@ public class DebugMenuManager : LocalMono
 	private DebugMenuManager.LocalState state;
 
 	/// <summary>
-	/// Only Closed is assigned in the shown code; the other states describe the slide animation.
+	/// Only Closed is ever assigned; the other states describe the slide animation.
 	/// </summary>
 	public enum LocalState
 	{
@@ -294,8 +294,8 @@ public class DebugMenuManager : LocalMono
 			return;
 		}
 		int value = this.Keta.text.ToInt();
-		// Adds 10 to the entered power, e.g. input 3 adds 1000; large powers lose precision as a
-		// double.
+		// Adds 10 to the power of the entered value, e.g. input 3 adds 1000; large powers lose
+		// precision as a double.
 		double amount = Math.Pow(10, value);
 		AppHelper.GetUserData().AddNp((BigInteger)amount);
 	}

@@ -793,7 +793,7 @@ public class PuzzleScene : LocalMono
 
     /// <summary>
     /// Background frame index from rank, one step per BgChangeRank ranks, capped at 10. For
-    /// example, if BgChangeRank is 10, rank 57 gives 5.
+    /// example, with BgChangeRank 5, rank 27 gives 5.
     /// </summary>
     private int getBGAnimeId()
     {

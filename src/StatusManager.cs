@@ -204,8 +204,8 @@ public class StatusManager : LocalMono
 
 				UpdateParamDisp();
 
-				// lank is the rank before the rank-up. With BgChangeRank = 10, the new ranks 10,
-				// 20 … 100 change the background, and the new rank 20 gives animeId 19 / 10 + 1 =
+				// lank is the rank before the rank-up. With BgChangeRank = 5, the new ranks 5,
+				// 10 … 50 change the background, and the new rank 10 gives animeId 9 / 5 + 1 =
 				// 2.
 				if ((lank + 1) % DefineValues.Status.BgChangeRank == 0 && lank + 1 <= DefineValues.Status.BgChangeRank * 10)
 				{
