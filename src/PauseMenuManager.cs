@@ -79,7 +79,7 @@ public class PauseMenuManager : LocalMono {
         string localize = AppHelper.GetUserData().GetLocalizeString();
 
         PzlScene = GameObject.Find("PuzzleScene" + localize + "(Clone)").GetComponent<PuzzleScene>();
-        UserData UserData = AppHelper.GetUserData();
+        UserData userData = AppHelper.GetUserData();
         state = LocalState.Closed;
 
         // These rest positions are read before the panels are moved or hidden. The close
@@ -114,7 +114,7 @@ public class PauseMenuManager : LocalMono {
         }
 
         // 表示条件を満たさなければボタンを表示しない
-        if (UserData.GetIsTutorial() || !UserData.GetIsUnlocked(UserData.UnlockFunctionId.IkinariMisejimai))
+        if (userData.GetIsTutorial() || !userData.GetIsUnlocked(UserData.UnlockFunctionId.IkinariMisejimai))
         {
             PauseMenuButton.SetActive(false);
         }
@@ -127,7 +127,7 @@ public class PauseMenuManager : LocalMono {
             SkillName[i].text = skillSetting.Name;
 
             //説明文
-            int lv = AppHelper.GetUserData().GetShikakuLevel(49 + i);
+            int lv = AppHelper.GetUserData().GetShikakuLevel((int)UserData.ShikakuId.YobikomiJouzuShi + i);
             // Level 0 means the shikaku is not owned yet. Level 1 text is shown so the description
             // is never empty.
             if (lv == 0)
@@ -142,12 +142,11 @@ public class PauseMenuManager : LocalMono {
         // スキルTEXT設定
         for (int i = 0; i < DefineValues.Status.SkillNum - 1; i++)
         {
-            int tempI = i;
             // Message ids 4, 2 and 3 hold the shared labels for the unowned, next-stock and in-use
             // states.
-            Mishuutoku[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(4).Text;
-            TsuginoStockMade[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(2).Text;
-            ShiyouchuText[tempI].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(3).Text;
+            Mishuutoku[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(4).Text;
+            TsuginoStockMade[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(2).Text;
+            ShiyouchuText[i].GetComponent<Text>().text = SysScene.SystemMessageSettingListProp.GetData(3).Text;
         }
     }
 
@@ -157,58 +156,56 @@ public class PauseMenuManager : LocalMono {
         var userData = AppHelper.GetUserData();
         for (int i = 0; i < DefineValues.Status.SkillNum - 1; i++)
         {
-            int tempI = i;
-
             // 未取得
-            if (!userData.GetIsOwningShikaku(49 + tempI))
+            if (!userData.GetIsOwningShikaku((int)UserData.ShikakuId.YobikomiJouzuShi + i))
             {
                 // 起動中スキル更新
-                setShiyoutyu((UserData.SkillId)tempI, false);
+                setShiyoutyu((UserData.SkillId)i, false);
 
-                Locks[tempI].SetActive(true);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(true);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(true);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(true);
+                ShiyouButtons[i].SetActive(false);
             }
             //更新開放していない
-            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)(49 + tempI)))
+            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)((int)UserData.ShikakuId.YobikomiJouzuShi + i)))
             {
-                Locks[tempI].SetActive(true);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(true);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // スキルストック無し
-            else if (getIsStockZero((UserData.SkillId)tempI))
+            else if (getIsStockZero((UserData.SkillId)i))
             {
                 // With no stock left, the in-use marker still appears while the skill's effect is
                 // running.
-                bool isActivated = userData.GetActiveSkillFlagList((UserData.SkillId)tempI);
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(isActivated);
-                ShiyouFuka[tempI].SetActive(isActivated);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                bool isActivated = userData.GetActiveSkillFlagList((UserData.SkillId)i);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(isActivated);
+                ShiyouFuka[i].SetActive(isActivated);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // スキル使用中
-            else if (userData.GetActiveSkillFlagList((UserData.SkillId)tempI))
+            else if (userData.GetActiveSkillFlagList((UserData.SkillId)i))
             {
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(true);
-                ShiyouFuka[tempI].SetActive(true);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(false);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(true);
+                ShiyouFuka[i].SetActive(true);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(false);
             }
             // 通常表示
             else
             {
-                Locks[tempI].SetActive(false);
-                Shiyouchu[tempI].SetActive(false);
-                ShiyouFuka[tempI].SetActive(false);
-                Mishuutoku[tempI].SetActive(false);
-                ShiyouButtons[tempI].SetActive(true);
+                Locks[i].SetActive(false);
+                Shiyouchu[i].SetActive(false);
+                ShiyouFuka[i].SetActive(false);
+                Mishuutoku[i].SetActive(false);
+                ShiyouButtons[i].SetActive(true);
             }
         }
     }
@@ -235,9 +232,7 @@ public class PauseMenuManager : LocalMono {
         }
         prevStock[(int)id] = stock + exStock;
 
-        var result = (stock + exStock).ToString();
-
-        return result;
+        return (stock + exStock).ToString();
     }
 
     private string createTimeText(double seconds)
@@ -245,9 +240,7 @@ public class PauseMenuManager : LocalMono {
         TimeSpan span = TimeSpan.FromSeconds(seconds);
         // Shows only minutes and seconds; whole hours are dropped. For example, 3725 seconds
         // displays as "02:05".
-        string result = string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
-
-        return result;
+        return string.Format("{0:00}:{1:00}", span.Minutes, span.Seconds);
     }
 
     /// <summary>ストック関連の表示を更新する</summary>
@@ -308,7 +301,7 @@ public class PauseMenuManager : LocalMono {
             return;
         }
 
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         // ボタンを消す
         PauseMenuButton.SetActive(false);
@@ -367,13 +360,13 @@ public class PauseMenuManager : LocalMono {
             this.SetButtonEnabled(false);
             this.SysScene.CommonBar.TojiruButton.SetEnabled(false);
 
-            var tmd = this.SysScene.SystemMessageSettingListProp;
+            var messages = this.SysScene.SystemMessageSettingListProp;
 
             this.SysScene.CreateTextWindowOkOnly(
-                tmd.GetData(69).Text,
+                messages.GetData(69).Text,
                 () =>
                 {
-                    this.SysScene.CreateTextWindowOkOnly(tmd.GetData(70).Text,
+                    this.SysScene.CreateTextWindowOkOnly(messages.GetData(70).Text,
                     () =>
                     {
                         ud.SetTipsChecked(UserData.TipsId.FirstSkill, true);
@@ -519,7 +512,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedRirekishoButton()
     {
         Debug.Log("履歴書ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)
@@ -559,7 +552,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedSetteiButton()
     {
         Debug.Log("設定ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)
@@ -567,9 +560,9 @@ public class PauseMenuManager : LocalMono {
             return;
         }
 
-        var rirekishoObj = SysScene.CommonLoadLocalize("Prefabs/SettingWindow/BaseWindow", false);
-        rirekishoObj.transform.SetParent(PzlScene.UICanvasTemae.transform, false);
-        var settingScene = rirekishoObj.GetComponent<Game.SettingWindow.SettingWindowComponent>();
+        var settingWindowObj = SysScene.CommonLoadLocalize("Prefabs/SettingWindow/BaseWindow", false);
+        settingWindowObj.transform.SetParent(PzlScene.UICanvasTemae.transform, false);
+        var settingScene = settingWindowObj.GetComponent<Game.SettingWindow.SettingWindowComponent>();
 
 
         // The previous handler is put back only in the Close callback. If settingScene is missing,
@@ -601,7 +594,7 @@ public class PauseMenuManager : LocalMono {
     public void OnTouchedKounyuuButton()
     {
         Debug.Log("購入ボタンが押された");
-        SystemScene.Aamc.PlaySE(31);
+        SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
         //  多重起動抑止用
         if (closingFlg)

@@ -162,7 +162,7 @@ public class PuzzleScene : LocalMono
     /// </summary>
     public static class MenuShop2Animation
     {
-        public const int TutoNamekoShop = 4;
+        public const int TutoNamekoShop = (int)OpNamekoAnimeId.Anime4_2;
     }
 
 	public class GuestData
@@ -342,7 +342,7 @@ public class PuzzleScene : LocalMono
 			Debug.Log("開きました");
 		});
 
-        var obj = GameObject.Instantiate(PuzzleStartAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleStartAnimePrefab);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
         PuzzleStartAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         // Gameplay unlocks only when the start animation ends. Until then the block manager stays
@@ -445,7 +445,7 @@ public class PuzzleScene : LocalMono
         PlayerNamekoSsae.FunctionPlayEnd = AnimEndPlayerNameko;
 
 
-        this.SetSsaeAnime(PlayerNamekoSsae, 0, 1, SystemScene.PauseFlgId.Game,() =>
+        this.SetSsaeAnime(PlayerNamekoSsae, (int)PlayerNamekoAnimeId.Wait1, 1, SystemScene.PauseFlgId.Game,() =>
         {
         });
         // Resets both customer slots before the first customer is created in slot 0.
@@ -464,21 +464,21 @@ public class PuzzleScene : LocalMono
         });
         // Products cleared while the customer was still walking in are applied when the entry
         // animation finishes. This can clear the order right away.
-        this.SetSsaeAnime(ssae, 0, 1, SystemScene.PauseFlgId.Game, () => {  
+        this.SetSsaeAnime(ssae, (int)GuestNamekoAnimeId.In, 1, SystemScene.PauseFlgId.Game, () => {  
             ApplyProductDuringInAnime();
             SetGuestAnimeWait(ssae);
         });
 
         prevFrameDate = DateTime.UtcNow;
 
-        SpriteRenderer[] parents = GameObject.Find("SeriagariMemoriParent").GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < parents.Length; i++)
+        SpriteRenderer[] memoriRenderers = GameObject.Find("SeriagariMemoriParent").GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < memoriRenderers.Length; i++)
         {
             // Maps each child to its tick by the number at the end of its name, so the order of
             // the children in the hierarchy does not matter. A name without that number makes
             // int.Parse throw.
-            string key = parents[i].name.Replace("SeriagariMemori", string.Empty);
-            seriagariMemori[int.Parse(key) - 1] = parents[i];
+            string key = memoriRenderers[i].name.Replace("SeriagariMemori", string.Empty);
+            seriagariMemori[int.Parse(key) - 1] = memoriRenderers[i];
         }
 
 
@@ -641,7 +641,7 @@ public class PuzzleScene : LocalMono
 
         // The rarity draw works on a scale of 1024. Rate 0 is the common share, and everything
         // else (1024 minus rate 0) is the non-common share.
-        var rand1 = RandomUtil.GetMTRandomInt(1024);
+        var rarityRoll = RandomUtil.GetMTRandomInt(1024);
         int namekoRarity = -1;
         {
             var originRate = setting.NamekoDataList[0].Rate;
@@ -649,39 +649,39 @@ public class PuzzleScene : LocalMono
 
             int addRate = 0;
             if (ud.GetActiveSkillFlagList(UserData.SkillId.Yobikomijouzu)) addRate = 50;
-            var passiveVal = 0m;
-            passiveVal += ud.PassiveSkill.ShutsugenUpRare;
+            var rareShutsugenUp = 0m;
+            rareShutsugenUp += ud.PassiveSkill.ShutsugenUpRare;
             // Skills widen the non-common share by a percentage of itself. For example, if the
             // rest is 200 and the bonus is 50%, the threshold becomes 200 + 100 = 300.
-            addRate = originRedRestRate + (int)(originRedRestRate * AppHelper.PercentToRate(addRate + passiveVal));
-            if (rand1 < addRate)
+            addRate = originRedRestRate + (int)(originRedRestRate * AppHelper.PercentToRate(addRate + rareShutsugenUp));
+            if (rarityRoll < addRate)
             {
-                var originGoldRate = setting.NamekoDataList[3].Rate;
+                var originGoldRate = setting.NamekoDataList[(int)GuestOrderManager.NamekoRarity.Gold].Rate;
 
-                var passiveVal2 = 0m;
-                passiveVal2 += ud.PassiveSkill.ShutsugenUpGold;
+                var goldShutsugenUp = 0m;
+                goldShutsugenUp += ud.PassiveSkill.ShutsugenUpGold;
                        
                 // The gold passive skill scales the gold rate to produce the range for the draw
                 // below. If the passive is 0, dice is 0.
-                var dice = (int)(originGoldRate * AppHelper.PercentToRate(passiveVal2));
+                var dice = (int)(originGoldRate * AppHelper.PercentToRate(goldShutsugenUp));
 
                 // The second draw stays within the original non-common share, so the skill bonus
                 // above affects only whether this branch is reached.
-                var rand2 = RandomUtil.GetMTRandomInt(originRedRestRate);
-                if (rand2 < originGoldRate)
+                var rareRoll = RandomUtil.GetMTRandomInt(originRedRestRate);
+                if (rareRoll < originGoldRate)
                 {
-                    // The gold draw can fail to pick a rarity when rand3 is not below rate 3.
+                    // The gold draw can fail to pick a rarity when goldRoll is not below rate 3.
                     // namekoRarity then stays -1 and is turned into common below.
-                    var rand3 = RandomUtil.GetMTRandomInt(dice);
+                    var goldRoll = RandomUtil.GetMTRandomInt(dice);
                     var rateSum = 0;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
-                        if (i != 3)
+                        if (i != (int)GuestOrderManager.NamekoRarity.Gold)
                         {
                             continue;
                         }
                         rateSum += setting.NamekoDataList[i].Rate;
-                        if (rand3 < rateSum)
+                        if (goldRoll < rateSum)
                         {
                             namekoRarity = i;
                             break;
@@ -690,22 +690,22 @@ public class PuzzleScene : LocalMono
                 }
                 else
                 {
-                    // Non-gold branch. rand2 is past the gold share, so the running sum starts there;
+                    // Non-gold branch. rareRoll is past the gold share, so the running sum starts there;
                     // it adds the rates of rarities other than 0 and 3 and picks the first one
-                    // whose running sum exceeds rand2.
+                    // whose running sum exceeds rareRoll.
                     var rateSum = originGoldRate;
                     for (int i = 0; i < setting.NamekoDataList.Count; i++)
                     {
-                        if (i == 0)
+                        if (i == (int)GuestOrderManager.NamekoRarity.Normal)
                         {
                             continue;
                         }
-                        if (i == 3)
+                        if (i == (int)GuestOrderManager.NamekoRarity.Gold)
                         {
                             continue;
                         }
                         rateSum += setting.NamekoDataList[i].Rate;
-                        if (rand2 < rateSum)
+                        if (rareRoll < rateSum)
                         {
                             namekoRarity = i;
                             break;
@@ -716,22 +716,22 @@ public class PuzzleScene : LocalMono
             }
             else
             {
-                namekoRarity = 0;
+                namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
             }
         } //抽選終了
 
 		// During the opening tutorial every customer is common.
 		if (AppHelper.GetUserData ().GetIsTutoState (UserData.TutoState.PuzzleKuroya)) {
-			namekoRarity = 0;
+			namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
 		}
 
         if(namekoRarity < 0)
         {
-            namekoRarity = 0;
+            namekoRarity = (int)GuestOrderManager.NamekoRarity.Normal;
         }
         Debug.Log("なめこのレアリティ抽選結果：" + (GuestOrderManager.NamekoRarity)namekoRarity);
 
-		if(namekoRarity == 3)
+		if(namekoRarity == (int)GuestOrderManager.NamekoRarity.Gold)
 		{
 			SystemScene.Aamc.PlaySE(27);
 		}
@@ -793,7 +793,7 @@ public class PuzzleScene : LocalMono
 
     /// <summary>
     /// Background frame index from rank, one step per BgChangeRank ranks, capped at 10. For
-    /// example, if BgChangeRank is 10, rank 57 gives 5.
+    /// example, with BgChangeRank 5, rank 27 gives 5.
     /// </summary>
     private int getBGAnimeId()
     {
@@ -850,8 +850,8 @@ public class PuzzleScene : LocalMono
         {
             prevFrameDate = now;
         }
-        var wkValue = now - prevFrameDate;
-        SysScene.KeikaJikan = wkValue.TotalSeconds;
+        var elapsed = now - prevFrameDate;
+        SysScene.KeikaJikan = elapsed.TotalSeconds;
 
 		if (IsTengokuTime)
         {
@@ -938,7 +938,7 @@ public class PuzzleScene : LocalMono
 		SystemScene.Aamc.PlayJngAndBgm(2, bgmVal);
 
         PuzzleAnimeView.SetActive(true);
-        var obj = GameObject.Instantiate(PuzzleEndAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleEndAnimePrefab);
         obj.transform.parent = PuzzleAnimeView.transform;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
@@ -956,7 +956,7 @@ public class PuzzleScene : LocalMono
     {
 		isCanBackkey = false;
         PuzzleAnimeView.SetActive(true);
-        var obj = GameObject.Instantiate(PuzzleCloseAnimePrefab) as GameObject;
+        var obj = GameObject.Instantiate(PuzzleCloseAnimePrefab);
         obj.transform.parent = PuzzleAnimeView.transform;
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localScale = Vector3.one;
@@ -1069,7 +1069,7 @@ Debug.Log("枯れた");
             {
                 seriagariMemori[i].gameObject.SetActive(false);
             }
-            this.SetSsaeAnime(BGSsae, 1, 1, SystemScene.PauseFlgId.Game, () =>
+            this.SetSsaeAnime(BGSsae, (int)BGAnimeId.EveningToNight, 1, SystemScene.PauseFlgId.Game, () =>
             {
                 SystemScene.SetPause(SystemScene.PauseFlgId.Game, true);
                 RMManager.gameObject.SetActive(true);
@@ -1090,7 +1090,7 @@ Debug.Log("枯れた");
         PBManager.FadeOutPanelArea();
         PMManager.PauseMenuButton.SetActive(false);
         GekihaNamekoList.gameObject.SetActive(false);
-		this.SetSsaeAnime(BGSsae, 1, 1, SystemScene.PauseFlgId.Game, () =>
+		this.SetSsaeAnime(BGSsae, (int)BGAnimeId.EveningToNight, 1, SystemScene.PauseFlgId.Game, () =>
         {
             playOpAnime();
         });
@@ -1152,7 +1152,7 @@ Debug.Log("成功チェックついた");
             SystemScene.Aamc.PlaySE(24);
             SystemScene.Aamc.PlayBGM(5);
             //終業BG
-            this.SetSsaeAnime(BGSsae, 0, 1, SystemScene.PauseFlgId.Game, () =>
+            this.SetSsaeAnime(BGSsae, (int)BGAnimeId.MorningToEvening, 1, SystemScene.PauseFlgId.Game, () =>
             {
             });
             KCManager.DispLastKyakuCount();
@@ -1289,7 +1289,7 @@ Debug.Log("成功チェックついた");
 			var namekoId = SysScene.NamekoDieSettingListProp.GetData((int)GOManager.CurrentNamekoKind).No;
 			GekihaNamekoList.EnterWithLoad(namekoId, delegate (string str) {
 			});
-	        this.SetSsaeAnime(ssae, 0, 1, SystemScene.PauseFlgId.Game, () =>
+	        this.SetSsaeAnime(ssae, (int)GuestNamekoAnimeId.In, 1, SystemScene.PauseFlgId.Game, () =>
 	        {
                 ApplyProductDuringInAnime();
 	            SetGuestAnimeWait(ssae);
@@ -1395,7 +1395,7 @@ Debug.Log("成功チェックついた");
             // animation.
             if (kareRestTurn < 5)
             {
-                this.SetSsaeAnime(GOManager.Fukidashi, 5, 1, SystemScene.PauseFlgId.Game, () =>
+                this.SetSsaeAnime(GOManager.Fukidashi, (int)GuestOrderManager.FukidashiAnimeId.Warning, 1, SystemScene.PauseFlgId.Game, () =>
                 {
             });
             }
@@ -1552,7 +1552,7 @@ Debug.Log("成功チェックついた");
     private void playOpAnime()
     {
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/op_cutin");
-        OpCutinAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        OpCutinAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         PuzzleAnimeView.SetActive(true);
         OpCutinAnime.transform.parent = PuzzleAnimeView.transform;
         OpCutinAnime.transform.localPosition = new Vector3(0f, 0f, -100f);
@@ -1560,7 +1560,7 @@ Debug.Log("成功チェックついた");
         this.SetSsaeAnime(OpCutinAnime, (int)OpCutinAnimeId.Anime1, 1, SystemScene.PauseFlgId.Game, () =>
         {
             GameObject obj2 = SysScene.CommonLoad("Nameko/nameko_op01_anim");
-            OpNamekoAnime = obj2.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            OpNamekoAnime = obj2.GetComponent<Script_SpriteStudio_Root>();
             OpNamekoAnime.transform.parent = NamekoAnimeParent.transform;
             OpNamekoAnime.transform.localPosition = Vector3.zero;
             PlayerNamekoSsae.gameObject.SetActive(false);
@@ -1626,19 +1626,19 @@ Debug.Log("成功チェックついた");
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/congrat");
         PuzzleAnimeView.SetActive(true);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
-        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         this.SetSsaeAnime(congratAnime, 0, 1, SystemScene.PauseFlgId.Ending, () =>
         {
             // ED1
             obj = SysScene.CommonLoadLocalize("OpCutin/ed1_cutin");
             obj.transform.SetParent(PuzzleAnimeView.transform, false);
-            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
             this.SetSsaeAnime(edCutinAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>
             {
                 // なめこ
                 obj = SysScene.CommonLoad("Nameko/nameko_ed_01");
                 obj.transform.SetParent(NamekoAnimeParent.transform, false);
-                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
                 edNamekoAnime1.transform.localPosition = Vector3.zero;
                 PlayerNamekoSsae.gameObject.SetActive(false);
                 ModokiSsae.gameObject.SetActive(false);
@@ -1710,19 +1710,19 @@ Debug.Log("成功チェックついた");
         GameObject obj = SysScene.CommonLoadLocalize("OpCutin/congrat");
         PuzzleAnimeView.SetActive(true);
         obj.transform.SetParent(PuzzleAnimeView.transform, false);
-        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+        congratAnime = obj.GetComponent<Script_SpriteStudio_Root>();
         this.SetSsaeAnime(congratAnime, 1, 1, SystemScene.PauseFlgId.Ending, () =>
         {
             // ED2
             obj = SysScene.CommonLoadLocalize("OpCutin/ed2_cutin");
             obj.transform.SetParent(PuzzleAnimeView.transform, false);
-            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+            edCutinAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
             this.SetSsaeAnime(edCutinAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>
             {
                 // なめこ
                 obj = SysScene.CommonLoad("Nameko/nameko_ed_02");
                 obj.transform.SetParent(NamekoAnimeParent.transform, false);
-                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>() as Script_SpriteStudio_Root;
+                edNamekoAnime1 = obj.GetComponent<Script_SpriteStudio_Root>();
                 edNamekoAnime1.transform.localPosition = Vector3.zero;
                 ModokiSsae.gameObject.SetActive(false);
                 this.SetSsaeAnime(edNamekoAnime1, 0, 1, SystemScene.PauseFlgId.Ending, () =>

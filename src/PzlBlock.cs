@@ -189,23 +189,23 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public int GetBlockRate()
 	{
-		int num = RateElem;
-		int num2 = -1;
-		int id = 21;
+		int rateElem = RateElem;
+		int rate = -1;
+		int id = (int)UserData.ShikakuId.BairitsuJougenAgeShi;
 		UserData userData = AppHelper.GetUserData();
 		// Clamp first so an index above the table is only used when the owned setting allows it.
-		num = getBlockRateElem(num);
-		if (num < blockRate.Length)
+		rateElem = getBlockRateElem(rateElem);
+		if (rateElem < blockRate.Length)
 		{
-			num2 = blockRate[num];
+			rate = blockRate[rateElem];
 		}
 		else
 		{
 			ShikakuSetting data = Manager.SysScene.ShikakuSettingListProp.GetData(id);
-			num2 = (int)data.ParamData[num - blockRate.Length].GetParam(1);
+			rate = (int)data.ParamData[rateElem - blockRate.Length].GetParam(1);
 		}
-		UnityEngine.Debug.Log((object)("重ねがけレート取得　" + num2));
-		return num2;
+		UnityEngine.Debug.Log("重ねがけレート取得　" + rate);
+		return rate;
 	}
 
 	/// <summary>
@@ -313,35 +313,35 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void PlayOutAnimeKasanegakeRate()
 	{
-		int num = -1;
+		int animeNo = -1;
 		switch (RateElem)
 		{
 		case 1:
-			num = 1;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X2Out;
 			break;
 		case 2:
-			num = 3;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X4Out;
 			break;
 		case 3:
-			num = 5;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X8Out;
 			break;
 		case 4:
-			num = 7;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X12Out;
 			break;
 		case 5:
-			num = 9;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X24Out;
 			break;
 		case 6:
-			num = 11;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X32Out;
 			break;
 		case 7:
-			num = 13;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X64Out;
 			break;
 		case 8:
-			num = 15;
+			animeNo = (int)PzlBlock.BlockBonusAnimeId.X128Out;
 			break;
 		}
-		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, num, 1, SystemScene.PauseFlgId.Game, delegate
+		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, animeNo, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);
 	}
@@ -356,46 +356,46 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		switch (r)
 		{
 		case 0:
-			if ((UnityEngine.Object)kasanegakeRateSsae != (UnityEngine.Object)null)
+			if (kasanegakeRateSsae != null)
 			{
 				destroySafety(kasanegakeRateSsae.gameObject);
 			}
 			return;
 		case 1:
-			anmeNo = 0;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X2;
 			break;
 		case 2:
-			anmeNo = 2;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X4;
 			break;
 		case 3:
-			anmeNo = 4;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X8;
 			break;
 		case 4:
-			anmeNo = 6;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X12;
 			break;
 		case 5:
-			anmeNo = 8;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X24;
 			break;
 		case 6:
-			anmeNo = 10;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X32;
 			break;
 		case 7:
-			anmeNo = 12;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X64;
 			break;
 		case 8:
-			anmeNo = 14;
+			anmeNo = (int)PzlBlock.BlockBonusAnimeId.X128;
 			break;
 		default:
 			return;
 		}
 		// The badge is created lazily on the first non-zero rate and reused afterwards; z -2 draws
 		// it in front of the block.
-		if ((UnityEngine.Object)kasanegakeRateSsae == (UnityEngine.Object)null)
+		if (kasanegakeRateSsae == null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/block_bonus") as GameObject);
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
-			kasanegakeRateSsae = gameObject.GetComponent<Script_SpriteStudio_Root>();
+			GameObject badge = UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/block_bonus") as GameObject);
+			badge.transform.parent = base.transform;
+			badge.transform.localPosition = new Vector3(0f, 0f, -2f);
+			kasanegakeRateSsae = badge.GetComponent<Script_SpriteStudio_Root>();
 		}
 		LocalExt.SsaeExt.SetSsaeAnime(this, kasanegakeRateSsae, anmeNo, 0, SystemScene.PauseFlgId.Game, delegate
 		{
@@ -408,9 +408,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void SetRateElem(int r)
 	{
-		int num = getBlockRateElem(r);
-		RateElem = num;
-		DispKasanegakeRate(num);
+		int clampedElem = getBlockRateElem(r);
+		RateElem = clampedElem;
+		DispKasanegakeRate(clampedElem);
 	}
 
 	public void ResetRateElem()
@@ -444,9 +444,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		{
 			'_'
 		};
-		string[] array = name.Split(separator);
-		BX = int.Parse(array[array.Length - 2]);
-		BY = int.Parse(array[array.Length - 1]);
+		string[] parts = name.Split(separator);
+		BX = int.Parse(parts[parts.Length - 2]);
+		BY = int.Parse(parts[parts.Length - 1]);
 	}
 
 	protected override void onAwake()
@@ -465,19 +465,19 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public void Gravity()
 	{
-		float num = FallingParam;
-		if (fallingGoalY < base.gameObject.transform.localPosition.y + num)
+		float step = FallingParam;
+		if (fallingGoalY < base.gameObject.transform.localPosition.y + step)
 		{
 			Vector3 localPosition = base.gameObject.transform.localPosition;
-			localPosition.y += num;
+			localPosition.y += step;
 			base.gameObject.transform.localPosition = localPosition;
 			return;
 		}
-		Vector3 localPosition2 = base.gameObject.transform.localPosition;
-		localPosition2.y = fallingGoalY;
-		base.gameObject.transform.localPosition = localPosition2;
+		Vector3 goalPosition = base.gameObject.transform.localPosition;
+		goalPosition.y = fallingGoalY;
+		base.gameObject.transform.localPosition = goalPosition;
 		Manager.FallenBlockNum[BX]++;
-		SetNormalBlockAnime(0, 1, SystemScene.PauseFlgId.Game, delegate
+		SetNormalBlockAnime((int)PzlBlock.NormalAnimeId.Landing, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		});
 		isFalling = false;
@@ -485,8 +485,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 
 	public void SetDefaultPosition()
 	{
-		Vector3 defaultPzlBlockPos = DefineValues.PzlBlock.GetDefaultPzlBlockPos(BX, BY);
-		base.transform.localPosition = defaultPzlBlockPos;
+		base.transform.localPosition = DefineValues.PzlBlock.GetDefaultPzlBlockPos(BX, BY);
 		Ssae.transform.localPosition = new Vector3(0f, 0f, 0f);
 	}
 
@@ -510,16 +509,16 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// ErasedBlockCount rises only when the Out animation ends, so the manager can wait for each
 	/// clear to finish.
 	/// </summary>
-	private void er()
+	private void eraseNormal()
 	{
-		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 2, 1, SystemScene.PauseFlgId.Game, delegate
+		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, (int)PzlBlock.NormalAnimeId.Out, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 			Manager.ErasedBlockCount++;
-			UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount er() : " + BX + ", " + BY + "[" + Pattern + "]"));
+			UnityEngine.Debug.Log("190301_++ErasedBlockCount eraseNormal() : " + BX + ", " + BY + "[" + Pattern + "]");
 		}, -1, 0f);
-		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		if (specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("delete " + base.name));
+			UnityEngine.Debug.Log("delete " + base.name);
 			specialBlockPrefab.SetActive(false);
 			UnityEngine.Object.Destroy(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -527,11 +526,11 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		ResetRateElem();
 	}
 
-	private void erSp()
+	private void eraseSpecial()
 	{
-		if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		if (specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("delete " + base.name));
+			UnityEngine.Debug.Log("delete " + base.name);
 			specialBlockPrefab.SetActive(false);
 			UnityEngine.Object.Destroy(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -549,27 +548,27 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		Erased = true;
 		if (Pattern == PzlBlock.BlockPattern.CardBoard)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 1, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, (int)PzlBlock.CardBoardAnimeId.Break, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
-				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
-				erSp();
+				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
+				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.DanboruwoKeshitaSousuu, new System.Numerics.BigInteger(1L));
 		}
 		else if (Pattern == PzlBlock.BlockPattern.Kabi)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, 0, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, SpecialBlockSsae, (int)PzlBlock.KabiAnimeId.Break, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 				Manager.ErasedBlockCount++;
-				UnityEngine.Debug.Log((object)("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]"));
-				erSp();
+				UnityEngine.Debug.Log("190301_++ErasedBlockCount Erase() : " + BX + ", " + BY + "[" + Pattern + "]");
+				eraseSpecial();
 			}, -1, 0f);
 			AppHelper.GetUserData().AddRirekiCount(UserData.RirekiId.KabiWoKeshitaSousuu, new System.Numerics.BigInteger(1L));
 		}
 		else
 		{
-			er();
+			eraseNormal();
 		}
 	}
 
@@ -608,9 +607,9 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	{
 		if (b)
 		{
-			if ((UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+			if (specialBlockPrefab != null)
 			{
-				UnityEngine.Debug.Log((object)("SetMucin true " + base.name + ", " + Pattern + ", " + specialBlockPrefab));
+				UnityEngine.Debug.Log("SetMucin true " + base.name + ", " + Pattern + ", " + specialBlockPrefab);
 				specialBlockPrefab.SetActive(false);
 				destroySafety(specialBlockPrefab);
 				specialBlockPrefab = null;
@@ -619,20 +618,20 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 				SpecialBlockSsae = null;
 				IsMucin = false;
 			}
-			GameObject gameObject = null;
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/mucin_anim") as GameObject));
-			gameObject.SetActive(true);
-			specialBlockPrefab = gameObject;
-			SpecialBlockSsae = gameObject.GetComponentInChildren<Script_SpriteStudio_Root>();
-			gameObject.name = "Mucin_" + base.name;
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+			GameObject overlay = null;
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/mucin_anim") as GameObject));
+			overlay.SetActive(true);
+			specialBlockPrefab = overlay;
+			SpecialBlockSsae = overlay.GetComponentInChildren<Script_SpriteStudio_Root>();
+			overlay.name = "Mucin_" + base.name;
+			overlay.transform.parent = base.transform;
+			overlay.transform.localPosition = new Vector3(0f, 0f, -2f);
 			ControlPrefab.SetActive(true);
 			IsMucin = true;
 		}
-		else if (IsMucin && (UnityEngine.Object)specialBlockPrefab != (UnityEngine.Object)null)
+		else if (IsMucin && specialBlockPrefab != null)
 		{
-			UnityEngine.Debug.Log((object)("SetMucin false " + base.name + ", " + Pattern + ", " + specialBlockPrefab));
+			UnityEngine.Debug.Log("SetMucin false " + base.name + ", " + Pattern + ", " + specialBlockPrefab);
 			specialBlockPrefab.SetActive(false);
 			destroySafety(specialBlockPrefab);
 			specialBlockPrefab = null;
@@ -668,8 +667,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 			break;
 		}
 		// The cell index equals the pattern value, so the sprite cells must follow enum order.
-		int num2 = (int)ptn;
-		Ssae.CellChange(index, 0, num2, true);
+		Ssae.CellChange(index, 0, (int)ptn, true);
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 4, 1, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);
@@ -677,7 +675,7 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 
 	public void DeleteSpecialBlock()
 	{
-		if (!((UnityEngine.Object)specialBlockPrefab == (UnityEngine.Object)null))
+		if (!(specialBlockPrefab == null))
 		{
 			specialBlockPrefab.SetActive(false);
 			destroySafety(specialBlockPrefab);
@@ -703,39 +701,39 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 		}
 		Color = PzlBlock.BlockColor.None;
 		SetMucin(false);
-		GameObject gameObject = null;
+		GameObject overlay = null;
 		switch (ptn)
 		{
 		case PzlBlock.BlockPattern.Bomb:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/bomb_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/bomb_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.CardBoard:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/cardboard_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/cardboard_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.RocketTate:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket02_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket02_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.RocketYoko:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket01_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/rocket01_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Kabi:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/kabi_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/kabi_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Star:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/star_anim") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/star_anim") as GameObject));
 			break;
 		case PzlBlock.BlockPattern.Angel:
-			gameObject = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/angel_panel") as GameObject));
+			overlay = (UnityEngine.Object.Instantiate(Resources.Load("SpecialBlocks/angel_panel") as GameObject));
 			break;
 		}
-		// Every special pattern except None gets a prefab here. None leaves gameObject null, which
+		// Every special pattern except None gets a prefab here. None leaves overlay null, which
 		// makes this line throw.
-		gameObject.SetActive(true);
-		specialBlockPrefab = gameObject;
-		SpecialBlockSsae = gameObject.GetComponentInChildren<Script_SpriteStudio_Root>();
-		gameObject.name = ptn + "_" + base.name;
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, -2f);
+		overlay.SetActive(true);
+		specialBlockPrefab = overlay;
+		SpecialBlockSsae = overlay.GetComponentInChildren<Script_SpriteStudio_Root>();
+		overlay.name = ptn + "_" + base.name;
+		overlay.transform.parent = base.transform;
+		overlay.transform.localPosition = new Vector3(0f, 0f, -2f);
 		LocalExt.SsaeExt.SetSsaeAnime(this, Ssae, 1, 0, SystemScene.PauseFlgId.Game, delegate
 		{
 		}, -1, 0f);
@@ -792,32 +790,32 @@ public class PzlBlock : LocalMono, IPointerDownHandler
 	/// </summary>
 	public bool AnimEndKabi(Script_SpriteStudio_Root InstanceRoot, GameObject ObjectControl)
 	{
-		UnityEngine.Debug.Log((object)("AnimEndKabi " + InstanceRoot.IndexAnimation));
-		if (InstanceRoot.IndexAnimation == 3)
+		UnityEngine.Debug.Log("AnimEndKabi " + InstanceRoot.IndexAnimation);
+		if (InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Wait)
 		{
-			int mTRandomInt = RandomUtil.GetMTRandomInt(3);
-			if (mTRandomInt == 0)
+			int roll = RandomUtil.GetMTRandomInt(3);
+			if (roll == 0)
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 4, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Roll, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
-			else if (mTRandomInt == 1)
+			else if (roll == 1)
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 5, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Jump, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
 			else
 			{
-				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 3, 1, SystemScene.PauseFlgId.Game, delegate
+				LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Wait, 1, SystemScene.PauseFlgId.Game, delegate
 				{
 				}, -1, 0f);
 			}
 		}
-		else if (InstanceRoot.IndexAnimation == 4 || InstanceRoot.IndexAnimation == 5)
+		else if (InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Roll || InstanceRoot.IndexAnimation == (int)PzlBlock.KabiAnimeId.Jump)
 		{
-			LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, 3, 1, SystemScene.PauseFlgId.Game, delegate
+			LocalExt.SsaeExt.SetSsaeAnime(this, InstanceRoot, (int)PzlBlock.KabiAnimeId.Wait, 1, SystemScene.PauseFlgId.Game, delegate
 			{
 			}, -1, 0f);
 		}

@@ -101,13 +101,13 @@ public class StatusManager : LocalMono
 
 		const int UP_LANK = 1;
 		int lank = ud.Rank;
-		bool UpGokui = false;
+		bool isNewMaxRank = false;
 		int maxRank = ud.GetMaxRank();
 		// Set when this rank-up reaches or passes the maximum rank, which is the only case that
 		// can show the max-rank bonus.
 		if (lank + 1 > maxRank)
 		{
-			UpGokui = true;
+			isNewMaxRank = true;
 		}
 
 
@@ -170,7 +170,7 @@ public class StatusManager : LocalMono
 
 		// 最大おみせランクの〜
 		int maxRankBonusId = -1;
-		if (UpGokui)
+		if (isNewMaxRank)
 		{
 			// Only ranks 50 and 100 have a bonus banner; any other new maximum leaves the id at -1
 			// and shows no banner.
@@ -204,8 +204,8 @@ public class StatusManager : LocalMono
 
 				UpdateParamDisp();
 
-				// lank is the rank before the rank-up. With BgChangeRank = 10, the new ranks 10,
-				// 20 … 100 change the background, and the new rank 20 gives animeId 19 / 10 + 1 =
+				// lank is the rank before the rank-up. With BgChangeRank = 5, the new ranks 5,
+				// 10 … 50 change the background, and the new rank 10 gives animeId 9 / 5 + 1 =
 				// 2.
 				if ((lank + 1) % DefineValues.Status.BgChangeRank == 0 && lank + 1 <= DefineValues.Status.BgChangeRank * 10)
 				{
@@ -294,10 +294,10 @@ public class StatusManager : LocalMono
 			int nextCost = upSd.CostToNext;
 			// The cost-down percent is applied as a negative rate and the result is truncated. For
 			// example, 1000 NP with 10% off gives 1000 + (int)(-100) = 900.
-			nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
+			nextCost += (int)(nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
 			// 次のグレードの必要コストを出して
 
-			if (upSd.Lv >= 100)
+			if (upSd.Lv >= UserData.ShouhinLevelMax)
 			{
 				ShouhinGradeUpCostText[i].text = "MAX";
 			}
@@ -336,7 +336,7 @@ public class StatusManager : LocalMono
 		// The displayed bonus is the product of three rates. For example, 1.5 × 1.0 × 1.2 = 1.8
 		// gives 180%, shown as +80.
 		decimal resultRewardRate = nextRewardRate * maxRankBonusSumRate * shikakuRate;
-		BigInteger zougen = (BigInteger)AppHelper.RateToPercentDecimal2(resultRewardRate);
+		BigInteger zougen = AppHelper.RateToPercentDecimal2(resultRewardRate);
 		// 報酬のランク実効値（100％基準）
 		BigInteger dispGanbariPower =
 			zougen - BigInteger.Parse("100");
@@ -354,7 +354,7 @@ public class StatusManager : LocalMono
 		decimal nextSeisanRate = lankSd.SeisanRate;
 		decimal shikakuSeisanRate = AppHelper.PercentToRateDecimal2(seisanRate);
 		decimal resultSeisanRate = nextSeisanRate * maxRankBonusSumRate * shikakuSeisanRate;
-		BigInteger shikakuSeisanZougen = (BigInteger)AppHelper.RateToPercentDecimal2(resultSeisanRate);
+		BigInteger shikakuSeisanZougen = AppHelper.RateToPercentDecimal2(resultSeisanRate);
 		BigInteger SeisanGanbariPower =
 			shikakuSeisanZougen - BigInteger.Parse("100");
 		if (SeisanGanbariPower > 9999999999L)
@@ -655,7 +655,7 @@ public class StatusManager : LocalMono
 		int nextCost = upSd.CostToNext;
 		// This must match the cost formula in UpdateParamDisp and GetIsCanGradeUpShouhin, or the
 		// displayed and checked costs will differ from the cost actually charged.
-		nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
+		nextCost += (int)(nextCost * AppHelper.PercentToRate(-ud.PassiveSkill.ShouhinUpgradeCostDown));
 
 		// 手持ちＮＰが足りなかったら
 		if (!ud.SubNp(nextCost))
@@ -696,7 +696,7 @@ public class StatusManager : LocalMono
 		UserData userData = AppHelper.GetUserData();
 		// 任意の商品機能のインスタンスを取得して
 		ShouhinUpgradeSetting upSd = userData.GetshouhinSetting(color);
-		if (upSd.Lv >= 100)
+		if (upSd.Lv >= UserData.ShouhinLevelMax)
 		{
 			// 100Lvの商品だったら変わらない
 			return false;
@@ -707,7 +707,7 @@ public class StatusManager : LocalMono
 
 			// 次のグレードの必要コストを出して
 			int nextCost = upSd.CostToNext;
-			nextCost += (int)((decimal)nextCost * AppHelper.PercentToRate(-userData.PassiveSkill.ShouhinUpgradeCostDown));
+			nextCost += (int)(nextCost * AppHelper.PercentToRate(-userData.PassiveSkill.ShouhinUpgradeCostDown));
 
 			// 手持ちＮＰが足りてたら
 			if (userData.Np >= nextCost)
@@ -738,7 +738,7 @@ public class StatusManager : LocalMono
 	{
 		// 店舗ランクと商品機能レベルから
 		UserData userData = AppHelper.GetUserData();
-		int shouhinNum = userData.GetShouhinLevel(color);
+		int shouhinLv = userData.GetShouhinLevel(color);
 		int currentRank = userData.Rank;
 		UserData.JobId jobId = userData.GetJob();
 		RankSetting rankSetting = sysScene.RankSettingListProp[(int)jobId].GetData(currentRank);
@@ -747,7 +747,7 @@ public class StatusManager : LocalMono
 		// Shows output for a single piece at combo 1 with a fixed 0.1 factor, so the value is a
 		// display baseline and not the actual in-puzzle yield.
 		long dispSeisan = PzlScene.PBManager.CalcDamage(color,
-			shouhinNum,
+			shouhinLv,
 			rankSetting.SeisanRate,
 			combo: 1,
 			setsujitsusaOrZero: 0.1m);
@@ -775,7 +775,7 @@ public class StatusManager : LocalMono
 		// 店舗ランクと商品機能レベルから
 		UserData userData = AppHelper.GetUserData();
 		// 現在の商品機能の強化レベル
-		int shouhinNum = userData.GetShouhinLevel(color);
+		int shouhinLv = userData.GetShouhinLevel(color);
 		// お店のランクを取得して
 		int currentRank = userData.Rank;
 		// 職業を取得して
@@ -786,7 +786,7 @@ public class StatusManager : LocalMono
 
 		// 次のレベルに上がった状態でのセイサンスウを算出
 		long dispSeisan = PzlScene.PBManager.CalcDamage(color,
-			shouhinNum + 1,
+			shouhinLv + 1,
 			rankSetting.SeisanRate,
 			1,
 			new decimal(0.1));
