@@ -194,7 +194,7 @@ namespace Game.ShikakuScene
 
             // True only if every checked skill id is at the maximum level; then the get button is
             // hidden and the other message is shown.
-            var maxLapis = true;
+            var allShikakuAtMax = true;
 
             // Ids 0 to 83 are scanned, with 72 to 77 skipped; the first id below the maximum stops
             // the loop.
@@ -209,12 +209,12 @@ namespace Game.ShikakuScene
 
                 if(level != DefineValues.Status.ShikakuLevelMax)
                 {
-                    maxLapis = false;
+                    allShikakuAtMax = false;
                     break;
                 }
             }
 			var setumei = string.Empty;
-            if (maxLapis)
+            if (allShikakuAtMax)
             {
                 setumei = this.SysScene.SystemMessageSettingListProp.GetData (10).Text;
                 this.ShikakuGetButton.gameObject.SetActive(false);

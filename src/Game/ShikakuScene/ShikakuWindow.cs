@@ -25,7 +25,7 @@ namespace Game.ShikakuScene
         /// Hash of the animator state tag that marks a toggle as on; compared against layer 0's
         /// current state in GetCurrentOnOffStates.
         /// </summary>
-        int tagHashValueOf = Animator.StringToHash ("valueOn");
+        int valueOnTagHash = Animator.StringToHash ("valueOn");
 
         public System.Action<UserData.ShikakuId, bool> OnShikakuStateSwitched = (UserData.ShikakuId id, bool state) => {
             // empty
@@ -42,9 +42,9 @@ namespace Game.ShikakuScene
         public void RemoveAllContents()
         {
             // 子要素の一括削除
-            var numGoro = Target.transform.childCount;
+            var childCount = Target.transform.childCount;
             var removeTargets = new List<GameObject> ();
-            for (var i = 0; i < numGoro; i++) {
+            for (var i = 0; i < childCount; i++) {
                 var child = Target.transform.GetChild (i);
                 removeTargets.Add (child.gameObject);
             }
@@ -144,7 +144,7 @@ namespace Game.ShikakuScene
             // Reads on/off from the animator state tag, so a toggle mid-transition reports the
             // state it is currently in, not the one it is heading to. Order matches
             // sourceAbilities.
-            return currentKoumokus.Select (e => e.OnOffSwitch.GetCurrentAnimatorStateInfo (0).tagHash == tagHashValueOf).ToArray ();
+            return currentKoumokus.Select (e => e.OnOffSwitch.GetCurrentAnimatorStateInfo (0).tagHash == valueOnTagHash).ToArray ();
         }
 
         public void SetCurrentKoumokusRaycastTarget(bool b)
