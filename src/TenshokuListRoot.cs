@@ -120,17 +120,17 @@ public class TenshokuListRoot : MonoBehaviour
         // and the loop stops early. With no candidates the list stays empty.
         for (int i = 0; i < SelectableNum; i++)
         {
-            int cansubposNum = candidate.Count;
-            if (cansubposNum == 0)
+            int candidateCount = candidate.Count;
+            if (candidateCount == 0)
             {
                 break;
             }
             int pos = 0;
             // With a single candidate, the random draw is skipped.
-            if (cansubposNum > 1)
+            if (candidateCount > 1)
             {
                 // One以上あるなら乱抽選可能。
-                pos = RandomUtil.GetMTRandomInt(cansubposNum);
+                pos = RandomUtil.GetMTRandomInt(candidateCount);
             }
             JobId result = candidate[pos];
             SelectedJobIdList.Add(result); ////転職候補者
@@ -160,16 +160,16 @@ public class TenshokuListRoot : MonoBehaviour
         }
         
         UserData userData = AppHelper.GetUserData();
-        List<ShokugyouCellComponent> myJobls = new List<ShokugyouCellComponent>();
+        List<ShokugyouCellComponent> cells = new List<ShokugyouCellComponent>();
         int setupNum = 0;
         // Builds cells only for the drawn candidates, in draw order. ThisId carries the job ID,
         // not the list position.
         for (int i = 0; i < SelectedJobIdList.Count; i++) ////転職候補者
         {
             int myjobid = (int)SelectedJobIdList[i];
-            GameObject prefab = UnityEngine.Object.Instantiate<GameObject>(ShokugyouCellPrefab);
-            prefab.transform.parent = TargetForShokugyouList;
-            ShokugyouCellComponent scuComponent = prefab.GetComponent<ShokugyouCellComponent>();
+            GameObject cellObj = UnityEngine.Object.Instantiate<GameObject>(ShokugyouCellPrefab);
+            cellObj.transform.parent = TargetForShokugyouList;
+            ShokugyouCellComponent scuComponent = cellObj.GetComponent<ShokugyouCellComponent>();
             scuComponent.ThisAnime.Update(0f);
             scuComponent.ThisId = myjobid;
 
@@ -177,8 +177,7 @@ public class TenshokuListRoot : MonoBehaviour
                 scuComponent.SetSprite(sprites[myjobid]);
 
                 // Unlike the encyclopedia list, each cell shows the job's max-rank star count.
-                int ratinggg = AppHelper.GetUserData().GetMaxRankBonusStarNum(myjobid);
-                scuComponent.SetHoshiDisp(ratinggg);
+                scuComponent.SetHoshiDisp(AppHelper.GetUserData().GetMaxRankBonusStarNum(myjobid));
                 scuComponent.OnCellClickedAnimeFinishedCallback = this.OnCellClicked;
 
                 setupNum++;
@@ -193,9 +192,9 @@ public class TenshokuListRoot : MonoBehaviour
             {
                 scuComponent.JobTitle.text = "null";
             }
-            myJobls.Add(scuComponent);
+            cells.Add(scuComponent);
         }
-        StartCoroutine(OpeningShokugyouProcess(myJobls));
+        StartCoroutine(OpeningShokugyouProcess(cells));
     }
 
     /// <summary>

@@ -73,13 +73,13 @@ namespace Game.ZukanScene
 
             UserData userData = AppHelper.GetUserData();
             sysScene = AppHelper.GetUserData().SysScene;
-            List<ShokugyouCellComponent> myJobls = new List<ShokugyouCellComponent>();
+            List<ShokugyouCellComponent> cells = new List<ShokugyouCellComponent>();
             // One cell is created per sprite, in job ID order, so the cell at index i is job i.
             for (int i = 0; i < sprites.Length; i++)
             {
-                GameObject prefab = UnityEngine.Object.Instantiate<GameObject>(ShokugyouCellPrefab);
-                prefab.transform.parent = TargetForShokugyouList;
-                ShokugyouCellComponent scuComponent = prefab.GetComponent<ShokugyouCellComponent>();
+                GameObject cellObj = UnityEngine.Object.Instantiate<GameObject>(ShokugyouCellPrefab);
+                cellObj.transform.parent = TargetForShokugyouList;
+                ShokugyouCellComponent scuComponent = cellObj.GetComponent<ShokugyouCellComponent>();
                 // Evaluates the animator once so the cell starts in its initial pose before the
                 // staggered open.
                 scuComponent.ThisAnime.Update(0f);
@@ -110,9 +110,9 @@ namespace Game.ZukanScene
                 {
                     scuComponent.JobTitle.text = "null";
                 }
-                myJobls.Add(scuComponent);
+                cells.Add(scuComponent);
             }
-            StartCoroutine(OpeningShokugyouProcess(myJobls));
+            StartCoroutine(OpeningShokugyouProcess(cells));
         }
 
         /// <summary>
