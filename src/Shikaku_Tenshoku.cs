@@ -29,17 +29,17 @@ public class Shikaku_Tenshoku : LocalMono {
 				this.Scene.ButtonList[i].enabled = false;
 			}
 			this.Scene.SysScene.CommonBar.TojiruButton.SetEnabled(false);
-			var title = string.Empty;
+			var message = string.Empty;
 			// Below the required rank only an OK-only notice is shown. The NO path must also
 			// destroy the AfterTenshoku object it created.
 			if(AppHelper.GetUserData().Rank >= DefineValues.Status.TenshokuKanouLevel ) {
 				var addDora = ud.GetRewardDorayakiNum(ud.GetJob(),ud.Rank);
-				title = Scene.SysScene.SystemMessageSettingListProp.GetData (38).Text;
-				var oldTen = Scene.SysScene.CommonLoadLocalize ("GameScene/AfterTenshoku", false);
-				var ateN = oldTen.GetComponent<AfterTenshoku> ();
-				ateN.OpenNp (() => {
+				message = Scene.SysScene.SystemMessageSettingListProp.GetData (38).Text;
+				var afterTenshokuObj = Scene.SysScene.CommonLoadLocalize ("GameScene/AfterTenshoku", false);
+				var afterTenshoku = afterTenshokuObj.GetComponent<AfterTenshoku> ();
+				afterTenshoku.OpenNp (() => {
 				});
-				Scene.SysScene.CreateTextWindowYesNo(title,() =>
+				Scene.SysScene.CreateTextWindowYesNo(message,() =>
 					{
 						Debug.Log("転職確認OK");
 						SystemScene.Aamc.PlaySE(46);
@@ -52,8 +52,8 @@ public class Shikaku_Tenshoku : LocalMono {
 
 								// The AfterTenshoku object is destroyed only after its close
 								// animation finishes.
-								ateN.CloseNp(() => {
-									UnityEngine.GameObject.Destroy(ateN.gameObject);
+								afterTenshoku.CloseNp(() => {
+									UnityEngine.GameObject.Destroy(afterTenshoku.gameObject);
 								});
 
 					},
@@ -64,8 +64,8 @@ public class Shikaku_Tenshoku : LocalMono {
 							this.Scene.ButtonList[i].enabled = true;
 						}
 						this.Scene.SysScene.CommonBar.TojiruButton.SetEnabled(true);
-						ateN.CloseNp(() => {
-							UnityEngine.GameObject.Destroy(ateN.gameObject);
+						afterTenshoku.CloseNp(() => {
+							UnityEngine.GameObject.Destroy(afterTenshoku.gameObject);
 						});
 					});
 			} else {

@@ -65,9 +65,9 @@ using Game.ZukanScene;
 
                 if (this.SysScene != null)
                 {
-                    GameObject prefab = this.SysScene.CommonLoadLocalize("GameScene/TenshokuListShousai", false);
-                    prefab.transform.SetParent(this.ShousaiRoot.transform, false);
-                    TenshokuListShousaiScene shousaiScene = prefab.GetComponent<TenshokuListShousaiScene>();
+                    GameObject shousaiObj = this.SysScene.CommonLoadLocalize("GameScene/TenshokuListShousai", false);
+                    shousaiObj.transform.SetParent(this.ShousaiRoot.transform, false);
+                    TenshokuListShousaiScene shousaiScene = shousaiObj.GetComponent<TenshokuListShousaiScene>();
                     shousaiScene.ListScene = this;
                     this.TenshokuListShousaiScn = shousaiScene;
                     this.TenshokuListShousaiScn.gameObject.SetActive(true);

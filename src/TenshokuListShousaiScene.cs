@@ -173,9 +173,9 @@ public class TenshokuListShousaiScene : LocalMono
         // 抽選候補リストを作る
         List<UserData.JobId> RandomJobIdList = new List<UserData.JobId>();
 
-        int last = AppHelper.GetUserData().GetTenshokuKaihouLv();
+        int kaihouLv = AppHelper.GetUserData().GetTenshokuKaihouLv();
 
-        msg += ("目標LV: " + AppHelper.GetUserData().GetMokuhyoLv() + ", 転職解放LV: " + last + System.Environment.NewLine);
+        msg += ("目標LV: " + AppHelper.GetUserData().GetMokuhyoLv() + ", 転職解放LV: " + kaihouLv + System.Environment.NewLine);
 
         UserData.JobId currentJobId = AppHelper.GetUserData().GetJob();
         int totalBonus = AppHelper.GetUserData().TotalMaxRankBonus;
@@ -191,7 +191,7 @@ public class TenshokuListShousaiScene : LocalMono
 
             // A job qualifies only if both its unlock level and its required total max-rank bonus
             // are met.
-            if (last < job.KaihouTiming) continue;
+            if (kaihouLv < job.KaihouTiming) continue;
             if (totalBonus < job.HitsuyouTotalSaidaiRankBonus) continue;
 
             RandomJobIdList.Add((UserData.JobId)i);
@@ -271,10 +271,10 @@ public class TenshokuListShousaiScene : LocalMono
             Vector3 goal = PzlScene.NamekoAnimeParent.transform.position;
 
             // 初期移動させるなめこのポジション
-            Vector3 moveVec = new Vector3(-168f, 505f, -2f);
+            Vector3 startPos = new Vector3(-168f, 505f, -2f);
 
             // 初期位置はショップのなめこの下
-            movingTemp.transform.localPosition = moveVec;
+            movingTemp.transform.localPosition = startPos;
 
             // 自分のなめこを見えなくする
             PzlScene.NamekoAnimeParent.SetActive(false);
@@ -315,16 +315,16 @@ public class TenshokuListShousaiScene : LocalMono
                     PzlScene.PlayerNamekoSsae.gameObject.SetActive(false);
 
                     // 飛ばすなめこを移動・フェードアウトさせる
-                    movingTemp.startMoveAnimationXY(this.PzlScene, goal.x - moveVec.x, goal.y - moveVec.y
-                        , moveVec.z
-                        , new AnimationNumber(moveVec.x, goal.x, moveSec)
-                        , new AnimationNumber(moveVec.y, goal.y, moveSec)
+                    movingTemp.startMoveAnimationXY(this.PzlScene, goal.x - startPos.x, goal.y - startPos.y
+                        , startPos.z
+                        , new AnimationNumber(startPos.x, goal.x, moveSec)
+                        , new AnimationNumber(startPos.y, goal.y, moveSec)
                         , () =>
                         {
                             // 完了時
 
                             // ゲーム中なめこの親を保存
-                            Transform t = PzlScene.PlayerNamekoSsae.transform.parent;
+                            Transform namekoParent = PzlScene.PlayerNamekoSsae.transform.parent;
 
                             // ゲーム中なめこを削除
                             LocalMono.destroySafety(PzlScene.PlayerNamekoSsae.gameObject);
@@ -333,7 +333,7 @@ public class TenshokuListShousaiScene : LocalMono
                             GameObject myNameko2 = SysScene.CommonLoad(namekoPath, false);
                             // The replacement is attached to the saved parent, which keeps the old
                             // sprite's place in the hierarchy.
-                            myNameko2.transform.SetParent(t, false);
+                            myNameko2.transform.SetParent(namekoParent, false);
                             PzlScene.PlayerNamekoSsae = myNameko2.GetComponent<Script_SpriteStudio_Root>();
 
                             // 飛ばしなめこの削除
@@ -344,9 +344,9 @@ public class TenshokuListShousaiScene : LocalMono
 
                             // Destroying ListScene ends the list screen. After that, the follow-up
                             // screen is loaded.
-                            GameObject GameAfterPref = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku", false);
-                            var component = GameAfterPref.GetComponent<AfterTenshoku>();
-                            component.AfterTenshokuDorayaki();
+                            GameObject afterTenshokuObj = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku", false);
+                            var afterTenshoku = afterTenshokuObj.GetComponent<AfterTenshoku>();
+                            afterTenshoku.AfterTenshokuDorayaki();
                         }
                         , GameObjectHelper.MotionType.EaseOut);
 
@@ -397,10 +397,10 @@ public class TenshokuListShousaiScene : LocalMono
             Vector3 goal = PzlScene.NamekoAnimeParent.transform.position;
 
             // 初期移動させるなめこのポジション
-            Vector3 moveVec = new Vector3(-168f, 505f, -2f);
+            Vector3 startPos = new Vector3(-168f, 505f, -2f);
 
             // 初期位置はショップのなめこの下
-            movingTemp.transform.localPosition = moveVec;
+            movingTemp.transform.localPosition = startPos;
 
             // MessageAttackSound
             SsaeExt.SetSsaeAnime(
@@ -445,10 +445,10 @@ public class TenshokuListShousaiScene : LocalMono
                         , 0f);
 
                     // 飛ばすなめこを移動・フェードアウトさせる
-                    movingTemp.startMoveAnimationXY(this.PzlScene, goal.x - moveVec.x, goal.y - moveVec.y
-                        , moveVec.z
-                        , new AnimationNumber(moveVec.x, goal.x, moveSec)
-                        , new AnimationNumber(moveVec.y, goal.y, moveSec)
+                    movingTemp.startMoveAnimationXY(this.PzlScene, goal.x - startPos.x, goal.y - startPos.y
+                        , startPos.z
+                        , new AnimationNumber(startPos.x, goal.x, moveSec)
+                        , new AnimationNumber(startPos.y, goal.y, moveSec)
                         , () =>
                         {
                             // 飛ばしなめこの削除

@@ -166,9 +166,9 @@ public class TenshokuScene : LocalMono
 			SystemScene.Aamc.PlayJNG(4);
 			//メインキャラ
 			string path = string.Format("Nameko/nameko_job{0:00}_anim",((int)jobId) + 1);
-			var slime = SysScene.CommonLoad(path);
+			var nameko = SysScene.CommonLoad(path);
 			Debug.Log(path);
-			var ssae = slime.GetComponentInChildren<Script_SpriteStudio_Root>();
+			var ssae = nameko.GetComponentInChildren<Script_SpriteStudio_Root>();
 
 			//ナメちゃんパラメータは画面アス比を揃えるためにScrollViewの子供にする。objectの非アクティブを使わないと描画順が変わる。
 			var parent = new GameObject();
@@ -177,8 +177,8 @@ public class TenshokuScene : LocalMono
 			var goal = PzlScene.NamekoAnimeParent.transform.position;
 			// Start point of the flying character in the local space of the tenshoku view; the
 			// move below goes from here to the current position of NamekoAnimeParent.
-			var tmp = new Vector3(-168f,505f,-2f);
-			parent.transform.localPosition = tmp;
+			var startPos = new Vector3(-168f,505f,-2f);
+			parent.transform.localPosition = startPos;
 			
 			// Hidden while the new character flies in, and shown again once the effect animation
 			// ends.
@@ -192,15 +192,15 @@ public class TenshokuScene : LocalMono
 				SysScene.SetBlur(false);
 				PzlScene.NamekoAnimeParent.SetActive(true);
 				PzlScene.PlayerNamekoSsae.gameObject.SetActive(false);
-				parent.startMoveAnimationXY(PzlScene, goal.x-tmp.x, goal.y-tmp.y, tmp.z, new AnimationNumber(tmp.x, goal.x, moveSec), new AnimationNumber(tmp.y, goal.y, moveSec), () => {
+				parent.startMoveAnimationXY(PzlScene, goal.x-startPos.x, goal.y-startPos.y, startPos.z, new AnimationNumber(startPos.x, goal.x, moveSec), new AnimationNumber(startPos.y, goal.y, moveSec), () => {
 					var root = PzlScene.PlayerNamekoSsae.transform.parent;
 					// The old character is destroyed before the new one is loaded into the same
 					// parent, so that parent only ever holds one player character.
 					destroySafety(PzlScene.PlayerNamekoSsae.gameObject);
 
-					var damy = SysScene.CommonLoad(path);
-					damy.transform.SetParent(root,false);
-					PzlScene.PlayerNamekoSsae = damy.GetComponent<Script_SpriteStudio_Root>();
+					var newNameko = SysScene.CommonLoad(path);
+					newNameko.transform.SetParent(root,false);
+					PzlScene.PlayerNamekoSsae = newNameko.GetComponent<Script_SpriteStudio_Root>();
 
 					//アーカイブ用
 					destroySafety(parent);
@@ -208,8 +208,8 @@ public class TenshokuScene : LocalMono
 					// this point.
 					destroySafety(gameObject);
 
-					var ninjyu = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku");
-					var after = ninjyu.GetComponent<AfterTenshoku>();
+					var afterTenshokuObj = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku");
+					var after = afterTenshokuObj.GetComponent<AfterTenshoku>();
 					after.AfterTenshokuDorayaki();
 				});
 
@@ -233,17 +233,17 @@ public class TenshokuScene : LocalMono
 			SystemScene.Aamc.PlayJNG(4);
 			//メインキャラ
 			string path = "Nameko/nameko_job01_anim";
-			var slime = SysScene.CommonLoad(path);
+			var nameko = SysScene.CommonLoad(path);
 			Debug.Log(path);
-			var ssae = slime.GetComponentInChildren<Script_SpriteStudio_Root>();
+			var ssae = nameko.GetComponentInChildren<Script_SpriteStudio_Root>();
 
 			//ナメちゃんパラメータは画面アス比を揃えるためにScrollViewの子供にする。objectの非アクティブを使わないと描画順が変わる。
 			var parent = new GameObject();
 			ssae.transform.SetParent(parent.transform, false);
 			parent.transform.SetParent(PzlScene.PlayerNamekoTenshokuView.transform);
 			var goal = PzlScene.NamekoAnimeParent.transform.position;
-			var tmp = new Vector3(-168f,505f,-2f);
-			parent.transform.localPosition = tmp;
+			var startPos = new Vector3(-168f,505f,-2f);
+			parent.transform.localPosition = startPos;
 
 			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
@@ -252,7 +252,7 @@ public class TenshokuScene : LocalMono
 			PzlScene.SetSsaeAnime(TenshokuEffectSsae, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
 				SysScene.SetBlur(false);
 				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, 4, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
-				parent.startMoveAnimationXY(PzlScene, goal.x-tmp.x, goal.y-tmp.y, tmp.z, new AnimationNumber(tmp.x, goal.x, moveSec), new AnimationNumber(tmp.y, goal.y, moveSec), () => {
+				parent.startMoveAnimationXY(PzlScene, goal.x-startPos.x, goal.y-startPos.y, startPos.z, new AnimationNumber(startPos.x, goal.x, moveSec), new AnimationNumber(startPos.y, goal.y, moveSec), () => {
 					//アーカイブ用
 					destroySafety(parent);
 					destroySafety(gameObject);
