@@ -350,8 +350,8 @@ namespace Game.ZukanScene
             {
                 omiseZukanOpenFlg = true;
                 SystemScene.Aamc.PlaySE(31);
-                GameObject prefab = SysScene.CommonLoad("GameScene/OmiseZukan", false);
-                OmiseZukanComponent ozc = prefab.GetComponent<OmiseZukanComponent>();
+                GameObject omiseZukanObj = SysScene.CommonLoad("GameScene/OmiseZukan", false);
+                OmiseZukanComponent ozc = omiseZukanObj.GetComponent<OmiseZukanComponent>();
 
                 ozc.SetJobId(CurrentPage);
 
