@@ -10,16 +10,15 @@ namespace Game.PurchaseScene
 	}
 
 	/// <summary>
-	/// Each setter takes the cell index no; SetDescription and SetPrice also name their string
-	/// parameter title.
+	/// Each setter takes the cell index no.
 	/// </summary>
 	public interface IShouhinCell
 	{
 		void SetTitle(string title, int no = 0);
 
-		void SetDescription(string title, int no = 0);
+		void SetDescription(string description, int no = 0);
 
-		void SetPrice(string title, int no = 0);
+		void SetPrice(string price, int no = 0);
 
 		void SetExtraLong(ShouhinExtraData category, long val, int no = 0);
 

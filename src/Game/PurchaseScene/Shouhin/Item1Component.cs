@@ -19,17 +19,17 @@ namespace Game.PurchaseScene.Shouhin
 			Content.Title.text = title;
 		}
 
-		public void SetDescription(String title, Int32 no)
+		public void SetDescription(String description, Int32 no)
 		{
-			Content.Descrption.text = title;
+			Content.Descrption.text = description;
 		}
 
-		public void SetPrice(String title, Int32 no)
+		public void SetPrice(String price, Int32 no)
 		{
-			Content.Price.text = title;
+			Content.Price.text = price;
 		}
 
-		public void SetExtraLong(ShouhinExtraData category, Int64 id, Int32 value)
+		public void SetExtraLong(ShouhinExtraData category, Int64 val, Int32 no)
 		{
 
 		}

@@ -26,16 +26,16 @@ namespace Game.PurchaseScene.Shouhin
 			TargetComponent(no).Title.text = title;
 		}
 
-		public void SetDescription(String title, Int32 no)
+		public void SetDescription(String description, Int32 no)
 		{
-			if (string.IsNullOrEmpty(title)) return;
-			TargetComponent(no).Descrption.text = title;
+			if (string.IsNullOrEmpty(description)) return;
+			TargetComponent(no).Descrption.text = description;
 		}
 
-		public void SetPrice(String title, Int32 no)
+		public void SetPrice(String price, Int32 no)
 		{
-			if (string.IsNullOrEmpty(title)) return;
-			TargetComponent(no).Price.text = title;
+			if (string.IsNullOrEmpty(price)) return;
+			TargetComponent(no).Price.text = price;
 		}
 
 		public void SetExtraLong(ShouhinExtraData category, Int64 val, Int32 no)

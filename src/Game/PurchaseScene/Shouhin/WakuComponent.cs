@@ -22,12 +22,12 @@ namespace Game.PurchaseScene.Shouhin
 			Title.text = title;
 		}
 
-		public void SetDescription(String title, Int32 no)
+		public void SetDescription(String description, Int32 no)
 		{
-			Descrption.text = title;
+			Descrption.text = description;
 		}
 
-		public void SetPrice(String title, Int32 no)
+		public void SetPrice(String price, Int32 no)
 		{
 		}
 
