@@ -79,10 +79,10 @@ namespace Game.ZukanScene
         void setup()
         {
             int rirekiCount = sysScene.RirekishoSettingListProp.Data.Count;
-            var d = new List<RirekishoEntry> ();
+            var entries = new List<RirekishoEntry> ();
 
             for (int i = 0; i < rirekiCount; ++i) {
-                var e = sysScene.RirekishoSettingListProp.GetData (i);
+                var setting = sysScene.RirekishoSettingListProp.GetData (i);
                 var rirekiId = (UserData.RirekiId)i;
                 // These two records are not shown in the list.
                 if (rirekiId == UserData.RirekiId.PlayJikan || rirekiId == UserData.RirekiId.StoryMode) {
@@ -102,10 +102,10 @@ namespace Game.ZukanScene
                 }else{
                     valueText = AppHelper.GetUserData ().GetRirekiCountString ((UserData.RirekiId)i);
                 }   
-                var entry = new RirekishoEntry{ RirekiKoumokuName = e.Name,RirekiKoumokuValue = valueText};
-                d.Add (entry);
+                var entry = new RirekishoEntry{ RirekiKoumokuName = setting.Name,RirekiKoumokuValue = valueText};
+                entries.Add (entry);
             }
-            RirekishoMain.SetupList (d.ToArray ());
+            RirekishoMain.SetupList (entries.ToArray ());
         }
     }
 }
