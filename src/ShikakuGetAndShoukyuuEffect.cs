@@ -44,9 +44,9 @@ public class ShikakuGetAndShoukyuuEffect : MonoBehaviour
 
         // Awake runs before Start, so this callback is registered before Start fires the "open"
         // trigger.
-        var s = PanelAnim.GetBehaviour<CellStateCallback>();
-        s.ignoreForFirst = false;
-        s.RegisterOnStateEnterCallback((a, b, c) =>
+        var cscb = PanelAnim.GetBehaviour<CellStateCallback>();
+        cscb.ignoreForFirst = false;
+        cscb.RegisterOnStateEnterCallback((a, b, c) =>
         {
             // Runs only on the first entry into "Opening", so re-entering the state never restarts
             // the star and close timers.
@@ -98,27 +98,27 @@ public class ShikakuGetAndShoukyuuEffect : MonoBehaviour
 
         PanelAnim.SetTrigger("open");
 
-        Script_SpriteStudio_Root s;
+        Script_SpriteStudio_Root effectSsae;
         //演出表示
         if (IsShoukyuu)
         {
             var o = Instantiate(ShoukyuuPrefab, AnimeParent.transform);
             Shoukyuu = o.GetComponent<Script_SpriteStudio_Root>();
             Shoukyuu.gameObject.SetActive(true);
-            s = Shoukyuu;
+            effectSsae = Shoukyuu;
         }
         else
         {
             var o = Instantiate(GetShikakuPrefab, AnimeParent.transform);
             GetShikaku = o.GetComponent<Script_SpriteStudio_Root>();
             GetShikaku.gameObject.SetActive(true);
-            s = GetShikaku;
+            effectSsae = GetShikaku;
         }
         var pos = AnimeParent.transform.localPosition;
         // Sets an absolute y, replacing whatever y AnimeParent had.
         pos.y = 200;                //少し上げとく
         AnimeParent.transform.localPosition = pos;
-        LocalExt.SsaeExt.SetSsaeAnime(this, s, 0, 1, SystemScene.PauseFlgId.Shikaku, () =>
+        LocalExt.SsaeExt.SetSsaeAnime(this, effectSsae, 0, 1, SystemScene.PauseFlgId.Shikaku, () =>
         {
             Debug.Log("アニメ演出終了");
             OnEndAnime();
