@@ -222,8 +222,7 @@ public class OmiseZukanComponent : MonoBehaviour
     // ランクの文言をセット
     private void setRankText(int grade)
     {
-        string rankRange = getRankRangeString(grade);
-        RankNumText.text = rankRange;
+        RankNumText.text = getRankRangeString(grade);
     }
 
     // ランクの範囲を取得

@@ -22,8 +22,7 @@ public class ZukanActiveCrawler
 
             for (int i = 0; i < go.transform.childCount; i++)
             {
-                GameObject t = go.transform.GetChild(i).gameObject;
-                Scan(t);
+                Scan(go.transform.GetChild(i).gameObject);
             }
         }
     }
@@ -40,8 +39,7 @@ public class ZukanActiveCrawler
 
         for (int i = 0; i < go.transform.childCount; i++)
         {
-            GameObject t = go.transform.GetChild(i).gameObject;
-            ScanFull(t);
+            ScanFull(go.transform.GetChild(i).gameObject);
         }
     }
 

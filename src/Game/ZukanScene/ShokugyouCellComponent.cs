@@ -59,8 +59,7 @@ namespace Game.ZukanScene
 
             //星の数以下を表示させる（見た目を１星始まりにする）                       
             for(int i = 0;i < RankStars.Length;++i) {
-                bool b = (i <= v);
-                RankStars[i].gameObject.SetActive(b);
+                RankStars[i].gameObject.SetActive(i <= v);
             }
         }
 

@@ -118,9 +118,7 @@ namespace Game.ShikakuScene.ShikakuView
             // 星切り替え
             for (var i = 0; i < Stars.Length; i++)
             {
-                var star = this.Stars[i];
-                var go = star.gameObject;
-                go.SetActive(i < StarNum);
+                this.Stars[i].gameObject.SetActive(i < StarNum);
             }
 
         }
