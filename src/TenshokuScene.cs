@@ -163,7 +163,7 @@ public class TenshokuScene : LocalMono
 		SysScene.CommonBar.OutAnime(() => {});
 		SysScene.CommonFadeMng.PrepareFadeOutState(() => {
 			PzlScene.ShopSsae.gameObject.SetActive(false);
-			SystemScene.Aamc.PlayJNG(4);
+			SystemScene.Aamc.PlayJNG((int)AudioManager.JNG.Victory);
 			//メインキャラ
 			string path = string.Format("Nameko/nameko_job{0:00}_anim",((int)jobId) + 1);
 			var nameko = SysScene.CommonLoad(path);
@@ -184,7 +184,7 @@ public class TenshokuScene : LocalMono
 			// ends.
 			PzlScene.NamekoAnimeParent.SetActive(false);
 
-			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, GuremlinAnimation.Damage, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
@@ -230,7 +230,7 @@ public class TenshokuScene : LocalMono
 		//アニメ後独自処理で下に表示されてしまうので
 		SysScene.CommonBar.OutAnime(() => {});
 		SysScene.CommonFadeMng.PrepareFadeOutState(() => {
-			SystemScene.Aamc.PlayJNG(4);
+			SystemScene.Aamc.PlayJNG((int)AudioManager.JNG.Victory);
 			//メインキャラ
 			string path = "Nameko/nameko_job01_anim";
 			var nameko = SysScene.CommonLoad(path);
@@ -245,13 +245,13 @@ public class TenshokuScene : LocalMono
 			var startPos = new Vector3(-168f,505f,-2f);
 			parent.transform.localPosition = startPos;
 
-			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, GuremlinAnimation.Damage, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
 			PzlScene.SetSsaeAnime(TenshokuEffectSsae, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
 				SysScene.SetBlur(false);
-				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, 4, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, PuzzleScene.MenuShop2Animation.TutoNamekoShop, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 				parent.startMoveAnimationXY(PzlScene, goal.x-startPos.x, goal.y-startPos.y, startPos.z, new AnimationNumber(startPos.x, goal.x, moveSec), new AnimationNumber(startPos.y, goal.y, moveSec), () => {
 					//アーカイブ用
 					destroySafety(parent);
