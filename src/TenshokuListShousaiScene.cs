@@ -124,7 +124,7 @@ public class TenshokuListShousaiScene : LocalMono
     }
 
     /// <summary>
-    /// Tutorial path: the candidate is always PanYa, and its sprite is taken from slot 0.
+    /// Tutorial path: the candidate is always PanYa, and its sprite is PanYa's entry in JobSpriteList.
     /// </summary>
     private void chooseJobTuto()
     {
@@ -132,7 +132,7 @@ public class TenshokuListShousaiScene : LocalMono
 
         var data = SysScene.JobSettingListProp.GetData(UserData.JobId.PanYa);
 
-        JobImageList[0].sprite = PzlScene?.JobSpriteList[(int)0];
+        JobImageList[0].sprite = PzlScene?.JobSpriteList[(int)UserData.JobId.PanYa];
         JobName[0].text = data.Name;
     }
 

@@ -99,7 +99,7 @@ public class TenshokuScene : LocalMono
 		var data = SysScene.JobSettingListProp.GetData(UserData.JobId.PanYa);
 		// PzlScene may be null here because it was looked up with a null-conditional; the sprite
 		// is then left null instead of throwing.
-		JobImageList[0].sprite = PzlScene?.JobSpriteList[0];
+		JobImageList[0].sprite = PzlScene?.JobSpriteList[(int)UserData.JobId.PanYa];
 		JobName[0].text = data.Name;
 	}
 
