@@ -198,7 +198,7 @@ namespace Game.ShikakuScene
 
             // Ids 0 to 83 are scanned, with 72 to 77 skipped; the first id below the maximum stops
             // the loop.
-            for (int i = 0; i < 84; i++)
+            for (int i = 0; i < UserData.ShikakuNum; i++)
             {
                 if(72 <= i && i <= 77)
                 {

@@ -107,13 +107,13 @@ namespace Game.ZukanScene
                     // then 24.
                     if (CurrentPage < 0)
                     {
-                        CurrentPage += 25;
+                        CurrentPage += DefineValues.Status.JobNum;
                         continue;
                     }
 
-                    if (CurrentPage >= 25)
+                    if (CurrentPage >= DefineValues.Status.JobNum)
                     {
-                        CurrentPage -= 25;
+                        CurrentPage -= DefineValues.Status.JobNum;
                         continue;
                     }
 
