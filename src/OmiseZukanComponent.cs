@@ -173,7 +173,7 @@ public class OmiseZukanComponent : MonoBehaviour
             playInteriorAnimeLastFrame(grade + animeIdOffset);
             setRankText(grade);
             Debug.Log("グレード" + grade);
-            SystemScene.Aamc.PlaySE(31);
+            SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
         }
     }
 
@@ -196,7 +196,7 @@ public class OmiseZukanComponent : MonoBehaviour
             playInteriorAnime(grade + animeIdOffset);
             setRankText(grade);
             Debug.Log("グレード" + grade);
-            SystemScene.Aamc.PlaySE(31);
+            SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
         }
     }
     #endregion /図鑑動作

@@ -22,7 +22,7 @@ public class Shikaku_Tenshoku : LocalMono {
 			// and after closing.
 			if(!this.opened) return;
 			//転職時処理
-			SystemScene.Aamc.PlaySE(31);
+			SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 			// The list buttons and the close button are turned off while a dialog is up. Every
 			// path through the dialogs must turn them back on.
 			for(int i = 0; i < this.Scene.ButtonList.Length; i++) {

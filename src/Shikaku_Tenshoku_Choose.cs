@@ -14,7 +14,7 @@ public class Shikaku_Tenshoku_Choose : MonoBehaviour {
 			Debug.Log(string.Format("転職ボタンがタップされた: {0}", this.Target.LastSelectedIndex));
 
 			//転職時処理
-			SystemScene.Aamc.PlaySE(31);
+			SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 			// The job is changed before the effect is chosen; the effect still gets its job id
 			// from the same selected index.
 			this.changeJob();

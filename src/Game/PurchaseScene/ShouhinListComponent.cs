@@ -17,7 +17,7 @@ namespace Game.PurchaseScene
 		List<Image> buttonList = new List<Image> ();
 		void procOnItemClicked(string id)
 		{
-			SystemScene.Aamc.PlaySE(31);
+			SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 			Debug.Log(string.Format("{0}がクリックされました", id));
 			OnShouhinCellClicked(id);
 		}

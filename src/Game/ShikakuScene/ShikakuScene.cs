@@ -406,7 +406,7 @@ namespace Game.ShikakuScene
                         return;
                     }
 
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
                     // Every button and the close bar are turned off until the dialog is answered;
                     // each dialog path turns them back on.

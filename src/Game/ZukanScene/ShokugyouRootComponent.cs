@@ -209,7 +209,7 @@ namespace Game.ZukanScene
                 CommonButtons.NextButton.OnClicked = delegate ()
                 {
                     Debug.Log("次");
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
                     MovePage(1);
                 };
             }
@@ -217,7 +217,7 @@ namespace Game.ZukanScene
                 CommonButtons.PrevButton.OnClicked = delegate ()
                 {
                     Debug.Log("前");
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
                     MovePage(-1);
                 };
             }
@@ -349,7 +349,7 @@ namespace Game.ZukanScene
             if (!ClosingFlg && !omiseZukanOpenFlg)
             {
                 omiseZukanOpenFlg = true;
-                SystemScene.Aamc.PlaySE(31);
+                SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
                 GameObject omiseZukanObj = SysScene.CommonLoad("GameScene/OmiseZukan", false);
                 OmiseZukanComponent ozc = omiseZukanObj.GetComponent<OmiseZukanComponent>();
 

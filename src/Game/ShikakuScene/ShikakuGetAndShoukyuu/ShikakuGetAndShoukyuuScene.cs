@@ -150,7 +150,7 @@ namespace Game.ShikakuScene.ShikakuGetAndShoukyuu
             }
             this.decided = true;
 
-            SystemScene.Aamc.PlaySE(31);
+            SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
             var entry = this.currentEntries[index];
             var id = (UserData.ShikakuId)entry.IconId;
