@@ -42,7 +42,7 @@ public class Shikaku_Tenshoku : LocalMono {
 				Scene.SysScene.CreateTextWindowYesNo(message,() =>
 					{
 						Debug.Log("転職確認OK");
-						SystemScene.Aamc.PlaySE(46);
+						SystemScene.Aamc.PlaySE((int)AudioManager.SE.Syoku_hua);
 
 								Scene.SysScene.CommonLoadLocalize("GameScene/TenshokuListScene", false);
 

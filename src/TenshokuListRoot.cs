@@ -69,7 +69,7 @@ public class TenshokuListRoot : MonoBehaviour
     /// </summary>
     private void chooseJob()
     {
-        SystemScene.Aamc.StopSE(46);
+        SystemScene.Aamc.StopSE((int)AudioManager.SE.Syoku_hua);
         SystemScene.Aamc.PlaySE(47);
 
         SelectedJobIdList.Clear();

@@ -155,7 +155,7 @@ public class TenshokuListShousaiScene : LocalMono
     /// </summary>
     private void _chooseJob()
     {
-        SystemScene.Aamc.StopSE(46);
+        SystemScene.Aamc.StopSE((int)AudioManager.SE.Syoku_hua);
         SystemScene.Aamc.PlaySE(47);
 
         SelectedJobIdList.Clear();

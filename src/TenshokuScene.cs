@@ -106,7 +106,7 @@ public class TenshokuScene : LocalMono
 	//候補１～２～３をランダムで決める
 	private void chooseJob()
 	{
-		SystemScene.Aamc.StopSE(46);
+		SystemScene.Aamc.StopSE((int)AudioManager.SE.Syoku_hua);
 		SystemScene.Aamc.PlaySE(47);
 		
 		SelectedJobIdList.Clear();

@@ -427,7 +427,7 @@ namespace Game.ShikakuScene
                             text,
                             () =>
                             {
-                                SystemScene.Aamc.PlaySE(46);
+                                SystemScene.Aamc.PlaySE((int)AudioManager.SE.Syoku_hua);
                                 Debug.Log ("資格確認OK");
                                 // On yes the screen closes and the purchase scene is loaded with
                                 // the cost handed over; the close bar button is hidden during that
