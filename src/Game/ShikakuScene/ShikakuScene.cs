@@ -277,7 +277,7 @@ namespace Game.ShikakuScene
             // 報酬アップ
             var AddRateHoushuuUp = 1.0m + AppHelper.PercentToRate(userData.PassiveSkill.HoushuuUp);
             // A rate is one plus the percentage as a fraction; for example a bonus of 25 gives
-            // "x1.25", assuming PercentToRate divides by 100.
+            // "x1.25" (PercentToRate divides by 100).
             var HoushuuUp = "x" + AddRateHoushuuUp;
 
             // 赤産出アップ
