@@ -173,7 +173,7 @@ public class OmiseZukanComponent : MonoBehaviour
             playInteriorAnimeLastFrame(grade + animeIdOffset);
             setRankText(grade);
             Debug.Log("グレード" + grade);
-            SystemScene.Aamc.PlaySE(31);
+            SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
         }
     }
 
@@ -196,7 +196,7 @@ public class OmiseZukanComponent : MonoBehaviour
             playInteriorAnime(grade + animeIdOffset);
             setRankText(grade);
             Debug.Log("グレード" + grade);
-            SystemScene.Aamc.PlaySE(31);
+            SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
         }
     }
     #endregion /図鑑動作
@@ -222,8 +222,7 @@ public class OmiseZukanComponent : MonoBehaviour
     // ランクの文言をセット
     private void setRankText(int grade)
     {
-        string rankRange = getRankRangeString(grade);
-        RankNumText.text = rankRange;
+        RankNumText.text = getRankRangeString(grade);
     }
 
     // ランクの範囲を取得

@@ -99,14 +99,14 @@ public class TenshokuScene : LocalMono
 		var data = SysScene.JobSettingListProp.GetData(UserData.JobId.PanYa);
 		// PzlScene may be null here because it was looked up with a null-conditional; the sprite
 		// is then left null instead of throwing.
-		JobImageList[0].sprite = PzlScene?.JobSpriteList[0];
+		JobImageList[0].sprite = PzlScene?.JobSpriteList[(int)UserData.JobId.PanYa];
 		JobName[0].text = data.Name;
 	}
 
 	//候補１～２～３をランダムで決める
 	private void chooseJob()
 	{
-		SystemScene.Aamc.StopSE(46);
+		SystemScene.Aamc.StopSE((int)AudioManager.SE.Syoku_hua);
 		SystemScene.Aamc.PlaySE(47);
 		
 		SelectedJobIdList.Clear();
@@ -163,12 +163,12 @@ public class TenshokuScene : LocalMono
 		SysScene.CommonBar.OutAnime(() => {});
 		SysScene.CommonFadeMng.PrepareFadeOutState(() => {
 			PzlScene.ShopSsae.gameObject.SetActive(false);
-			SystemScene.Aamc.PlayJNG(4);
+			SystemScene.Aamc.PlayJNG((int)AudioManager.JNG.Victory);
 			//メインキャラ
 			string path = string.Format("Nameko/nameko_job{0:00}_anim",((int)jobId) + 1);
-			var slime = SysScene.CommonLoad(path);
+			var nameko = SysScene.CommonLoad(path);
 			Debug.Log(path);
-			var ssae = slime.GetComponentInChildren<Script_SpriteStudio_Root>();
+			var ssae = nameko.GetComponentInChildren<Script_SpriteStudio_Root>();
 
 			//ナメちゃんパラメータは画面アス比を揃えるためにScrollViewの子供にする。objectの非アクティブを使わないと描画順が変わる。
 			var parent = new GameObject();
@@ -177,14 +177,14 @@ public class TenshokuScene : LocalMono
 			var goal = PzlScene.NamekoAnimeParent.transform.position;
 			// Start point of the flying character in the local space of the tenshoku view; the
 			// move below goes from here to the current position of NamekoAnimeParent.
-			var tmp = new Vector3(-168f,505f,-2f);
-			parent.transform.localPosition = tmp;
+			var startPos = new Vector3(-168f,505f,-2f);
+			parent.transform.localPosition = startPos;
 			
 			// Hidden while the new character flies in, and shown again once the effect animation
 			// ends.
 			PzlScene.NamekoAnimeParent.SetActive(false);
 
-			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, GuremlinAnimation.Damage, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
@@ -192,15 +192,15 @@ public class TenshokuScene : LocalMono
 				SysScene.SetBlur(false);
 				PzlScene.NamekoAnimeParent.SetActive(true);
 				PzlScene.PlayerNamekoSsae.gameObject.SetActive(false);
-				parent.startMoveAnimationXY(PzlScene, goal.x-tmp.x, goal.y-tmp.y, tmp.z, new AnimationNumber(tmp.x, goal.x, moveSec), new AnimationNumber(tmp.y, goal.y, moveSec), () => {
+				parent.startMoveAnimationXY(PzlScene, goal.x-startPos.x, goal.y-startPos.y, startPos.z, new AnimationNumber(startPos.x, goal.x, moveSec), new AnimationNumber(startPos.y, goal.y, moveSec), () => {
 					var root = PzlScene.PlayerNamekoSsae.transform.parent;
 					// The old character is destroyed before the new one is loaded into the same
 					// parent, so that parent only ever holds one player character.
 					destroySafety(PzlScene.PlayerNamekoSsae.gameObject);
 
-					var damy = SysScene.CommonLoad(path);
-					damy.transform.SetParent(root,false);
-					PzlScene.PlayerNamekoSsae = damy.GetComponent<Script_SpriteStudio_Root>();
+					var newNameko = SysScene.CommonLoad(path);
+					newNameko.transform.SetParent(root,false);
+					PzlScene.PlayerNamekoSsae = newNameko.GetComponent<Script_SpriteStudio_Root>();
 
 					//アーカイブ用
 					destroySafety(parent);
@@ -208,8 +208,8 @@ public class TenshokuScene : LocalMono
 					// this point.
 					destroySafety(gameObject);
 
-					var ninjyu = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku");
-					var after = ninjyu.GetComponent<AfterTenshoku>();
+					var afterTenshokuObj = SysScene.CommonLoadLocalize("GameScene/AfterTenshoku");
+					var after = afterTenshokuObj.GetComponent<AfterTenshoku>();
 					after.AfterTenshokuDorayaki();
 				});
 
@@ -230,29 +230,29 @@ public class TenshokuScene : LocalMono
 		//アニメ後独自処理で下に表示されてしまうので
 		SysScene.CommonBar.OutAnime(() => {});
 		SysScene.CommonFadeMng.PrepareFadeOutState(() => {
-			SystemScene.Aamc.PlayJNG(4);
+			SystemScene.Aamc.PlayJNG((int)AudioManager.JNG.Victory);
 			//メインキャラ
 			string path = "Nameko/nameko_job01_anim";
-			var slime = SysScene.CommonLoad(path);
+			var nameko = SysScene.CommonLoad(path);
 			Debug.Log(path);
-			var ssae = slime.GetComponentInChildren<Script_SpriteStudio_Root>();
+			var ssae = nameko.GetComponentInChildren<Script_SpriteStudio_Root>();
 
 			//ナメちゃんパラメータは画面アス比を揃えるためにScrollViewの子供にする。objectの非アクティブを使わないと描画順が変わる。
 			var parent = new GameObject();
 			ssae.transform.SetParent(parent.transform, false);
 			parent.transform.SetParent(PzlScene.PlayerNamekoTenshokuView.transform);
 			var goal = PzlScene.NamekoAnimeParent.transform.position;
-			var tmp = new Vector3(-168f,505f,-2f);
-			parent.transform.localPosition = tmp;
+			var startPos = new Vector3(-168f,505f,-2f);
+			parent.transform.localPosition = startPos;
 
-			PzlScene.SetSsaeAnime(ssae, 2, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+			PzlScene.SetSsaeAnime(ssae, GuremlinAnimation.Damage, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
 			TenshokuEffectSsae.gameObject.SetActive(true);
 
 			float moveSec = 1f;
 			PzlScene.SetSsaeAnime(TenshokuEffectSsae, 0, 1, SystemScene.PauseFlgId.Tenshoku, () => {
 				SysScene.SetBlur(false);
-				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, 4, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
-				parent.startMoveAnimationXY(PzlScene, goal.x-tmp.x, goal.y-tmp.y, tmp.z, new AnimationNumber(tmp.x, goal.x, moveSec), new AnimationNumber(tmp.y, goal.y, moveSec), () => {
+				PzlScene.SetSsaeAnime(PzlScene.OpNamekoAnime, PuzzleScene.MenuShop2Animation.TutoNamekoShop, 1, SystemScene.PauseFlgId.Tenshoku, ()=>{});
+				parent.startMoveAnimationXY(PzlScene, goal.x-startPos.x, goal.y-startPos.y, startPos.z, new AnimationNumber(startPos.x, goal.x, moveSec), new AnimationNumber(startPos.y, goal.y, moveSec), () => {
 					//アーカイブ用
 					destroySafety(parent);
 					destroySafety(gameObject);

@@ -194,11 +194,11 @@ namespace Game.ShikakuScene
 
             // True only if every checked skill id is at the maximum level; then the get button is
             // hidden and the other message is shown.
-            var maxLapis = true;
+            var allShikakuAtMax = true;
 
             // Ids 0 to 83 are scanned, with 72 to 77 skipped; the first id below the maximum stops
             // the loop.
-            for (int i = 0; i < 84; i++)
+            for (int i = 0; i < UserData.ShikakuNum; i++)
             {
                 if(72 <= i && i <= 77)
                 {
@@ -209,12 +209,12 @@ namespace Game.ShikakuScene
 
                 if(level != DefineValues.Status.ShikakuLevelMax)
                 {
-                    maxLapis = false;
+                    allShikakuAtMax = false;
                     break;
                 }
             }
 			var setumei = string.Empty;
-            if (maxLapis)
+            if (allShikakuAtMax)
             {
                 setumei = this.SysScene.SystemMessageSettingListProp.GetData (10).Text;
                 this.ShikakuGetButton.gameObject.SetActive(false);
@@ -277,7 +277,7 @@ namespace Game.ShikakuScene
             // 報酬アップ
             var AddRateHoushuuUp = 1.0m + AppHelper.PercentToRate(userData.PassiveSkill.HoushuuUp);
             // A rate is one plus the percentage as a fraction; for example a bonus of 25 gives
-            // "x1.25", assuming PercentToRate divides by 100.
+            // "x1.25" (PercentToRate divides by 100).
             var HoushuuUp = "x" + AddRateHoushuuUp;
 
             // 赤産出アップ
@@ -406,7 +406,7 @@ namespace Game.ShikakuScene
                         return;
                     }
 
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
 
                     // Every button and the close bar are turned off until the dialog is answered;
                     // each dialog path turns them back on.
@@ -427,7 +427,7 @@ namespace Game.ShikakuScene
                             text,
                             () =>
                             {
-                                SystemScene.Aamc.PlaySE(46);
+                                SystemScene.Aamc.PlaySE((int)AudioManager.SE.Syoku_hua);
                                 Debug.Log ("資格確認OK");
                                 // On yes the screen closes and the purchase scene is loaded with
                                 // the cost handed over; the close bar button is hidden during that

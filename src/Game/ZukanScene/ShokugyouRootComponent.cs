@@ -107,13 +107,13 @@ namespace Game.ZukanScene
                     // then 24.
                     if (CurrentPage < 0)
                     {
-                        CurrentPage += 25;
+                        CurrentPage += DefineValues.Status.JobNum;
                         continue;
                     }
 
-                    if (CurrentPage >= 25)
+                    if (CurrentPage >= DefineValues.Status.JobNum)
                     {
-                        CurrentPage -= 25;
+                        CurrentPage -= DefineValues.Status.JobNum;
                         continue;
                     }
 
@@ -209,7 +209,7 @@ namespace Game.ZukanScene
                 CommonButtons.NextButton.OnClicked = delegate ()
                 {
                     Debug.Log("次");
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
                     MovePage(1);
                 };
             }
@@ -217,7 +217,7 @@ namespace Game.ZukanScene
                 CommonButtons.PrevButton.OnClicked = delegate ()
                 {
                     Debug.Log("前");
-                    SystemScene.Aamc.PlaySE(31);
+                    SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
                     MovePage(-1);
                 };
             }
@@ -349,9 +349,9 @@ namespace Game.ZukanScene
             if (!ClosingFlg && !omiseZukanOpenFlg)
             {
                 omiseZukanOpenFlg = true;
-                SystemScene.Aamc.PlaySE(31);
-                GameObject prefab = SysScene.CommonLoad("GameScene/OmiseZukan", false);
-                OmiseZukanComponent ozc = prefab.GetComponent<OmiseZukanComponent>();
+                SystemScene.Aamc.PlaySE((int)AudioMasterClass.SeId.Tap);
+                GameObject omiseZukanObj = SysScene.CommonLoad("GameScene/OmiseZukan", false);
+                OmiseZukanComponent ozc = omiseZukanObj.GetComponent<OmiseZukanComponent>();
 
                 ozc.SetJobId(CurrentPage);
 
