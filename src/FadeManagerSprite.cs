@@ -33,7 +33,7 @@ public class FadeManagerSprite : LocalMono
 
 	public void PrepareFadeOutState(Action a = null)
 	{
-		// The current alpha currentAlpha is kept, so a fade begun midway continues from where it is.
+		// currentAlpha is kept, so a fade begun midway continues from where it is.
 		SetFadingOutParams();
 		if (a != null)
 		{

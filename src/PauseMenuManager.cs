@@ -169,7 +169,7 @@ public class PauseMenuManager : LocalMono {
                 ShiyouButtons[i].SetActive(false);
             }
             //更新開放していない
-            else if (!userData.GetIsShikakuActive((UserData.ShikakuId)((int)UserData.ShikakuId.YobikomiJouzuShi + i)))
+            else if (!userData.GetIsShikakuActive(UserData.ShikakuId.YobikomiJouzuShi + i))
             {
                 Locks[i].SetActive(true);
                 Shiyouchu[i].SetActive(false);

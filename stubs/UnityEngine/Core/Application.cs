@@ -77,17 +77,20 @@ namespace UnityEngine
 		sealed class Logger : ILogger { public bool logEnabled { get; set; } = true; }
 		public static ILogger unityLogger { get; } = new Logger();
 		public static bool isDebugBuild => true;
+		/// <summary>Everything logged, for the host to read.</summary>
+		public static readonly List<string> Lines = new List<string>();
 
-		// The line is made as the engine makes it (the message's ToString runs) and goes nowhere.
 		static void Write(string prefix, object message)
 		{
 			if (!unityLogger.logEnabled) return;
-			_ = prefix + (message?.ToString() ?? "Null");
+			var line = prefix + (message?.ToString() ?? "Null");
+			if (Lines.Count > 5000) Lines.RemoveRange(0, 1000);
+			Lines.Add(line);
 		}
 		public static void Log(object message) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogException(Exception e) { }
+		public static void LogException(Exception e) => Lines.Add("Exception: " + e);
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
